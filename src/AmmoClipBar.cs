@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class AmmoClipBar
+{
+	public WEAPON_TYPE type;
+	public AmmoUIProgress clipBar;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BladeGunInfor : BaseWeaponInfor
+{
+	public float totalChildBladeCreated;
+}

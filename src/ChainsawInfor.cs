@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ChainSawInfor : BaseWeaponInfor
+{
+	public float radiusCone;
+	public float distanceAttack;
+}

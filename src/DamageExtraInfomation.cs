@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DamageExtraInfomation{
+    public DamageableWeapon damageByWeapon;
+    public DamagedByType damageByType;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemySpawn : IEventParameterBase
+{
+    public BaseEnemy enemy;
+}

@@ -1,0 +1,4 @@
+public class Event_EnemyDead : IEventParameterBase
+{
+    public BaseEnemy deadEnemy;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Event_WeaponChangedAmmo : IEventParameterBase
+{
+    public BaseWeapon weapon;
+}

@@ -1,0 +1,4 @@
+public class Event_WeaponReloaded : IEventParameterBase
+{
+    public BaseWeapon weapon;
+}

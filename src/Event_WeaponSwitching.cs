@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Event_WeaponSwitching : IEventParameterBase
+{
+    public BaseWeapon weapon;
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ExactWaveInformation
+{
+    public int wave;
+    public int subWave;
+    public int afterHowManyZombieSpawned;
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class FacebookResponse<T> where T : FacebookUser
+{
+    public List<T> data = new List<T>();
+    public Error error;
+    public bool cancelled;
+    public string callback_id;
+    public Paging paging;
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class GrenadeMolotov : BaseGrenade {
+    [Header("GrenadeMolotov")]
+    public GameObject rangeAffectPrefab;
+    public float speedDownPercent = 0.7f;
+    protected override void Awake() {
+        base.Awake();
+        grenadeType = ITEM_TYPE.FIRE_GRENADE;
+    }
+
+    protected override void Move() {
+        mover.OnCompleteMoving = OnCompleteMoving;
+        mover.Move();
+    }
+
+    private void OnCompleteMoving(Vector2 endPosition) {
+        DoExplosive();
+        SpawnRangeAffect(endPosition);
+    }
+
+    private void SpawnRangeAffect(Vector2 position) {
+        GameObject rangeAffect = SpawnerManager.Instance.Instantiate(rangeAffectPrefab);
+        rangeAffect.transform.position = position;
+        RangeAffectMolotov componment = rangeAffect.GetComponent<RangeAffectMolotov>();
+        componment.Init(radius, damage, affectDuration, affectRate, colliderOffset, layerMaskCollider, damageWeaponType);
+        componment.SpeedDownPercent = speedDownPercent;
+        componment.StartAffect();
+    }
+
+    protected override void HandleHits(RaycastHit2D[] hits) {
+        
+    }
+
+    protected override void Hide() {
+        SpawnerManager.Instance.Destroy(gameObject);
+    }
+}

@@ -1,0 +1,6 @@
+public class ItemDrop01Infor : BaseItemInfor
+{
+    public float ammoIncreasingPercent;
+
+
+}

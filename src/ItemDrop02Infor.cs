@@ -1,0 +1,4 @@
+public class ItemDrop02Infor :BaseItemInfor
+{
+    public float healthIncreasingPercent;
+}

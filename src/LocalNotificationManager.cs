@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LocalNotificationManager : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+}

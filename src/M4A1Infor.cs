@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class M4A1Infor : BaseWeaponInfor
+{
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class OnBossHealthChange : IEventParameterBase
+{
+    public float maxHealth;
+    public float currentHeath;
+}

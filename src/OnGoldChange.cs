@@ -1,0 +1,5 @@
+public class OnGoldChange : IEventParameterBase
+{
+    public int changeAmounts;
+    public int currentTotalGolds;
+}

@@ -1,0 +1,5 @@
+public class OnGrenadeEquipChange : IEventParameterBase
+{
+    public BaseItemInfor itemInfor;
+    public bool isEquiped = false;
+}

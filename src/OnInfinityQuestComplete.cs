@@ -1,0 +1,7 @@
+/// <summary>
+/// Event signal with no data; subscribers react to its type alone.
+/// </summary>
+public class OnInfinityQuestComplete : IEventParameterBase
+{
+
+}

@@ -1,0 +1,4 @@
+public class OnMusicVolumeChange : IEventParameterBase
+{
+    public float currentVolume;
+}

@@ -1,0 +1,4 @@
+public class OnPlayerCompleteStageLevel : IEventParameterBase
+{
+    public bool IsHurt;
+}

@@ -1,0 +1,4 @@
+public class OnPlayerDoDamageToEnemy : IEventParameterBase
+{
+    public float amount = 0;
+}

@@ -1,0 +1,5 @@
+public class OnPowerUpEquipChange : IEventParameterBase
+{
+    public BaseBonusAttributeInfor itemInfor;
+    public bool isEquiped = false;
+}

@@ -1,0 +1,5 @@
+public class OnRubyChange : IEventParameterBase
+{
+    public int changeAmounts;
+    public int currentTotalRubys;
+}

@@ -1,0 +1,4 @@
+public class OnSoundVolumeChange : IEventParameterBase
+{
+    public float currentVolume;
+}

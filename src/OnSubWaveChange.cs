@@ -1,0 +1,5 @@
+public class OnSubWaveChange : IEventParameterBase
+{
+    public SubWave subWave;
+    public int currentSubWaveIndex;
+}

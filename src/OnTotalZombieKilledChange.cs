@@ -1,0 +1,5 @@
+public class OnTotalZombieKilledChange : IEventParameterBase
+{
+    public float CurrentKills;
+    public float ChangeValue;
+}

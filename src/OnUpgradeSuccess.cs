@@ -1,0 +1,5 @@
+public class OnUpgradeSuccess : IEventParameterBase
+{
+	public int currentLevel;
+	public BaseInfor baseInfor;
+}

@@ -1,0 +1,5 @@
+public class OnWaveRootSpawnEnemy : IEventParameterBase
+{
+    public BaseEnemy _enemy;
+    public int _totalZombieSpawned;
+}

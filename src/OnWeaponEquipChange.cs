@@ -1,0 +1,5 @@
+public class OnWeaponEquipChange : IEventParameterBase
+{
+    public BaseWeaponInfor weaponInfor;
+    public bool isEquiped;
+}

@@ -1,0 +1,6 @@
+public enum PlayerBarieType : int
+{
+    NORMAL,
+    WEAK,
+    BROKEN,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RocketLaucherInfor : BaseWeaponInfor
+{
+	public float radius;
+}

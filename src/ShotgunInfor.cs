@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShotgunInfor : BaseWeaponInfor
+{
+	public float distanceAttack;
+	public int oneShotBulletsNo;
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SortingLayerUtility : MonoBehaviour
+{
+	[UnityEditorHelper.SortingLayer]
+	public int layerId;
+	public int layerOrder = 100;
+
+	public void SetSortingLayer()
+	{
+		GetComponent<TMPro.TextMeshPro>().sortingOrder = layerOrder;
+	}
+
+	private void OnDrawGizmosSelected()
+	{
+		SetSortingLayer();
+	}
+
+	void Start()
+	{
+		SetSortingLayer();
+	}
+}

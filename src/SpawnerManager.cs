@@ -1,0 +1,100 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SpawnerManager : MonoBehaviour
+{
+    private static SpawnerManager instance;
+    public static SpawnerManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<SpawnerManager>();
+            }
+            return instance;
+        }
+    }
+
+    public GameObject ObjectPoolMain;
+
+    private ObjectPool pooler;
+    public ObjectPool Pooler
+    {
+        get
+        {
+            if (pooler == null)
+            {
+                CreatePool();
+            }
+            return pooler;
+        }
+        set
+        {
+            pooler = value;
+        }
+    }
+
+    private void Awake()
+    {
+        InitSingleTon();
+
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            CreatePool();
+        };
+    }
+
+    private void InitSingleTon()
+    {
+        if (instance != null && instance.GetInstanceID() != this.GetInstanceID())
+        {
+            DestroyImmediate(this.gameObject);
+        }
+        else
+        {
+            instance = this;
+            DontDestroyOnLoad(this.gameObject);
+        }
+    }
+
+    private void CreatePool()
+    {
+        if (pooler != null)
+            return;
+        var go = UnityEngine.Object.Instantiate<GameObject>(ObjectPoolMain);
+        pooler = go.GetComponent<ObjectPool>();
+    }
+
+    public GameObject Instantiate(GameObject prefab)
+    {
+        GameObject go = Pooler.Spawn(prefab);
+        return go;
+    }
+
+    public GameObject Instantiate(GameObject prefab, Transform parent, Vector3 position)
+    {
+        GameObject go = Pooler.Spawn(prefab, parent, position);
+        return go;
+    }
+
+    public GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation)
+    {
+        var go = Pooler.Spawn(prefab, position, rotation);
+        return go;
+    }
+
+
+    public void Destroy(GameObject gameObj)
+    {
+        if (gameObj == null)
+            return;
+        Pooler.Recycle(gameObj);
+    }
+
+    public void RecycleAll()
+    {
+        Pooler.RecycleAll();
+    }
+}

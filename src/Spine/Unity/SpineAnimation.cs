@@ -1,0 +1,10 @@
+namespace Spine.Unity {
+    public class SpineAnimation : SpineAttributeBase {
+        public SpineAnimation (string startsWith = "", string dataField = "", bool includeNone = true, bool fallbackToTextField = false) {
+            this.startsWith = startsWith;
+            this.dataField = dataField;
+            this.includeNone = includeNone;
+            this.fallbackToTextField = fallbackToTextField;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+namespace UnityEditorHelper
+{
+    public class LayerAttribute : PropertyAttribute { }
+}
+public class ReadOnlyAttribute : PropertyAttribute { }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ZombieCreatingNumber
+{
+    public GameObject zombiePrefab;
+    public int zombieNumber;
+}
