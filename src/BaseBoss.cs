@@ -48,7 +48,7 @@ public class BaseBoss : AbstractBoss
 
     }
 
-    protected void ActiveBoss()
+    protected virtual void ActiveBoss()
     {
         SwitchState(stateActiveNormal);
     }
@@ -76,13 +76,13 @@ public class BaseBoss : AbstractBoss
     public override void TakeHeal(float amount)
     {
         base.TakeHeal(amount);
-        GlobalEventsTrigger.TriggerEventBossHealthChange(maxHealth, health);
+        TriggerEventBossHealthChange();
     }
 
     public override void TakeDamage(float amount, DamageExtraInfomation damageInfomation)
     {
         base.TakeDamage(amount, damageInfomation);
-        GlobalEventsTrigger.TriggerEventBossHealthChange(maxHealth, health);
+        TriggerEventBossHealthChange();
     }
 
     protected override void OnEnterFreezeState()

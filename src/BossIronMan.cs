@@ -158,7 +158,7 @@ public class BossIronMan : BaseBoss
     #region SlowDown
     protected override void SlowDown()
     {
-        enemyMover.SlowDown(slowDownRate: 0.7f, boostSpeedAmount: 0.35f);
+        enemyMover.SlowDown(0.7f, 0.35f);
     }
     #endregion
 

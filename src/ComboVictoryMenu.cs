@@ -54,7 +54,7 @@ public class ComboVictoryMenu : Menu<ComboVictoryMenu>
         }
         else
         {
-            Finder.Instance.gamePlayerManager.ShowFinishComboModeAds(mainMenu);
+            Finder.Instance.gamePlayerManager.ShowFinishLevelAds(mainMenu);
         }
     }
 

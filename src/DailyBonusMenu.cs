@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using System.Collections;
-using Common;
 using UnityEngine.UI.Extensions;
 using System;
 using Com.LuisPedroFonseca.ProCamera2D;

@@ -1,7 +1,7 @@
 /*
- * Collects a dialog's title, message, cancel flag and three callbacks through chained setters that
- * each return the same builder. Show then passes them all at once to DialogMenu.Show and returns
- * DialogMenu.Instance.
+ * Collects a dialog's title, message, cancel flag, negative button visibility and three callbacks
+ * through chained setters that each return the same builder. Show then passes them all at once to
+ * DialogMenu.Show, shows or hides its close button and returns DialogMenu.Instance.
  */
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,6 +16,7 @@ public class DialogBuilder {
     /// Defaults to true, so back presses reach OnCancel unless SetCancelable(false) is called.
     /// </summary>
     private bool cancelable = true;
+    private bool showNegativeButton = true;
 
     public DialogBuilder() {
 
@@ -33,6 +34,11 @@ public class DialogBuilder {
 
     public DialogBuilder SetCancelable(bool cancelable) {
         this.cancelable = cancelable;
+        return this;
+    }
+
+    public DialogBuilder ShowNegativeButton(bool showNegativeButton) {
+        this.showNegativeButton = showNegativeButton;
         return this;
     }
 
@@ -57,6 +63,7 @@ public class DialogBuilder {
     /// </summary>
     public DialogMenu Show() {
         DialogMenu.Show(title, message, cancelable, OnPositiveButtonClick, OnNegativeButtonClick, OnCancel);
+        DialogMenu.Instance.btnClose.gameObject.SetActive(showNegativeButton);
         return DialogMenu.Instance;
     }
 }

@@ -89,6 +89,8 @@ public class EquipWeaponTest : MonoBehaviour
     private List<BaseBonusAttributeInfor> selectedBonusAttributeList = new List<BaseBonusAttributeInfor>();
     private List<BaseItemVisionInformation> selectedItemVisionList = new List<BaseItemVisionInformation>();
 
+    public System.Action OnInitWeaponsSuccess;
+
     // Start is called before the first frame update
     private void Start()
     {
@@ -173,6 +175,8 @@ public class EquipWeaponTest : MonoBehaviour
         }
 
         PlayerEquipmentContainer.Instance.baseItemVisionInfors = selectedItemVisionList.ToArray();
+
+        OnInitWeaponsSuccess?.Invoke();
     }
 
     private GameObject[] GetTestingWeaponList()

@@ -38,9 +38,6 @@ public class CompletedTutEvent : IEventParameterBase {
     public string name;
 }
 
-public class OnGrenadeFullCharged : IEventParameterBase {
-    public InGameItemSlot itemSlot;
-}
 
 
 public class Event_MenuOpened : IEventParameterBase

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Facebook.Unity;
 
 [System.Serializable]
 public class FacebookResponse<T> where T : FacebookUser

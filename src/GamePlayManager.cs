@@ -806,6 +806,11 @@ public class GamePlayManager : AbstractFSMBehaviour
         SwitchState(winLevelState);
     }
 
+    public void MakeGameOver()
+    {
+        SwitchState(gameOverState);
+    }
+
     /// <summary>
     /// Polls the equipment container once per frame until it has guns, then parents each one to
     /// gunPosition at its local origin.

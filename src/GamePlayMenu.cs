@@ -214,6 +214,16 @@ public class GamePlayMenu : SimpleMenu<GamePlayMenu>
         hurtEffect.DoEffect();
     }
 
+    public void SetActive(bool enable)
+    {
+        gameObject.SetActive(enable);
+    }
+
+    public void SetActiveScorePanel(bool enable)
+    {
+        scoreText.gameObject.SetActive(enable);
+    }
+
     public void SetActiveBossHealthBar(bool enable)
     {
         uiBossHealthbar.gameObject.SetActive(enable);

@@ -8,7 +8,7 @@ public class PlayerBarrier : MonoBehaviour {
     Animator animator;
     SpriteRenderer playerBarrierRenderer;
     IEnumerator coroutineTakeDamageColor;
-    PlayerBarrierState _barrierState;
+    PlayerBarieType _barrierState;
     bool IsInited; 
 
     // Doi Mau Khien Player Trong Suy Yeu Levels:
@@ -129,15 +129,15 @@ public class PlayerBarrier : MonoBehaviour {
 
         if (percentage <= barieHealthPercentLevel[1])
         {
-            ChangeBarrier(PlayerBarrierState.BROKEN);
+            ChangeBarrier(PlayerBarieType.BROKEN);
         }
         else if (percentage <= barieHealthPercentLevel[0])
         {
-            ChangeBarrier(PlayerBarrierState.WEAK);
+            ChangeBarrier(PlayerBarieType.WEAK);
         }
         else 
         {
-            ChangeBarrier(PlayerBarrierState.NORMAL);
+            ChangeBarrier(PlayerBarieType.NORMAL);
         }
     }
 
@@ -149,20 +149,20 @@ public class PlayerBarrier : MonoBehaviour {
     }
 
     // Doi mau khien:
-    void ChangeBarrier(PlayerBarrierState state) 
+    void ChangeBarrier(PlayerBarieType state) 
     {
         if (_barrierState == state)
             return;
         _barrierState = state;
         switch (state)
         {
-            case PlayerBarrierState.NORMAL:
+            case PlayerBarieType.NORMAL:
                 SwitchPlayerBarrier(1);
                 break;
-            case PlayerBarrierState.WEAK:
+            case PlayerBarieType.WEAK:
                 SwitchPlayerBarrier(2);
                 break;
-            case PlayerBarrierState.BROKEN:
+            case PlayerBarieType.BROKEN:
                 SwitchPlayerBarrier(3);
                 break;
         }

@@ -62,6 +62,7 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 	public CONTROL_MODE controlMode;
 
 	private bool _isHurt;
+	private bool isGodMode;
 	
 	private float currentHealth = GameConfig.Instance.defaultHealth;
 
@@ -576,7 +577,7 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 
 	//<EnemyBullets, BossTouch>
 	public void Hurt(float damage) {
-		if (currentState == dyingState || currentState == immortalState) {
+		if (currentState == dyingState || currentState == immortalState || isGodMode) {
 			return;
 		}
 
@@ -589,7 +590,7 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 	}
 
 	public void Hurt(float damage, float shieldPenetration = 0.5f) {
-		if (currentState == dyingState || currentState == immortalState) {
+		if (currentState == dyingState || currentState == immortalState || isGodMode) {
 			return;
 		}
 
@@ -713,6 +714,18 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 	public void SetPlayerHealth(float amount) {
 		maxHealth = amount;
 		Health = amount;
+	}
+
+	public void AddHealth(float amount) {
+		if (currentState == dyingState) {
+			return;
+		}
+
+		Health += amount;
+	}
+
+	public void SetActiveGodMod(bool active) {
+		isGodMode = active;
 	}
 
 	public void SetPlayerShield(float amount) {

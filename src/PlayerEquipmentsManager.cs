@@ -145,6 +145,9 @@ public class PlayerEquipmentsManager : MonoBehaviour {
         }
         return inforList;
     }
+    public List<BaseBonusAttributeInfor> GetPowerUpInforList() {
+        return GetBonusAttributeList().FindAll(infor => infor != null && infor.displaySprites != null);
+    }
 
     #region Build Methods
     /*Weapon*/

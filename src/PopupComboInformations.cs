@@ -6,7 +6,6 @@
  */
 using DG.Tweening;
 using EasyUI.PickerWheelUI;
-using GameMessages.Context;
 using System;
 using TMPro;
 using UI;

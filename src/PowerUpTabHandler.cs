@@ -52,8 +52,6 @@ public class PowerUpTabHandler : MonoBehaviour
 
 		if (detailPanel != null)
 		{
-			detailPanel.ShowButtonEquip(false);
-			detailPanel.onEquipButtonHandler = OnEquipHandler;
 			detailPanel.onUpgradeButtonHandler = OnUpgradeHander;
 		}
 
@@ -229,7 +227,7 @@ public class PowerUpTabHandler : MonoBehaviour
 			{
 				return;
 			}
-			InListSelectedHandler(equipSlot.ItemIndex, equipSlot.Infor);
+			InListSelectedHandler(equipSlot.ItemIndex, (BaseBonusAttributeInfor) equipSlot.Infor);
 			listPanel.NotifyDataSetChange();
 		}
 	}
@@ -242,7 +240,7 @@ public class PowerUpTabHandler : MonoBehaviour
 		}
 		if (detailPanel != null)
 		{
-			detailPanel.Show(position, weaponInfo, selectedList.Contains(weaponInfo.type), true);
+			detailPanel.Show(position, weaponInfo);
 		}
 	}
 
@@ -304,7 +302,7 @@ public class PowerUpTabHandler : MonoBehaviour
 
 						if (detailPanel != null)
 						{
-							detailPanel.Show(position, unlockedItem, false, true);
+							detailPanel.Show(position, unlockedItem);
 						}
 						detailPanel.UpgradeTime();
 
@@ -355,7 +353,7 @@ public class PowerUpTabHandler : MonoBehaviour
 					continue;
 				}
 
-				if (equipSlot.Infor.type != itemInfor.type)
+				if (((BaseBonusAttributeInfor) equipSlot.Infor).type != itemInfor.type)
 				{
 					continue;
 				}

@@ -40,6 +40,8 @@ public class RemoteSettingsConfig : SingletonBehaviour<RemoteSettingsConfig>
     public static int FirstTimePurchaseDuration { get; private set; }
     public static int FirstTimePurchaseReOpenDuration { get; private set; }
 
+    public static bool InfinityModeEnable { get; private set; }
+
     private void Start()
     {
         // Defaults are assigned here rather than in initializers, so reads made before Start see
@@ -69,6 +71,7 @@ public class RemoteSettingsConfig : SingletonBehaviour<RemoteSettingsConfig>
         // Worked values: 36 * 60 * 60 = 129600 and 8 * 60 * 60 = 28800.
         FirstTimePurchaseDuration = 36*60*60;
         FirstTimePurchaseReOpenDuration = 8 * 60 * 60;
+        InfinityModeEnable = true;
         
         // The handler is attached only after every default is set, so an update always starts from
         // filled values.
@@ -95,6 +98,7 @@ public class RemoteSettingsConfig : SingletonBehaviour<RemoteSettingsConfig>
         UnityAdsEnable = RemoteSettings.GetInt("unity_ads_enable", 1) == 1;
         RateMenuExperimentVariant = RemoteSettings.GetInt("rate_menu_experiment_variant", RateMenuExperimentVariant);
         RateMenuExperimentDelay = RemoteSettings.GetInt("rate_menu_experiment_delay", RateMenuExperimentDelay);
+        InfinityModeEnable = RemoteSettings.GetBool("infinity_mode_enable", InfinityModeEnable);
         LoginFBRuby = RemoteSettings.GetInt("login_fb_ruby", LoginFBRuby);
         InviteFBRuby = RemoteSettings.GetInt("invite_fb_ruby", InviteFBRuby);
         InviteFBDelay = RemoteSettings.GetInt("invite_fb_delay", InviteFBDelay);

@@ -22,6 +22,6 @@ public class TimeScaler : MonoBehaviour {
 	[EditorButton()]
 	public void KillZombies()
 	{
-		Finder.Instance.gamePlayerManager.KillAllZombies();
+		Finder.Instance.gamePlayerManager.StopAllWaves();
 	}
 }

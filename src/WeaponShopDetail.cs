@@ -90,7 +90,7 @@ public class WeaponShopDetail : MonoBehaviour
         }
     }
 
-    public void Show(int position, BaseWeaponInfor weaponInfor, bool isEquiped = false)
+    public void Show(int position, BaseWeaponInfor weaponInfor, bool isEquiped = false, bool canUnequip = true)
     {
         this.position = position;
         this.weaponInfor = weaponInfor;
@@ -145,6 +145,7 @@ public class WeaponShopDetail : MonoBehaviour
                     if (isEquiped)
                     {
                         btnEquip.GetComponentInChildren<TextMeshProUGUI>().text = "Unequip";
+                        btnEquip.interactable = canUnequip;
                     }
                 }
             }

@@ -112,7 +112,7 @@ public class WeaponTabHandler : MonoBehaviour
 		equipTab.OnTabClick();
 		if(equipSlot != null && equipSlot.ItemIndex >= 0 && equipSlot.Infor != null)
 		{
-			InListSelectedHandler(equipSlot.ItemIndex, equipSlot.Infor);
+			InListSelectedHandler(equipSlot.ItemIndex, (BaseWeaponInfor) equipSlot.Infor);
 			
 			listPanel.NotifyDataSetChange();
 		}
@@ -345,7 +345,7 @@ public class WeaponTabHandler : MonoBehaviour
 					continue;
 				if(item.Infor == null)
 					continue;
-				if(item.Infor.type != weaponInfor.type)
+				if(((BaseWeaponInfor) item.Infor).type != weaponInfor.type)
 					continue;
 				
 				selectedList.Remove(weaponInfor.type);

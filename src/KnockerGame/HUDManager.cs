@@ -9,6 +9,8 @@ namespace KnockerGame
         public GameObject hudGoldPrefab;
         public GameObject hudLivesPrefab;
 
+        public bool useCommonSettings;
+
         public float hudDuration;
         public Ease easeType;
         public float fadeDuration;

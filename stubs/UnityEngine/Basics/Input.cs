@@ -42,6 +42,12 @@ namespace UnityEngine
             return downFrames.TryGetValue(key, out frame) && frame == Time.frameCount;
         }
 
+        // A key is held for one frame only, so it goes down in the frame it is held.
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return GetKey(key);
+        }
+
         public static bool GetKeyUp(KeyCode key)
         {
             int frame;

@@ -1,0 +1,5 @@
+public enum ATTRIBUTE_TYPE
+{
+    HEALTH,
+    SHIELD
+}

@@ -1,0 +1,4 @@
+[System.Serializable]
+public class BaseAttributeInfor : BaseInfor {
+    public ATTRIBUTE_TYPE type;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class BossTrumpAttackLevel
+{
+    public float attackDuration;
+    public float attackRate;
+}

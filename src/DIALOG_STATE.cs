@@ -1,0 +1,6 @@
+public enum DIALOG_STATE
+{
+    NONE,
+    FULL_TEXT,
+    COMPLETED
+}

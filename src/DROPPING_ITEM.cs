@@ -1,0 +1,7 @@
+public enum DROPPING_ITEM
+{
+    HEALTH,
+    AMMO,
+    GOLD,
+    RUBY
+}

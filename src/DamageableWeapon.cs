@@ -1,0 +1,5 @@
+public enum DamageableWeapon
+{
+    NONE,
+    Grenade,
+}

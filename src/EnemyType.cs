@@ -1,0 +1,6 @@
+public enum EnemyType
+{
+    Zombie_Dog,
+    Zombie_Bat,
+    Zombie_Bomber
+}

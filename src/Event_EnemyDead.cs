@@ -1,4 +1,0 @@
-public class Event_EnemyDead : IEventParameterBase
-{
-    public BaseEnemy deadEnemy;
-}

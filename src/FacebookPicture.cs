@@ -1,0 +1,5 @@
+[System.Serializable]
+public class FacebookPicture
+{
+    public FacebookPictureData data = new FacebookPictureData();
+}

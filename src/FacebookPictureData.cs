@@ -1,0 +1,5 @@
+[System.Serializable]
+public class FacebookPictureData
+{
+    public string url;
+}

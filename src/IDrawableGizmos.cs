@@ -1,0 +1,6 @@
+public interface IDrawableGizmos
+{
+    bool EnableGizmos { get; set; }
+
+    void OnDrawGizmos();
+}

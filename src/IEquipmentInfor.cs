@@ -1,0 +1,4 @@
+public interface IEquipmentInfor
+{
+    OpCoin Cost { get; set; }
+}

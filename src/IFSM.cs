@@ -1,0 +1,6 @@
+public interface IFSM
+{
+    void RegisterState(IState state);
+
+    void SwitchState(IState state);
+}

@@ -1,0 +1,4 @@
+public interface IOverrideable
+{
+    bool OverrideCommonSettings { get; set; }
+}

@@ -1,0 +1,4 @@
+public interface IUnlockable
+{
+    void Unlock();
+}

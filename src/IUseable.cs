@@ -1,0 +1,4 @@
+public interface IUseable
+{
+    void Use();
+}

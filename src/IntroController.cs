@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the level as the first-run intro: game play, menus and the player look for it to skip
+/// records, pausing and tracking. Winning the intro saves it as passed, so later starts go to the
+/// main menu.
+/// </summary>
+public class IntroController : MonoBehaviour
+{
+    void Start()
+    {
+        EventManager.Instance.AddListener<OnPlayerCompleteStageLevel>(OnPlayerCompleteStageLevel);
+    }
+
+    void OnDestroy()
+    {
+        EventManager.Instance.RemoveListener<OnPlayerCompleteStageLevel>(OnPlayerCompleteStageLevel);
+    }
+
+    private void OnPlayerCompleteStageLevel(OnPlayerCompleteStageLevel eventParam)
+    {
+        PlayerPrefsManager.SetPassIntro(true);
+    }
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ItemFlashLightInformation : BaseItemVisionInformation {
+    public float flashLightFar;
+    public float flashLightWidth;
+}

@@ -1,0 +1,9 @@
+public enum ItemLevelSaveKey
+{
+    NOR_GRE_LEVEL,
+    FIRE_GRE_LEVEL,
+    ICE_GRE_LEVEL,
+    CHAIN_GRENADE_LEVEL,
+    LASER_GRENADE_LEVEL,
+    PUMKIN_GRENADE_LEVEL
+}

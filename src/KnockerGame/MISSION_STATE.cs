@@ -1,0 +1,10 @@
+namespace KnockerGame
+{
+    public enum MISSION_STATE
+    {
+        UNKNOWN,
+        TRYING,
+        FAILED,
+        SUCCESS
+    }
+}

@@ -1,0 +1,6 @@
+public enum MovingDirection
+{
+    Vertical,
+    Left,
+    Right,
+}

@@ -1,0 +1,4 @@
+public class OnEnemyDead : IEventParameterBase
+{
+    public BaseEnemy deadEnemy;
+}

@@ -1,0 +1,3 @@
+public class OnGrenadeFullCharged : IEventParameterBase {
+    public InGameItemSlot itemSlot;
+}

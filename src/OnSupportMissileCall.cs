@@ -1,0 +1,4 @@
+public class OnSupportMissileCall : IEventParameterBase
+{
+    public bool isCompleted;
+}

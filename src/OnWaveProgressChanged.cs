@@ -1,0 +1,5 @@
+public class OnWaveProgressChanged : IEventParameterBase
+{
+    public float newProgress;
+    public float minIntervalWaves;
+}

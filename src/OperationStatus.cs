@@ -1,0 +1,4 @@
+public static class OperationStatus
+{
+    public const int SUCCESS = MoneySystem.STATUS_SUCCESS;
+}

@@ -1,0 +1,5 @@
+public enum QuestRewardType
+{
+    Gold,
+    Ruby
+}

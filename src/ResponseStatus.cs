@@ -1,0 +1,4 @@
+public static class ResponseStatus
+{
+    public const int OK = MoneySystem.STATUS_SUCCESS;
+}

@@ -1,0 +1,6 @@
+public enum ReturnResult
+{
+    Success,
+    Fail,
+    CantHandleThis
+}

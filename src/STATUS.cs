@@ -1,0 +1,4 @@
+public static class STATUS
+{
+    public const int SUCCESS = MoneySystem.STATUS_SUCCESS;
+}

@@ -1,0 +1,6 @@
+public enum SlotType
+{
+    Weapon,
+    Explosion,
+    PowerUp
+}

@@ -1,0 +1,5 @@
+public enum WarningType
+{
+    Normal,
+    Dangerous
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WeaponSpecialSkillItem : MonoBehaviour
+{
+	public void Enable(bool isEnable)
+	{
+		gameObject.SetActive(isEnable);
+	}
+}
