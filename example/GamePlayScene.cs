@@ -1,0 +1,8 @@
+// The GamePlay scene: a level.
+public static class GamePlayScene
+{
+    public static void Build()
+    {
+        LoadingScene.Door("closed");
+    }
+}

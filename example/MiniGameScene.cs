@@ -1,0 +1,8 @@
+// The MiniGame scene.
+public static class MiniGameScene
+{
+    public static void Build()
+    {
+        LoadingScene.Door("closed");
+    }
+}

@@ -1,0 +1,62 @@
+// Starts the game as the phone does (Splash, or the scene named first) and takes the steps on the command line.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    const string Usage = "steps: scene NAME | run SECONDS | click NAME | tap X Y | screen";
+
+    public static int Main(string[] args)
+    {
+        if (args.Length == 0)
+            args = new[] { "run", "15", "screen" };
+        Scenes.Register();
+        if (args[0] != "scene")
+            SceneManager.LoadScene("Splash");
+
+        for (int i = 0; i < args.Length; i++)
+        {
+            string step = args[i];
+            int count = step == "tap" ? 2 : step == "screen" ? 0 : 1;
+            if (i + count >= args.Length)
+            {
+                Console.Error.WriteLine(Usage);
+                return 1;
+            }
+            switch (step)
+            {
+                case "scene":
+                    SceneManager.LoadScene(args[i + 1]);
+                    break;
+                case "run":
+                    Phone.Run(Number(args[i + 1]));
+                    break;
+                case "click":
+                    if (!Phone.Click(args[i + 1]))
+                        Console.WriteLine("no active button " + args[i + 1]);
+                    break;
+                case "tap":
+                    Phone.Tap(Number(args[i + 1]), Number(args[i + 2]));
+                    break;
+                case "screen":
+                    Console.Write(Phone.Screen());
+                    break;
+                default:
+                    Console.Error.WriteLine(Usage);
+                    return 1;
+            }
+            i += count;
+        }
+
+        // The game quits: PlayerPrefs are written, the next run plays on from here.
+        PlayerPrefs.Save();
+        return 0;
+    }
+
+    static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,10 @@
+// The Splash scene (build index 0): the splash waits, then the door closes over it.
+public static class SplashScene
+{
+    public static void Build()
+    {
+        Make.Add<OneTracker>("OneTracker");
+        Make.Add<SplashController>("Splash");
+        LoadingScene.Door(null);
+    }
+}

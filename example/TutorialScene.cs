@@ -1,0 +1,9 @@
+// The Tutorial scene: the first-run intro, a game-play level marked by an IntroController.
+public static class TutorialScene
+{
+    public static void Build()
+    {
+        GamePlayScene.Build();
+        Make.Add<IntroController>("IntroController");
+    }
+}
