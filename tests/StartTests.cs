@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -7,19 +5,10 @@ using Xunit;
 
 public class StartTests
 {
-    // A reset engine, an empty save in a temp file, and the game's scenes.
-    static void Fresh()
-    {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "start_tests_playerprefs.json"));
-        EngineLoop.Reset();
-        PlayerPrefs.DeleteAll();
-        Scenes.Register();
-    }
-
     [Fact]
     public void FirstOpenGoesToTheTutorial()
     {
-        Fresh();
+        Game.Fresh();
         SceneManager.LoadScene("Splash");
         Phone.Run(15);
 
@@ -29,7 +18,7 @@ public class StartTests
     [Fact]
     public void SavedProgressOpensTheMainMenuWithItsGoldAndRubies()
     {
-        Fresh();
+        Game.Fresh();
         PlayerPrefsManager.SetCompletedLevel(2);
         MoneySystem.Instance.AddGolds(12345);
         MoneySystem.Instance.AddRubys(67);

@@ -1,0 +1,15 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Game
+{
+    // A reset engine, an empty save in a temp file, and the game's scenes: where every test starts.
+    public static void Fresh()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "tests_playerprefs.json"));
+        EngineLoop.Reset();
+        PlayerPrefs.DeleteAll();
+        Scenes.Register();
+    }
+}
