@@ -223,6 +223,7 @@ public class BaseEnemy : AbstractFSMBehaviour, IDamagable
         if (IsDead)
             return;
 
+        EventManager.Instance.TriggerEvent(new OnPlayerDoDamageToEnemy { amount = Mathf.Min(amount, health) });
         health -= amount;
         ShowHealthBar();
         ShowTakeDamageColor();

@@ -159,11 +159,12 @@ public class TopBarMenu : MonoBehaviour
 
     /// <summary>
     /// The text-only path ignores the event amount and re-reads the total, while the counter path
-    /// adds parameters.changeAmounts. The scale-up plays only on the counter path.
+    /// adds parameters.changeAmounts. The scale-up plays only on the counter path. A hidden bar is
+    /// left as it is: its menu refreshes it when shown again.
     /// </summary>
     private void OnGoldChange(OnGoldChange parameters)
     {
-        if (buttonGold != null)
+        if (buttonGold != null && buttonGold.gameObject.activeInHierarchy)
         {
             if (buttonGold.GetComponentInChildren<NumberCounterEffect>() == null)
             {
@@ -180,7 +181,7 @@ public class TopBarMenu : MonoBehaviour
 
     private void OnRubyChange(OnRubyChange parameters)
     {
-        if (buttonRuby != null)
+        if (buttonRuby != null && buttonRuby.gameObject.activeInHierarchy)
         {
             if (buttonRuby.GetComponentInChildren<NumberCounterEffect>() == null)
             {
