@@ -3,7 +3,7 @@ public static class TutorialScene
 {
     public static void Build()
     {
-        GamePlayScene.Build();
+        GamePlayScene.Build(0);
         Make.Add<IntroController>("IntroController");
     }
 }

@@ -4,12 +4,14 @@ using UnityEngine;
 
 public static class Game
 {
-    // A reset engine, an empty save in a temp file, and the game's scenes: where every test starts.
+    // A reset engine, an empty save in a temp file, nothing passed on from a scene, and the game's scenes:
+    // where every test starts.
     public static void Fresh()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "tests_playerprefs.json"));
         EngineLoop.Reset();
         PlayerPrefs.DeleteAll();
+        SceneLoader.PutExtras(null);
         Scenes.Register();
     }
 }
