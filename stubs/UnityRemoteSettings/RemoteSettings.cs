@@ -1,7 +1,7 @@
 // Stand-in for Unity Remote Settings: RemoteSettings (not the real service). A fetch reads the keys
 // from a local JSON file (path from REMOTE_SETTINGS_FILE, default remote_settings.json in the
-// current directory); it runs on the next frame after a handler subscribes to Updated, or after
-// ForceUpdate, and then raises Updated. Without a fetch or a key, the getters return their defaults.
+// current directory); it runs on the next frame after a handler subscribes to Updated, and then
+// raises Updated. Without a fetch or a key, the getters return their defaults.
 using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -28,11 +28,6 @@ namespace UnityEngine
                     runner.updated -= value;
                 }
             }
-        }
-
-        public static void ForceUpdate()
-        {
-            RemoteSettingsRunner.Get().RequestFetch();
         }
 
         public static int GetInt(string key, int defaultValue)
