@@ -1,5 +1,6 @@
-// The MainMenu scene: the main menu and its map under the menu manager, the stage and equip menu prefabs, the
-// equipment the equip menu reads, the handler of what the last scene passed on, the door.
+// The MainMenu scene: the main menu and its map under the menu manager, the stage, equip (and shop) and bank menu
+// prefabs, the upgrade and notice dialogs, the equipment the equip menu reads, the handler of what the last scene
+// passed on, the door.
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,10 +16,15 @@ public static class MainMenuScene
         Map(mainMenu);
         mainMenu.topBarMenu = TopBar(mainMenu.transform);
         Make.Field(mainMenu, "firstTimePurchasePanel", FirstTimePurchase(mainMenu.transform, "main_menu"));
+        Make.Button("ButtonShop", mainMenu.transform, mainMenu.OnShopButtonClick);
 
         Transform prefabs = Prefabs();
         menus.menuPrefabs.Add(StageMenuPrefab(prefabs));
         menus.menuPrefabs.Add(EquipMenuPrefab(prefabs));
+        menus.menuPrefabs.Add(BankMenuPrefab(prefabs));
+        menus.dialogPrefabs.Add(UpgradeDialogPrefab(prefabs));
+        menus.dialogPrefabs.Add(DialogMenuPrefab(prefabs));
+        menus.dialogPrefabs.Add(PurchaseDialogPrefab(prefabs));
         Spawner();
         Equipments(prefabs);
 
@@ -118,7 +124,133 @@ public static class MainMenuScene
         Make.Field(menu, "powerUpSlots", Slots("PowerUpSlot", 2, menu.transform));
         Make.Field(menu, "firstTimePurchasePanel", FirstTimePurchase(menu.transform, "equip_menu"));
         menu.buttonStartGame = Make.Button("ButtonStartGame", Make.Ui<RectTransform>("StartGame", menu.transform));
+        Shop(menu);
         return menu;
+    }
+
+    // The shop part of the equip menu: a tab per kind, each with its list and the detail of the chosen piece.
+    static void Shop(EquipMenu menu)
+    {
+        RectTransform weapons = Make.Ui<RectTransform>("Weapons", menu.transform);
+        RectTransform grenades = Make.Ui<RectTransform>("Grenades", menu.transform);
+        RectTransform powerUps = Make.Ui<RectTransform>("PowerUps", menu.transform);
+        Make.Field(menu, "equipTabs", new[] { Tab("TabWeapons", "WEAPONS", menu.transform, weapons), Tab("TabGrenades", "GRENADES", menu.transform, grenades), Tab("TabPowerUps", "POWER UPS", menu.transform, powerUps) });
+
+        menu.weaponListPanel = ShopList<ListShopWeaponController>("WeaponList", "_gridItem", "Weapon", weapons);
+        menu.weaponDetailPanel = ShopDetail<WeaponShopDetail>("WeaponDetail", "Weapon", weapons);
+        Button equip = Make.Button("ButtonWeaponEquip", menu.weaponDetailPanel.transform);
+        Make.Text("Text", equip.transform, "");
+        Make.Field(menu.weaponDetailPanel, "btnEquip", equip);
+        Make.Field(menu, "itemListPanel", ShopList<ListShopItemController>("GrenadeList", "_listItem", "Grenade", grenades));
+        Make.Field(menu, "itemDetailPanel", ShopDetail<ItemShopDetail>("GrenadeDetail", "Grenade", grenades));
+        Make.Field(menu, "powerUpListPanel", ShopList<ListShopPowerUpController>("PowerUpList", "_listItem", "PowerUp", powerUps));
+        Make.Field(menu, "powerUpDetailPanel", ShopDetail<PowerUpShopDetail>("PowerUpDetail", "PowerUp", powerUps));
+    }
+
+    static EquipTab Tab(string name, string title, Transform menu, RectTransform panel)
+    {
+        Button button = Make.Button(name, menu);
+        button.gameObject.tag = "EquipTab";
+        Make.Text("Title", button.transform, title);
+        EquipTab tab = button.gameObject.AddComponent<EquipTab>();
+        Make.Field(tab, "tabPanel", panel);
+        button.onClick.AddListener(tab.OnTabClick);
+        return tab;
+    }
+
+    // A list panel over a grid; the grid makes its items (Weapon1, Weapon2...) from the inactive template.
+    static T ShopList<T>(string name, string templateField, string item, Transform panel) where T : Component
+    {
+        T list = Make.Ui<T>(name, panel);
+        Make.Field(list, "_grid", Make.Ui<AddComponent.Grid>("Grid", list.transform));
+        ListWeaponItem template = Make.Button(item, list.transform).gameObject.AddComponent<ListWeaponItem>();
+        template.gameObject.AddComponent<ListItemName>();
+        Make.Field(template, "_image", Make.Ui<Image>("Image", template.transform));
+        Make.Field(template, "_background", template.GetComponent<Image>());
+        Make.Field(template, "_weaponLevel", Make.Ui<Image>("Level", template.transform));
+        template.gameObject.SetActive(false);
+        Make.Field(list, templateField, template);
+        return list;
+    }
+
+    // A detail panel: title, icon, level bar, the upgrade button, and three stats with their bars.
+    static T ShopDetail<T>(string name, string kind, Transform panel) where T : Component
+    {
+        T detail = Make.Ui<T>(name, panel);
+        Make.Field(detail, "weaponTitle", Make.Text("Title", detail.transform, ""));
+        Make.Field(detail, "iconImage", Make.Ui<Image>("Icon", detail.transform));
+        Make.Field(detail, "weaponLevel", Make.Ui<Image>("Level", detail.transform));
+        Button upgrade = Make.Button("Button" + kind + "Upgrade", detail.transform);
+        Make.Text("Text", upgrade.transform, "");
+        Make.Field(detail, "btnUpgrade", upgrade);
+        for (int i = 1; i <= 3; i++)
+        {
+            Make.Field(detail, "PowerTitle" + i, Make.Text("PowerTitle" + i, detail.transform, ""));
+            Make.Field(detail, "OldPowerLevel" + i, Make.Ui<Image>("PowerLevel" + i, detail.transform));
+            Make.Field(detail, "DeltaPowerLevel" + i, Make.Text("Power" + i, detail.transform, ""));
+        }
+        return detail;
+    }
+
+    // The confirm dialog of an unlock or upgrade: what it gives and what it costs.
+    static UpgradeDialog UpgradeDialogPrefab(Transform prefabs)
+    {
+        UpgradeDialog dialog = Make.Ui<UpgradeDialog>("UpgradeDialog", prefabs);
+        dialog.dialogTitle = Make.Text("DialogTitle", dialog.transform, "");
+        dialog.weaponTitle = Make.Text("Title", dialog.transform, "");
+        dialog.weaponIcon = Make.Ui<Image>("Icon", dialog.transform);
+        dialog.weaponLevel = Make.Ui<Image>("Level", dialog.transform);
+        dialog.PowerTitle1 = Make.Text("PowerTitle1", dialog.transform, "");
+        dialog.OldPowerLevel1 = Make.Ui<Image>("OldPowerLevel1", dialog.transform);
+        dialog.NewPowerLevel1 = Make.Ui<Image>("NewPowerLevel1", dialog.transform);
+        dialog.DeltaPowerLevel1 = Make.Text("DeltaPower1", dialog.transform, "");
+        dialog.PowerTitle2 = Make.Text("PowerTitle2", dialog.transform, "");
+        dialog.OldPowerLevel2 = Make.Ui<Image>("OldPowerLevel2", dialog.transform);
+        dialog.NewPowerLevel2 = Make.Ui<Image>("NewPowerLevel2", dialog.transform);
+        dialog.DeltaPowerLevel2 = Make.Text("DeltaPower2", dialog.transform, "");
+        dialog.PowerTitle3 = Make.Text("PowerTitle3", dialog.transform, "");
+        dialog.OldPowerLevel3 = Make.Ui<Image>("OldPowerLevel3", dialog.transform);
+        dialog.NewPowerLevel3 = Make.Ui<Image>("NewPowerLevel3", dialog.transform);
+        dialog.DeltaPowerLevel3 = Make.Text("DeltaPower3", dialog.transform, "");
+        dialog.Gold = Make.Ui<RectTransform>("Gold", dialog.transform).gameObject;
+        Make.Text("Amount", dialog.Gold.transform, "");
+        dialog.Ruby = Make.Ui<RectTransform>("Ruby", dialog.transform).gameObject;
+        Make.Text("Amount", dialog.Ruby.transform, "");
+        dialog.btnOK = Make.Button("ButtonConfirm", dialog.transform);
+        Make.Text("Text", dialog.btnOK.transform, "");
+        dialog.btnClose = Make.Button("ButtonCancel", dialog.transform);
+        return dialog;
+    }
+
+    static DialogMenu DialogMenuPrefab(Transform prefabs)
+    {
+        DialogMenu dialog = Make.Ui<DialogMenu>("DialogMenu", prefabs);
+        dialog.txtTitle = Make.Text("Title", dialog.transform, "");
+        dialog.txtMessage = Make.Text("Message", dialog.transform, "");
+        dialog.btnOK = Make.Button("ButtonOK", dialog.transform);
+        dialog.btnClose = Make.Button("ButtonClose", dialog.transform);
+        return dialog;
+    }
+
+    // The bank, as far as the shop's way to it goes: its top bar, the free ruby button, no packs.
+    static BankMenu BankMenuPrefab(Transform prefabs)
+    {
+        BankMenu bank = Make.Ui<BankMenu>("BankMenu", prefabs);
+        bank.topBarMenu = TopBar(bank.transform);
+        bank.btnFreeRuby = Make.Button("ButtonFreeRuby", bank.transform);
+        bank.purchaseButtons = new IAPButton[0];
+        return bank;
+    }
+
+    // The first-purchase offer the bank opens until a first purchase.
+    static PurchaseDialog PurchaseDialogPrefab(Transform prefabs)
+    {
+        PurchaseDialog dialog = Make.Ui<PurchaseDialog>("PurchaseDialog", prefabs);
+        dialog.btnBuy = Make.Button("ButtonBuy", dialog.transform).gameObject.AddComponent<IAPButton>();
+        dialog.btnClose = Make.Button("ButtonClosePurchase", dialog.transform);
+        dialog.txtGolds = Make.Text("Golds", dialog.transform, "");
+        dialog.txtRuby = Make.Text("Ruby", dialog.transform, "");
+        return dialog;
     }
 
     static EquipSlot[] Slots(string name, int count, Transform menu)
@@ -157,11 +289,20 @@ public static class MainMenuScene
         m4a1.type = WEAPON_TYPE.M4A1;
         m4a1.displaySpritesList = Sprites("M4A1");
         m4a1.weaponPrefab = Make.Add<BaseWeapon>("M4A1", prefabs).gameObject;
+        m4a1.baseCost.gold = 500;
+        AK47Upgrader ak47 = Make.Add<AK47Upgrader>("AK47", equipments.transform);
+        ak47.title = "AK47";
+        ak47.type = WEAPON_TYPE.AK47;
+        ak47.displaySpritesList = Sprites("AK47");
+        ak47.weaponPrefab = Make.Add<BaseWeapon>("AK47", prefabs).gameObject;
+        ak47.costToUnlock.gold = 1500;
+        ak47.baseCost.gold = 2000;
 
         NormalGrenadeUpgrader normal = Make.Add<NormalGrenadeUpgrader>("NormalGrenade", equipments.transform);
         normal.title = "GRENADE";
         normal.type = ITEM_TYPE.NORMAL_GRENADE;
         normal.displaySpritesList = Sprites("NormalGrenade");
+        normal.baseCost.gold = 300;
         FireGrenadeUpgrader fire = Make.Add<FireGrenadeUpgrader>("FireGrenade", equipments.transform);
         fire.title = "FIRE GRENADE";
         fire.type = ITEM_TYPE.FIRE_GRENADE;
@@ -185,6 +326,13 @@ public static class MainMenuScene
         barrier.baseBonusAttributes = new BaseBonusAttributeInfor { bonusShield = 100f };
         barrier.barrierLevelInfors = new BarrierLevelInfor[0];
         barrier.displaySpritesList = Sprites("Barrier");
+        BarrierUpgrader stone = Make.Add<BarrierUpgrader>("BarrierStone", equipments.transform);
+        stone.title = "STONE BARRIER";
+        stone.type = BONUS_ATTRIBUTE_TYPE.BARRIER_STONE;
+        stone.baseBonusAttributes = new BaseBonusAttributeInfor { bonusShield = 200f };
+        stone.barrierLevelInfors = new BarrierLevelInfor[0];
+        stone.displaySpritesList = Sprites("BarrierStone");
+        stone.costToUnlock.gold = 1000;
 
         FlashLightUpgrader flashLight = Make.Add<FlashLightUpgrader>("FlashLight", equipments.transform);
         flashLight.title = "FLASH LIGHT";
