@@ -19,7 +19,7 @@ public static class Phone
     {
         foreach (Button button in Object.FindObjectsOfType<Button>())
         {
-            if (button.name == name && button.IsInteractable())
+            if (button.name == name && button.isActiveAndEnabled && button.IsInteractable())
             {
                 try
                 {
