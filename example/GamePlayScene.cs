@@ -1,5 +1,7 @@
 // The GamePlay scene: a level. The level controller holds the design of every stage and level (a background per
-// stage, a wave per level) and loads the one the equip menu passed on; the game-play menu the wave reports to.
+// stage, a wave per level) and loads the one the equip menu passed on; the game-play menu the wave reports to, with
+// the gun buttons and grenade slots; the player who arms himself with what the equip menu built, and the level's
+// manager who puts the guns in his hands; the camera and the ads the manager reads at load.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,14 +18,17 @@ public static class GamePlayScene
     // From level 0 on, the intro level of a first run, which the Tutorial scene plays, is there too.
     public static void Build(int firstLevel)
     {
-        Make.Add<Finder>("Finder");
+        Finder finder = Make.Add<Finder>("Finder");
         MenuManager menus = Make.Canvas<MenuManager>("Menus");
         GamePlayMenu menu = Make.Ui<GamePlayMenu>("GamePlayMenu", menus.transform);
         menu.uiBossHealthbar = Make.Ui<CanvasGroup>("BossHealthBar", menu.transform).gameObject.AddComponent<UIBossHealthBar>();
         menu.buttonUseMissile = Make.Button("ButtonUseMissile", menu.transform);
         menu.imageIconButtonUseMissile = Make.Ui<Image>("Icon", menu.buttonUseMissile.transform);
+        Gear(menu.transform);
 
         Transform prefabs = MainMenuScene.Prefabs();
+        menus.dialogPrefabs.Add(ReadyPrefab(prefabs));
+        Player(finder, prefabs);
         GameLevelController levels = Make.Add<GameLevelController>("GameLevelController");
         levels.stageDesigns = new StageDesign[LevelOfStages.Length];
         for (int stage = 1; stage <= LevelOfStages.Length; stage++)
@@ -42,5 +47,66 @@ public static class GamePlayScene
         }
 
         LoadingScene.Door("closed");
+    }
+
+    // A button per gun the player can carry and a slot per grenade, each shown only when there is one to hold.
+    static void Gear(Transform menu)
+    {
+        InGameWeaponList guns = Make.Ui<InGameWeaponList>("Weapons", menu);
+        guns.weaponButtons = new Button[3];
+        for (int i = 0; i < guns.weaponButtons.Length; i++)
+            guns.weaponButtons[i] = Make.Button("ButtonWeapon" + (i + 1), guns.transform);
+        InGameItemList items = Make.Ui<InGameItemList>("Grenades", menu);
+        items.itemSlots = new InGameItemSlot[2];
+        for (int i = 0; i < items.itemSlots.Length; i++)
+        {
+            InGameItemSlot slot = Make.Ui<InGameItemSlot>("GrenadeSlot" + (i + 1), items.transform);
+            slot.icon = Make.Ui<Image>("Icon", slot.transform);
+            slot.recuperateCover = Make.Ui<Image>("Cover", slot.transform);
+            items.itemSlots[i] = slot;
+        }
+    }
+
+    // The player (the pivot that turns, the gun in hand on it, the barrier), the manager, the camera and the ads.
+    static void Player(Finder finder, Transform prefabs)
+    {
+        Camera camera = Make.Add<Camera>("Main Camera");
+        camera.gameObject.tag = "MainCamera";
+        camera.gameObject.AddComponent<Kino.AnalogGlitch>();
+        camera.gameObject.AddComponent<BWEffect>();
+        finder.adsController = Make.Add<AdsController>("Ads");
+        finder.adsController.admobAds = finder.adsController.gameObject.AddComponent<AdmobAds>();
+        finder.adsController.unityAds = finder.adsController.gameObject.AddComponent<UnityAds>();
+        finder.adsController.testAds = finder.adsController.gameObject.AddComponent<TestAds>();
+        AdsTest testAd = Make.Canvas<AdsTest>("TestAd");
+        testAd.transform.SetParent(prefabs, false);
+        testAd.ads = Make.Ui<Image>("Ad", testAd.transform);
+        testAd.btnShow = Make.Button("ButtonShowAd", testAd.transform);
+        testAd.btnQuit = Make.Button("ButtonQuitAd", testAd.transform);
+        testAd.btnFinish = Make.Button("ButtonFinishAd", testAd.transform);
+        testAd.btnFailToLoad = Make.Button("ButtonFailAd", testAd.transform);
+        finder.adsController.testAds.PeldaTro = testAd.gameObject;
+        finder.TutorialManager = Make.Add<TutorialManager>("TutorialManager");
+        finder.TutorialManager.tutChains = new TutChain[0];
+
+        PlayerController player = Make.Add<Animator>("Player").gameObject.AddComponent<PlayerController>();
+        Transform pivot = Make.Add<Transform>("Pivot", player.transform);
+        player.playerBarrier = Make.Add<PlayerBarrier>("Barrier", player.transform);
+        finder.playerController = player;
+        finder.gamePlayerManager = Make.Add<GamePlayManager>("GamePlayManager");
+        finder.gamePlayerManager.gunPosition = Make.Add<Transform>("Gun", pivot);
+    }
+
+    // The count-down before the level starts: three numbers, then the "go" it plays, each with its sound.
+    static NotificationReadyGame ReadyPrefab(Transform prefabs)
+    {
+        NotificationReadyGame ready = Make.Ui<CanvasGroup>("NotificationReady", prefabs).gameObject.AddComponent<NotificationReadyGame>();
+        ready.gameObject.AddComponent<Animator>();
+        ready.imageTextNotification = Make.Ui<Image>("Number", ready.transform);
+        ready.imageTextNumbers = new[] { new Sprite { name = "1" }, new Sprite { name = "2" }, new Sprite { name = "3" } };
+        ready.readySounds = new AudioClipExtend[4];
+        for (int i = 0; i < ready.readySounds.Length; i++)
+            ready.readySounds[i] = new AudioClipExtend { clip = new AudioClip("Ready" + i) };
+        return ready;
     }
 }

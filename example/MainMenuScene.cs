@@ -128,7 +128,8 @@ public static class MainMenuScene
         return menu;
     }
 
-    // The shop part of the equip menu: a tab per kind, each with its list and the detail of the chosen piece.
+    // The shop part of the equip menu: a tab per kind, each with its list and the detail of the chosen piece (a
+    // weapon's with its equip button and special skills).
     static void Shop(EquipMenu menu)
     {
         RectTransform weapons = Make.Ui<RectTransform>("Weapons", menu.transform);
@@ -141,6 +142,11 @@ public static class MainMenuScene
         Button equip = Make.Button("ButtonWeaponEquip", menu.weaponDetailPanel.transform);
         Make.Text("Text", equip.transform, "");
         Make.Field(menu.weaponDetailPanel, "btnEquip", equip);
+        WeaponSpecialSkillPanel skills = Make.Ui<WeaponSpecialSkillPanel>("SpecialSkills", menu.weaponDetailPanel.transform);
+        Make.Field(skills, "criticalHit", Make.Text("CriticalHit", skills.transform, "CRITICAL HIT").gameObject.AddComponent<WeaponSpecialSkillItem>());
+        Make.Field(skills, "multiEnemies", Make.Text("MultiEnemies", skills.transform, "MULTI ENEMIES").gameObject.AddComponent<WeaponSpecialSkillItem>());
+        Make.Field(skills, "radius", Make.Text("Radius", skills.transform, "RADIUS").gameObject.AddComponent<WeaponSpecialSkillItem>());
+        Make.Field(menu.weaponDetailPanel, "weaponSpecialSkillPanel", skills);
         Make.Field(menu, "itemListPanel", ShopList<ListShopItemController>("GrenadeList", "_listItem", "Grenade", grenades));
         Make.Field(menu, "itemDetailPanel", ShopDetail<ItemShopDetail>("GrenadeDetail", "Grenade", grenades));
         Make.Field(menu, "powerUpListPanel", ShopList<ListShopPowerUpController>("PowerUpList", "_listItem", "PowerUp", powerUps));
@@ -259,7 +265,7 @@ public static class MainMenuScene
         for (int i = 0; i < count; i++)
         {
             EquipSlot slot = Make.Ui<Image>(name + (i + 1), menu).gameObject.AddComponent<EquipSlot>();
-            slot.icon = Make.Button("Icon", slot.transform).image;
+            slot.icon = Make.Button("Button" + name + (i + 1), slot.transform).image;
             slot.message = Make.Text("Message", slot.transform, "");
             slots[i] = slot;
         }
@@ -283,6 +289,8 @@ public static class MainMenuScene
         equipments.AddComponent<EquipmentsStore>();
         PlayerEquipmentsManager manager = equipments.AddComponent<PlayerEquipmentsManager>();
         manager.normalGrenadePrefab = Make.Add<GrenadeNormal>("NormalGrenade", prefabs).gameObject;
+        manager.fireGrenadePrefab = Make.Add<GrenadeMolotov>("FireGrenade", prefabs).gameObject;
+        manager.iceGrenadePrefab = Make.Add<GrenadeFreeze>("IceGrenade", prefabs).gameObject;
 
         M4A1Upgrader m4a1 = Make.Add<M4A1Upgrader>("M4A1", equipments.transform);
         m4a1.title = "M4A1";
@@ -297,6 +305,13 @@ public static class MainMenuScene
         ak47.weaponPrefab = Make.Add<BaseWeapon>("AK47", prefabs).gameObject;
         ak47.costToUnlock.gold = 1500;
         ak47.baseCost.gold = 2000;
+        MiniGunUpgrader miniGun = Make.Add<MiniGunUpgrader>("MiniGun", equipments.transform);
+        miniGun.title = "MINIGUN";
+        miniGun.type = WEAPON_TYPE.MINIGUN;
+        miniGun.displaySpritesList = Sprites("MiniGun");
+        miniGun.weaponPrefab = Make.Add<BaseWeapon>("MiniGun", prefabs).gameObject;
+        miniGun.costToUnlock.gold = 8000;
+        miniGun.isMultiEnemiesAbility = true;
 
         NormalGrenadeUpgrader normal = Make.Add<NormalGrenadeUpgrader>("NormalGrenade", equipments.transform);
         normal.title = "GRENADE";
@@ -324,13 +339,13 @@ public static class MainMenuScene
         barrier.title = "BARRIER";
         barrier.type = BONUS_ATTRIBUTE_TYPE.BARRIER_DEFAULT;
         barrier.baseBonusAttributes = new BaseBonusAttributeInfor { bonusShield = 100f };
-        barrier.barrierLevelInfors = new BarrierLevelInfor[0];
+        barrier.barrierLevelInfors = new[] { new BarrierLevelInfor { barrierPrefab = Barrier("BarrierDefault") } };
         barrier.displaySpritesList = Sprites("Barrier");
         BarrierUpgrader stone = Make.Add<BarrierUpgrader>("BarrierStone", equipments.transform);
         stone.title = "STONE BARRIER";
         stone.type = BONUS_ATTRIBUTE_TYPE.BARRIER_STONE;
         stone.baseBonusAttributes = new BaseBonusAttributeInfor { bonusShield = 200f };
-        stone.barrierLevelInfors = new BarrierLevelInfor[0];
+        stone.barrierLevelInfors = new[] { new BarrierLevelInfor { barrierPrefab = Barrier("BarrierStone") } };
         stone.displaySpritesList = Sprites("BarrierStone");
         stone.costToUnlock.gold = 1000;
 
@@ -338,6 +353,25 @@ public static class MainMenuScene
         flashLight.title = "FLASH LIGHT";
         flashLight.type = BONUS_ATTRIBUTE_TYPE.FLASH_LIGHT;
         flashLight.displaySpritesList = new DisplaySprites[0];
+    }
+
+    // The barrier the player wears in a level is an asset, not a scene object: it lives on across scenes under an
+    // inactive root, made once per run.
+    static Transform assets;
+
+    static GameObject Barrier(string name)
+    {
+        if (assets == null)
+        {
+            assets = Prefabs();
+            Object.DontDestroyOnLoad(assets.gameObject);
+        }
+        Transform asset = assets.Find(name);
+        if (asset != null)
+            return asset.gameObject;
+        SpriteRenderer barrier = Make.Add<SpriteRenderer>(name, assets);
+        barrier.gameObject.AddComponent<Animator>();
+        return barrier.gameObject;
     }
 
     static DisplaySprites[] Sprites(string name)
