@@ -25,6 +25,7 @@ public static class MainMenuScene
         menus.dialogPrefabs.Add(UpgradeDialogPrefab(prefabs));
         menus.dialogPrefabs.Add(DialogMenuPrefab(prefabs));
         menus.dialogPrefabs.Add(PurchaseDialogPrefab(prefabs));
+        SettingsPrefabs.Add(menus, prefabs);
         Spawner();
         Equipments(prefabs);
 

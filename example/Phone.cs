@@ -42,6 +42,13 @@ public static class Phone
         EasyTouch.Touch(new Vector2(x, y), 0.1f);
     }
 
+    // The back key (Android sends Escape): pressed, then two frames go by, the one it is down in and the one it is up in.
+    public static void Back()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Run(2f / 60f);
+    }
+
     // The active scene, then every active object as a tree with its button mark and text.
     public static string Screen()
     {

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    const string Usage = "steps: scene NAME | run SECONDS | click NAME | tap X Y | screen";
+    const string Usage = "steps: scene NAME | run SECONDS | click NAME | tap X Y | back | screen";
 
     public static int Main(string[] args)
     {
@@ -19,7 +19,7 @@ public static class Program
         for (int i = 0; i < args.Length; i++)
         {
             string step = args[i];
-            int count = step == "tap" ? 2 : step == "screen" ? 0 : 1;
+            int count = step == "tap" ? 2 : step == "screen" || step == "back" ? 0 : 1;
             if (i + count >= args.Length)
             {
                 Console.Error.WriteLine(Usage);
@@ -40,6 +40,9 @@ public static class Program
                 case "tap":
                     Phone.Tap(Number(args[i + 1]), Number(args[i + 2]));
                     break;
+                case "back":
+                    Phone.Back();
+                    break;
                 case "screen":
                     Console.Write(Phone.Screen());
                     break;
@@ -48,6 +51,13 @@ public static class Program
                     return 1;
             }
             i += count;
+
+            // The game quit itself (it saved the PlayerPrefs as it went): the phone closes it.
+            if (Application.quitRequested)
+            {
+                Console.WriteLine("quit");
+                return 0;
+            }
         }
 
         // The game quits: PlayerPrefs are written, the next run plays on from here.

@@ -11,6 +11,7 @@ public class SettingMenu : Dialog<SettingMenu>
 	[Header("Buttons")]
 	public Button buttonBack;        // Back to main menu.
 	public Button buttonRestoreIAP;  // Restore IAP.
+	public Button buttonCredits;     // Show credits.
 
 	[Header("Sounds")]
 	public Switch musicSwitch;        // Play music or not.
@@ -28,6 +29,7 @@ public class SettingMenu : Dialog<SettingMenu>
 		musicSwitch.onValueChanged.AddListener(OnMusicToggle);
 		soundSwitch.onValueChanged.AddListener(OnSoundToggle);
 		buttonRestoreIAP.onClick.AddListener(OnClickButtonRestoreIAP);
+		buttonCredits.onClick.AddListener(() => CreditsMenu.Show());
 	}
 	
 	public static new void Show()
