@@ -1,6 +1,6 @@
 // The MainMenu scene: the main menu and its map under the menu manager, the stage, equip (and shop) and bank menu
-// prefabs, the upgrade and notice dialogs, the equipment the equip menu reads, the handler of what the last scene
-// passed on, the door.
+// prefabs, the upgrade and notice dialogs, the daily bonus, the equipment the equip menu reads, the handler of what
+// the last scene passed on, the door.
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,6 +17,8 @@ public static class MainMenuScene
         mainMenu.topBarMenu = TopBar(mainMenu.transform);
         Make.Field(mainMenu, "firstTimePurchasePanel", FirstTimePurchase(mainMenu.transform, "main_menu"));
         Make.Button("ButtonShop", mainMenu.transform, mainMenu.OnShopButtonClick);
+        DailyBonusPrefab.Button(mainMenu.transform);
+        DailyBonusPrefab.Finder();
 
         Transform prefabs = Prefabs();
         menus.menuPrefabs.Add(StageMenuPrefab(prefabs));
@@ -25,6 +27,7 @@ public static class MainMenuScene
         menus.dialogPrefabs.Add(UpgradeDialogPrefab(prefabs));
         menus.dialogPrefabs.Add(DialogMenuPrefab(prefabs));
         menus.dialogPrefabs.Add(PurchaseDialogPrefab(prefabs));
+        menus.dialogPrefabs.Add(DailyBonusPrefab.Build(prefabs));
         SettingsPrefabs.Add(menus, prefabs);
         Spawner();
         Equipments(prefabs);

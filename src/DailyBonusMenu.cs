@@ -294,6 +294,8 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
     }
 
     private void CheckClaimBonus() {
+        var days = tableLayoutGroup.GetComponentsInChildren<DailyBonusItem>();
+        for(int i=0;i<days.Length;i++) days[i].Checked(i < PlayerPrefsManager.GetInt("daily_bonus",0) - dayX + dayX % items.Length);
         var canClaim = CanClaim();
         if(canClaim) {
             btnDailyBonusClaim.interactable = true;

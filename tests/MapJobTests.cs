@@ -15,8 +15,10 @@ public class MapJobTests
         LevelManager.Instance.SaveLevelCompleted();
     }
 
+    // Today's daily bonus is taken, so it does not open over the map.
     static void OpenMainMenu()
     {
+        PlayerPrefsManager.SetString("daily_bonus_day", DateTime.Now.ToString("MMddyyyy"));
         SceneManager.LoadScene("Splash");
         Phone.Run(15);
     }
