@@ -1,6 +1,6 @@
-// The MainMenu scene: the main menu and its map under the menu manager, the stage, equip (and shop) and bank menu
-// prefabs, the upgrade and notice dialogs, the daily bonus, the equipment the equip menu reads, the handler of what
-// the last scene passed on, the door.
+// The MainMenu scene: the main menu and its map under the menu manager, the stage, equip (and shop) menu prefabs, the
+// bank and its first purchase offer (BankPrefabs), the upgrade and notice dialogs, the daily bonus, the equipment the
+// equip menu reads, the handler of what the last scene passed on, the door.
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,12 +23,11 @@ public static class MainMenuScene
         Transform prefabs = Prefabs();
         menus.menuPrefabs.Add(StageMenuPrefab(prefabs));
         menus.menuPrefabs.Add(EquipMenuPrefab(prefabs));
-        menus.menuPrefabs.Add(BankMenuPrefab(prefabs));
         menus.dialogPrefabs.Add(UpgradeDialogPrefab(prefabs));
         menus.dialogPrefabs.Add(DialogMenuPrefab(prefabs));
-        menus.dialogPrefabs.Add(PurchaseDialogPrefab(prefabs));
         menus.dialogPrefabs.Add(DailyBonusPrefab.Build(prefabs));
         SettingsPrefabs.Add(menus, prefabs);
+        BankPrefabs.Add(menus, prefabs);
         Spawner();
         Equipments(prefabs);
 
@@ -239,27 +238,6 @@ public static class MainMenuScene
         dialog.txtMessage = Make.Text("Message", dialog.transform, "");
         dialog.btnOK = Make.Button("ButtonOK", dialog.transform);
         dialog.btnClose = Make.Button("ButtonClose", dialog.transform);
-        return dialog;
-    }
-
-    // The bank, as far as the shop's way to it goes: its top bar, the free ruby button, no packs.
-    static BankMenu BankMenuPrefab(Transform prefabs)
-    {
-        BankMenu bank = Make.Ui<BankMenu>("BankMenu", prefabs);
-        bank.topBarMenu = TopBar(bank.transform);
-        bank.btnFreeRuby = Make.Button("ButtonFreeRuby", bank.transform);
-        bank.purchaseButtons = new IAPButton[0];
-        return bank;
-    }
-
-    // The first-purchase offer the bank opens until a first purchase.
-    static PurchaseDialog PurchaseDialogPrefab(Transform prefabs)
-    {
-        PurchaseDialog dialog = Make.Ui<PurchaseDialog>("PurchaseDialog", prefabs);
-        dialog.btnBuy = Make.Button("ButtonBuy", dialog.transform).gameObject.AddComponent<IAPButton>();
-        dialog.btnClose = Make.Button("ButtonClosePurchase", dialog.transform);
-        dialog.txtGolds = Make.Text("Golds", dialog.transform, "");
-        dialog.txtRuby = Make.Text("Ruby", dialog.transform, "");
         return dialog;
     }
 

@@ -1,9 +1,11 @@
-// The Splash scene (build index 0): the splash waits, then the door closes over it.
+// The Splash scene (build index 0): the splash waits, then the door closes over it; the remote settings live on
+// from here.
 public static class SplashScene
 {
     public static void Build()
     {
         Make.Add<OneTracker>("OneTracker");
+        Make.Add<RemoteSettingsConfig>("RemoteSettingsConfig");
         Make.Add<SplashController>("Splash");
         LoadingScene.Door(null);
     }

@@ -171,10 +171,12 @@ public class BankMenu : Menu<BankMenu>
 
     private void OnButtonClickHandler(IAPButton button)
     {
-        // This listener is added alongside whatever the IAPButton already does on click; it only
-        // reports the click.
+        // This listener is added alongside whatever the IAPButton already does on click; it reports
+        // the click and takes the purchase results back from the first-purchase dialog shown over the bank.
         button.GetComponent<Button>().onClick.AddListener(() =>
         {
+            InAppPurchaseManager.Instance.OnCompletedPurchasing = OnCompletedPurchasingHandler;
+            InAppPurchaseManager.Instance.OnFailedPurchasing = OnFailedPurchasingHandler;
             // The product can be null here. In that case the event carries only productId, and the
             // store details below are skipped.
             Product product = IAPButton.IAPButtonStoreManager.Instance.GetProduct(button.productId);
