@@ -1,7 +1,8 @@
 // The GamePlay scene: a level. The level controller holds the design of every stage and level (a background per
-// stage, a wave per level) and loads the one the equip menu passed on; the game-play menu the wave reports to, with
-// the gun buttons and grenade slots; the player who arms himself with what the equip menu built, and the level's
-// manager who puts the guns in his hands; the camera and the ads the manager reads at load.
+// stage, waves per level: stage 1 levels 1-3 with zombies, the others empty) and loads the one the equip menu passed
+// on; the game-play menu the wave reports to, with the gun buttons, grenade slots, reload button and HUD; the level's
+// end menus and drops (LevelPrefabs); the player who arms himself with what the equip menu built, and the level's
+// manager who puts the guns in his hands; the camera, the screen a tap fires on, and the ads the manager reads at load.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,16 +20,23 @@ public static class GamePlayScene
     public static void Build(int firstLevel)
     {
         Finder finder = Make.Add<Finder>("Finder");
+        Make.Add<RemoteSettingsConfig>("RemoteSettingsConfig");
         MenuManager menus = Make.Canvas<MenuManager>("Menus");
         GamePlayMenu menu = Make.Ui<GamePlayMenu>("GamePlayMenu", menus.transform);
         menu.uiBossHealthbar = Make.Ui<CanvasGroup>("BossHealthBar", menu.transform).gameObject.AddComponent<UIBossHealthBar>();
         menu.buttonUseMissile = Make.Button("ButtonUseMissile", menu.transform);
         menu.imageIconButtonUseMissile = Make.Ui<Image>("Icon", menu.buttonUseMissile.transform);
+        Make.Button("ButtonReload", menu.transform, menu.ReloadCurrentWeapon);
         Gear(menu.transform);
 
         Transform prefabs = MainMenuScene.Prefabs();
         menus.dialogPrefabs.Add(ReadyPrefab(prefabs));
+        LevelPrefabs.Menus(menus, prefabs);
         Player(finder, prefabs);
+        LevelPrefabs.Hud(finder, menu);
+        finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
+        LevelPrefabs.Drops(prefabs);
+        GameObject zombie = LevelPrefabs.Zombie(prefabs);
         GameLevelController levels = Make.Add<GameLevelController>("GameLevelController");
         levels.stageDesigns = new StageDesign[LevelOfStages.Length];
         for (int stage = 1; stage <= LevelOfStages.Length; stage++)
@@ -38,9 +46,7 @@ public static class GamePlayScene
             design.defaultBackground.transform.SetParent(prefabs, false);
             for (int level = firstLevel; level <= LevelOfStages[stage - 1]; level++)
             {
-                WaveRoot wave = Make.Add<WaveRoot>("WaveStage" + stage + "Level" + level, prefabs);
-                wave.levelId = level;
-                wave.waves = new GameObject[0];
+                WaveRoot wave = LevelPrefabs.Waves("WaveStage" + stage + "Level" + level, prefabs, stage, level, zombie);
                 design.levelDesigns[level - firstLevel] = new LevelDesign { index = level, enemyWave = wave.gameObject };
             }
             levels.stageDesigns[stage - 1] = design;
@@ -67,7 +73,8 @@ public static class GamePlayScene
         }
     }
 
-    // The player (the pivot that turns, the gun in hand on it, the barrier), the manager, the camera and the ads.
+    // The player (the pivot that turns, the gun in hand on it, the barrier), the manager with its revive values, the
+    // camera, the ads, the grenade marker, and the screen a tap picks with its edges.
     static void Player(Finder finder, Transform prefabs)
     {
         Camera camera = Make.Add<Camera>("Main Camera");
@@ -95,6 +102,17 @@ public static class GamePlayScene
         finder.playerController = player;
         finder.gamePlayerManager = Make.Add<GamePlayManager>("GamePlayManager");
         finder.gamePlayerManager.gunPosition = Make.Add<Transform>("Gun", pivot);
+        finder.gamePlayerManager.intervalRevivingClock = 5;
+        finder.gamePlayerManager.reviveRubys = 10;
+        finder.gamePlayerManager.bonusReviveHealth = 50f;
+        finder.gamePlayerManager.reviveAmmoClipPercent = 0.5f;
+        player.transform.position = new Vector3(0f, -4f, 0f);
+        GrenadeIndicator indicator = Make.Add<GrenadeIndicator>("GrenadeIndicator");
+        indicator.indicator = Make.Add<SpriteRenderer>("Circle", indicator.transform).gameObject;
+        indicator.indicator.SetActive(false);
+        // The screen behind the enemies, which a tap that fires picks.
+        Make.Add<BoxCollider2D>("ScreenTouch").size = new Vector2(18f, 10f);
+        LevelPrefabs.Bounds();
     }
 
     // The count-down before the level starts: three numbers, then the "go" it plays, each with its sound.

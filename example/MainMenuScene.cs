@@ -278,7 +278,9 @@ public static class MainMenuScene
         m4a1.title = "M4A1";
         m4a1.type = WEAPON_TYPE.M4A1;
         m4a1.displaySpritesList = Sprites("M4A1");
-        m4a1.weaponPrefab = Make.Add<BaseWeapon>("M4A1", prefabs).gameObject;
+        m4a1.weaponPrefab = LevelPrefabs.M4A1(prefabs);
+        m4a1.baseFirerate = 0.2f;
+        m4a1.baseAmmoInClip = 20;
         m4a1.baseCost.gold = 500;
         AK47Upgrader ak47 = Make.Add<AK47Upgrader>("AK47", equipments.transform);
         ak47.title = "AK47";

@@ -178,6 +178,13 @@ public class DroppingItemManager : InstanceManager<DroppingItemManager>
     void OnDestroy ()
     {   
         RemoveAllListeners ();
+
+        // The rules are kept for the whole run and listen again when their level is played again.
+        if (_dropItemLogics != null) {
+            foreach (var logic in _dropItemLogics) {
+                EventManager.Instance.RemoveListeners (logic);
+            }
+        }
     }
 
     void OnReviveSuccess (OnReviveSuccess eventParam)

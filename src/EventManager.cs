@@ -38,6 +38,13 @@ public class EventManager
         }
     }
 
+    // Removes every listener the owner added.
+    public void RemoveListeners(object owner)
+    {
+        foreach (var handlers in listeners.Values)
+            handlers.RemoveAll(handler => handler.Target == owner);
+    }
+
     public void TriggerEvent<T>(T evt) where T : IEventParameterBase
     {
         List<Delegate> handlers;

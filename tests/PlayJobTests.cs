@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Playing a level: stage 1 level 1 started from the map as a player starts it; the zombies come in waves down
+// their path, taps on them fire the gun and kill them, their gold is picked up, and the level ends won (saved
+// with its gold) or, when the player dies, with the revive offer and then game over.
+public class PlayJobTests
+{
+    // From the map: stage 1, level 1, start; then the count-down runs out and the first zombies walk in.
+    static void StartLevel()
+    {
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStage1"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonLevel1"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStartGame"));
+        Phone.Run(11);
+        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
+    }
+
+    static BaseEnemy[] Zombies()
+    {
+        return UnityEngine.Object.FindObjectsOfType<BaseEnemy>();
+    }
+
+    // Taps the lowest zombie until none is left or the time is up.
+    static void TapZombies(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += 0.3f)
+        {
+            BaseEnemy zombie = Zombies().OrderBy(z => z.transform.position.y).FirstOrDefault();
+            if (zombie != null)
+            {
+                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
+                Phone.Tap(screen.x, screen.y);
+            }
+            Phone.Run(0.3f);
+        }
+    }
+
+    static bool Shown<T>() where T : Menu<T>
+    {
+        return Menu<T>.Instance != null && Menu<T>.Instance.gameObject.activeInHierarchy;
+    }
+
+    [Fact]
+    public void TappingTheZombiesWinsTheLevelAndSavesItWithTheGoldPickedUp()
+    {
+        Game.Fresh();
+        StartLevel();
+        int killed = 0;
+        EventManager.Instance.AddListener<OnEnemyDead>(e => killed++);
+
+        TapZombies(25);
+        Phone.Run(8);
+
+        Assert.Equal(7, killed);
+        Assert.True(Shown<VictoryMenu>());
+        Assert.Equal(1, PlayerPrefsManager.GetCompletedLevel());
+        int stars = PlayerPrefsManager.GetInt("level_record_1_1_stars");
+        Assert.InRange(stars, 1, 3);
+        int picked = int.Parse(Menu<GamePlayMenu>.Instance.goldText.text);
+        Assert.True(picked >= 100);
+        Assert.Equal(picked + stars * 200, MoneySystem.Instance.GetCurrentGolds());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void APlayerWhoDoesNotFireDiesIsOfferedARevivalAndOnBackGetsGameOverWithTheLevelStillOpen()
+    {
+        Game.Fresh();
+        StartLevel();
+
+        Phone.Run(25);
+        Assert.True(Shown<ReviveMenu>());
+        Assert.Equal(0f, Time.timeScale);
+        Phone.Back();
+        Phone.Run(4);
+
+        Assert.True(Shown<GameOverMenu>());
+        Assert.Equal(0, PlayerPrefsManager.GetCompletedLevel());
+        Assert.Equal(0, MoneySystem.Instance.GetCurrentGolds());
+        Assert.True(Phone.Click("ButtonMenu"));
+        Phone.Run(10);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void RubiesBuyTheRevivalWhichGivesBackHealthAndAmmoAndPlayGoesOn()
+    {
+        Game.Fresh();
+        MoneySystem.Instance.AddRubys(10);
+        StartLevel();
+        Phone.Run(25);
+        PlayerController player = Finder.Instance.playerController;
+        int clips = player.activeGun.RestClip;
+
+        Assert.True(Phone.Click("ButtonReviveRuby"));
+        Phone.Run(3);
+
+        Assert.False(Shown<ReviveMenu>());
+        Assert.Equal(0, MoneySystem.Instance.GetCurrentRubys());
+        Assert.Equal(50f, player.Health);
+        Assert.True(player.activeGun.RestClip > clips);
+        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TapsDuringTheCountDownDoNotFire()
+    {
+        Game.Fresh();
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(1);
+        Phone.Click("ButtonStage1");
+        Phone.Run(1);
+        Phone.Click("ButtonLevel1");
+        Phone.Run(1);
+        Phone.Click("ButtonStartGame");
+        Phone.Run(4);
+        int shots = 0;
+        EventManager.Instance.AddListener<OnWeaponAttack>(e => shots++);
+
+        Phone.Tap(960, 700);
+        Phone.Run(1);
+        Assert.Equal(0, shots);
+
+        Phone.Run(6);
+        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
+        Phone.Tap(960, 700);
+        Phone.Run(1);
+        Assert.Equal(1, shots);
+    }
+
+    [Fact]
+    public void TheReloadButtonFillsAPartSpentClipAfterTheReloadTime()
+    {
+        Game.Fresh();
+        StartLevel();
+        BaseWeapon gun = Finder.Instance.playerController.activeGun;
+        Phone.Tap(960, 700);
+        Phone.Run(0.5f);
+        Phone.Tap(960, 700);
+        Phone.Run(0.5f);
+        Assert.Equal(gun.ammoInClip - 2, gun.CurrentAmmoInClip);
+
+        Assert.True(Phone.Click("ButtonReload"));
+        Phone.Run(0.5f);
+        Assert.Equal(gun.ammoInClip - 2, gun.CurrentAmmoInClip);
+        Phone.Run(0.6f);
+        Assert.Equal(gun.ammoInClip, gun.CurrentAmmoInClip);
+    }
+
+    [Fact]
+    public void TheDropRulesOfALevelStopListeningWhenTheLevelIsLeft()
+    {
+        Game.Fresh();
+        StartLevel();
+        Assert.NotEqual(0, DropRuleListeners());
+
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(1);
+        Assert.Equal(0, DropRuleListeners());
+    }
+
+    static int DropRuleListeners()
+    {
+        FieldInfo field = typeof(EventManager).GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic);
+        return ((Dictionary<Type, List<Delegate>>)field.GetValue(EventManager.Instance)).Values.Sum(handlers => handlers.Count(h => h.Target is DropItemLogicBase));
+    }
+}
