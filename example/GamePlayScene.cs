@@ -81,18 +81,7 @@ public static class GamePlayScene
         camera.gameObject.tag = "MainCamera";
         camera.gameObject.AddComponent<Kino.AnalogGlitch>();
         camera.gameObject.AddComponent<BWEffect>();
-        finder.adsController = Make.Add<AdsController>("Ads");
-        finder.adsController.admobAds = finder.adsController.gameObject.AddComponent<AdmobAds>();
-        finder.adsController.unityAds = finder.adsController.gameObject.AddComponent<UnityAds>();
-        finder.adsController.testAds = finder.adsController.gameObject.AddComponent<TestAds>();
-        AdsTest testAd = Make.Canvas<AdsTest>("TestAd");
-        testAd.transform.SetParent(prefabs, false);
-        testAd.ads = Make.Ui<Image>("Ad", testAd.transform);
-        testAd.btnShow = Make.Button("ButtonShowAd", testAd.transform);
-        testAd.btnQuit = Make.Button("ButtonQuitAd", testAd.transform);
-        testAd.btnFinish = Make.Button("ButtonFinishAd", testAd.transform);
-        testAd.btnFailToLoad = Make.Button("ButtonFailAd", testAd.transform);
-        finder.adsController.testAds.PeldaTro = testAd.gameObject;
+        finder.adsController = CinemaPrefabs.Ads(prefabs);
         finder.TutorialManager = Make.Add<TutorialManager>("TutorialManager");
         finder.TutorialManager.tutChains = new TutChain[0];
 

@@ -28,6 +28,7 @@ public static class MainMenuScene
         menus.dialogPrefabs.Add(DailyBonusPrefab.Build(prefabs));
         SettingsPrefabs.Add(menus, prefabs);
         BankPrefabs.Add(menus, prefabs);
+        CinemaPrefabs.Add(mainMenu, menus, prefabs);
         Spawner();
         Equipments(prefabs);
 

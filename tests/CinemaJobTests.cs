@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class CinemaJobTests
+{
+    static string Today
+    {
+        get { return "cinema_" + DateTime.Now.ToString("MMddyyyy"); }
+    }
+
+    // The game started as the phone starts it, on a save past the tutorial whose daily bonus is taken today.
+    static void OpenMainMenu()
+    {
+        PlayerPrefsManager.SetCompletedLevel(2);
+        PlayerPrefsManager.SetString("daily_bonus_day", DateTime.Now.ToString("MMddyyyy"));
+        SceneManager.LoadScene("Splash");
+        Phone.Run(15);
+    }
+
+    static string Clock()
+    {
+        TextMeshProUGUI clock = UnityEngine.Object.FindObjectOfType<AreaCinema>().clockText;
+        return clock.gameObject.activeSelf ? clock.text : null;
+    }
+
+    static void Watch()
+    {
+        Assert.True(Phone.Click("AreaCinema"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonOK"));
+        Phone.Run(2);
+    }
+
+    [Fact]
+    public void WatchingTheCinemaFromTheMapPaysTheGoldRecordsTheViewAndStartsTheCountdown()
+    {
+        Game.Fresh();
+        OpenMainMenu();
+
+        Watch();
+
+        Assert.Equal(2500, MoneySystem.Instance.GetCurrentGolds());
+        Assert.Equal(1, PlayerPrefsManager.GetInt(Today, 0));
+        Assert.Equal("CONGRATS", DialogMenu.Instance.txtTitle.text);
+        Assert.StartsWith("00:05:", Clock());
+        Assert.False(Phone.Click("AreaCinema"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void WhenTheCooldownHasRunOutTheCountdownEndsAndTheAreaOpensAgain()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetFloat("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017() - 100);
+        OpenMainMenu();
+        Assert.False(Phone.Click("AreaCinema"));
+        Assert.StartsWith("00:0", Clock());
+
+        PlayerPrefsManager.SetFloat("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017() - 1000);
+        Phone.Run(2);
+
+        Assert.Null(Clock());
+        Watch();
+        Assert.Equal(2500, MoneySystem.Instance.GetCurrentGolds());
+    }
+
+    [Fact]
+    public void AtTheDailyLimitTheAreaIsClosedAndATapOnlyShowsTheRunOutNotice()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetInt(Today, 3);
+        OpenMainMenu();
+        Assert.Equal("CLOSED", Clock());
+
+        Assert.True(Phone.Click("AreaCinema"));
+        Phone.Run(1);
+        Assert.Contains("run out of tickets", DialogMenu.Instance.txtMessage.text);
+        Assert.True(Phone.Click("ButtonOK"));
+        Phone.Run(2);
+
+        Assert.Equal(3, PlayerPrefsManager.GetInt(Today, 0));
+        Assert.Equal(0, MoneySystem.Instance.GetCurrentGolds());
+        Assert.Equal("CLOSED", Clock());
+    }
+
+    [Fact]
+    public void ACinemaAdNoNetworkHasLoadedPaysNothingAndShowsTheRunOutNotice()
+    {
+        Game.Fresh();
+        string settings = Path.Combine(Path.GetTempPath(), "cinema_remote_settings.json");
+        File.WriteAllText(settings, "{ \"unity_ads_enable\": 0, \"admob_enable\": 1 }");
+        Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", settings);
+        try
+        {
+            OpenMainMenu();
+            Cinema.Show();
+            Phone.Run(1);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", null);
+        }
+
+        Assert.Equal("NOTICE", DialogMenu.Instance.txtTitle.text);
+        Assert.Contains("run out of tickets", DialogMenu.Instance.txtMessage.text);
+        Assert.Equal(0, MoneySystem.Instance.GetCurrentGolds());
+    }
+}
