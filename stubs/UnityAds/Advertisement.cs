@@ -12,7 +12,7 @@ namespace UnityEngine.Advertisements
         public static void Initialize(string gameId)
         {
             UnityAdsRunner runner = UnityAdsRunner.Get();
-            runner.NextFrame(() => runner.initialized = true);
+            UnityAdsRunner.NextFrame(() => runner.initialized = true);
         }
 
         public static bool IsReady(string placementId)
@@ -24,7 +24,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             ShowResult result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
-            UnityAdsRunner.Get().NextFrame(() =>
+            UnityAdsRunner.NextFrame(() =>
             {
                 if (showOptions != null && showOptions.resultCallback != null)
                 {

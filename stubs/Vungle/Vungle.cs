@@ -15,7 +15,7 @@ public static class Vungle
     public static void init(string appId, string[] placements)
     {
         VungleRunner runner = VungleRunner.Get();
-        runner.NextFrame(() =>
+        VungleRunner.NextFrame(() =>
         {
             runner.placements = new HashSet<string>(placements);
             if (onInitializeEvent != null) onInitializeEvent();
@@ -30,7 +30,7 @@ public static class Vungle
 
     public static void loadAd(string placementID)
     {
-        VungleRunner.Get().NextFrame(() =>
+        VungleRunner.NextFrame(() =>
         {
             if (adPlayableEvent != null) adPlayableEvent(placementID, isAdvertAvailable(placementID));
         });
@@ -39,12 +39,11 @@ public static class Vungle
     public static void playAd(string placementID)
     {
         if (!isAdvertAvailable(placementID)) return;
-        VungleRunner runner = VungleRunner.Get();
-        runner.NextFrame(() =>
+        VungleRunner.NextFrame(() =>
         {
             float started = Time.unscaledTime;
             if (onAdStartedEvent != null) onAdStartedEvent(placementID);
-            runner.NextFrame(() =>
+            VungleRunner.NextFrame(() =>
             {
                 var args = new AdFinishedEventArgs
                 {
