@@ -1,8 +1,9 @@
 // The GamePlay scene: a level. The level controller holds the design of every stage and level (a background per
 // stage, waves per level: stage 1 levels 1-3 with zombies, the others empty) and loads the one the equip menu passed
-// on; the game-play menu the wave reports to, with the gun buttons, grenade slots, reload button and HUD; the level's
-// end menus and drops (LevelPrefabs); the player who arms himself with what the equip menu built, and the level's
-// manager who puts the guns in his hands; the camera, the screen a tap fires on, and the ads the manager reads at load.
+// on; the game-play menu the wave reports to, with the gun buttons, grenade slots, reload button, HUD, gauntlet
+// button and quest notification (QuestPrefabs); the level's end menus and drops (LevelPrefabs); the player who arms
+// himself with what the equip menu built, and the level's manager who puts the guns in his hands; the camera, the
+// screen a tap fires on, and the ads the manager reads at load.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,6 +29,7 @@ public static class GamePlayScene
         menu.imageIconButtonUseMissile = Make.Ui<Image>("Icon", menu.buttonUseMissile.transform);
         Make.Button("ButtonReload", menu.transform, menu.ReloadCurrentWeapon);
         Gear(menu.transform);
+        QuestPrefabs.GamePlay(menu.transform);
 
         Transform prefabs = MainMenuScene.Prefabs();
         menus.dialogPrefabs.Add(ReadyPrefab(prefabs));

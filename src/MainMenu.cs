@@ -53,7 +53,7 @@ public class MainMenu : SimpleMenu<MainMenu>
             return;
 
         int count = GameQuestManager.Instance.GetCompletedQuestCount();
-        TextMeshProUGUI countTxt = questNotification.GetComponentInChildren<TextMeshProUGUI>();
+        TextMeshProUGUI countTxt = questNotification.GetComponentInChildren<TextMeshProUGUI>(true);
 
         if (countTxt != null)
             countTxt.text = count.ToString();

@@ -1,0 +1,67 @@
+// The quests and the infinity gauntlet: the main menu's quest button with its badge of finished quests, the quest
+// menu with its list, item template and reward popup; in a level the gauntlet use button and the quest notification.
+// The two managers (GameQuestManager, InfinityGauntletManager) are made by their Instance when first asked for.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class QuestPrefabs
+{
+    public static void Add(MainMenu mainMenu, MenuManager menus, Transform prefabs)
+    {
+        Button button = Make.Button("ButtonQuest", mainMenu.transform, mainMenu.OnQuestButtonClick);
+        mainMenu.questNotification = Make.Ui<Image>("QuestNotification", button.transform).gameObject;
+        Make.Text("Count", mainMenu.questNotification.transform, "");
+        menus.menuPrefabs.Add(Menu(prefabs));
+    }
+
+    // The quest menu: top bar, the list made from the item template, the empty text and the reward popup.
+    static QuestMenu Menu(Transform prefabs)
+    {
+        QuestMenu menu = Make.Ui<QuestMenu>("QuestMenu", prefabs);
+        menu.topBarMenu = MainMenuScene.TopBar(menu.transform);
+        menu.textEmpty = Make.Text("TextEmpty", menu.transform, "NO QUEST").gameObject;
+        QuestRewardPopup popup = Make.Ui<QuestRewardPopup>("RewardPopup", menu.transform);
+        popup.gameObject.SetActive(false);
+        popup.goldReward = Make.Ui<RectTransform>("Gold", popup.transform).gameObject;
+        popup.txtGold = Make.Text("Text", popup.goldReward.transform, "");
+        popup.rubyReward = Make.Ui<RectTransform>("Ruby", popup.transform).gameObject;
+        popup.txtRuby = Make.Text("Text", popup.rubyReward.transform, "");
+        popup.buttonClose = Make.Button("ButtonClose", popup.transform);
+        menu.rewardPopup = popup;
+        Make.Field(menu, "_list", Make.Ui<AddComponent.List>("List", menu.transform));
+
+        ListQuestItem item = Make.Ui<ListQuestItem>("QuestItem", menu.transform);
+        item.gameObject.SetActive(false);
+        Make.Field(item, "_title", Make.Text("Title", item.transform, ""));
+        Button claim = Make.Button("ButtonClaim", item.transform);
+        Make.Text("Text", claim.transform, "CLAIM");
+        Make.Field(item, "_claim", claim);
+        Make.Field(item, "_completed", Make.Text("Completed", item.transform, ""));
+        Make.Field(item, "_progress", Make.Ui<Slider>("Progress", item.transform));
+        item.textNumber = Make.Text("Number", item.transform, "");
+        item.rewardPanel = Make.Ui<RectTransform>("Rewards", item.transform).gameObject;
+        item.goldReward = Make.Ui<RectTransform>("Gold", item.rewardPanel.transform).gameObject;
+        Make.Text("Text", item.goldReward.transform, "");
+        item.rubyReward = Make.Ui<RectTransform>("Ruby", item.rewardPanel.transform).gameObject;
+        Make.Text("Text", item.rubyReward.transform, "");
+        item.icon = Make.Ui<Image>("Icon", item.transform);
+        Make.Field(menu, "_listItem", item);
+        return menu;
+    }
+
+    // In a level: the gauntlet button with its uses left, and the notification of a quest reaching its target.
+    public static void GamePlay(Transform menu)
+    {
+        Button gauntlet = Make.Button("ButtonUseGauntlet", menu);
+        gauntlet.gameObject.SetActive(false);
+        gauntlet.gameObject.AddComponent<ButtonUseGauntlet>().textTimeUseLefts = Make.Text("Text", gauntlet.transform, "");
+        gauntlet.gameObject.SetActive(true);
+
+        QuestNotificationAnimationController notification = Make.Ui<QuestNotificationAnimationController>("QuestNotification", menu);
+        notification.imageRoundCircle = Make.Ui<Image>("Circle", notification.transform);
+        notification.animatorIcon = Make.Ui<Image>("Icon", notification.transform).gameObject.AddComponent<Animator>();
+        notification.animatorLighting = Make.Ui<Image>("Lighting", notification.transform).gameObject.AddComponent<Animator>();
+        notification.textDescriptionGroup = Make.Ui<CanvasGroup>("Description", notification.transform);
+        notification.textDescription = Make.Text("Text", notification.textDescriptionGroup.transform, "");
+    }
+}
