@@ -34,6 +34,7 @@ public static class GamePlayScene
         Transform prefabs = MainMenuScene.Prefabs();
         menus.dialogPrefabs.Add(ReadyPrefab(prefabs));
         LevelPrefabs.Menus(menus, prefabs);
+        PausePrefabs.Build(menus, menu, prefabs);
         Player(finder, prefabs);
         LevelPrefabs.Hud(finder, menu);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
@@ -68,9 +69,13 @@ public static class GamePlayScene
         items.itemSlots = new InGameItemSlot[2];
         for (int i = 0; i < items.itemSlots.Length; i++)
         {
-            InGameItemSlot slot = Make.Ui<InGameItemSlot>("GrenadeSlot" + (i + 1), items.transform);
+            // The slot's own image takes the finger (bottom right of the screen); its icon and cover let it through.
+            InGameItemSlot slot = Make.Ui<Image>("GrenadeSlot" + (i + 1), items.transform).gameObject.AddComponent<InGameItemSlot>();
+            slot.transform.localPosition = new Vector3(840f, -380f + 140f * i, 0f);
             slot.icon = Make.Ui<Image>("Icon", slot.transform);
+            slot.icon.raycastTarget = false;
             slot.recuperateCover = Make.Ui<Image>("Cover", slot.transform);
+            slot.recuperateCover.raycastTarget = false;
             items.itemSlots[i] = slot;
         }
     }

@@ -196,7 +196,7 @@ public static class LevelPrefabs
         victory.btnRetry = Make.Button("ButtonRetry", victory.transform);
         victory.btnMenu = Make.Button("ButtonMenu", victory.transform);
         victory.btnX2Coin = Make.Button("ButtonX2Coin", victory.transform);
-        victory.targetRetrySceneName = "GamePlay";
+        victory.targetRetrySceneName = "MainMenu";
         victory.targetMenuSceneName = "MainMenu";
         victory.txtScore = Counter("Score", victory.transform);
         victory.txtGold = Counter("Gold", victory.transform);
@@ -227,7 +227,7 @@ public static class LevelPrefabs
         GameOverMenu over = Make.Ui<GameOverMenu>("GameOverMenu", prefabs);
         over.btnRetry = Make.Button("ButtonRetry", over.transform);
         over.btnMenu = Make.Button("ButtonMenu", over.transform);
-        over.targetRetrySceneName = "GamePlay";
+        over.targetRetrySceneName = "MainMenu";
         over.targetMenuSceneName = "MainMenu";
         over.txtScore = Counter("Score", over.transform);
         over.txtGold = Counter("Gold", over.transform);

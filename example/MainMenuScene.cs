@@ -272,9 +272,9 @@ public static class MainMenuScene
         GameObject equipments = new GameObject("Equipments");
         equipments.AddComponent<EquipmentsStore>();
         PlayerEquipmentsManager manager = equipments.AddComponent<PlayerEquipmentsManager>();
-        manager.normalGrenadePrefab = Make.Add<GrenadeNormal>("NormalGrenade", prefabs).gameObject;
-        manager.fireGrenadePrefab = Make.Add<GrenadeMolotov>("FireGrenade", prefabs).gameObject;
-        manager.iceGrenadePrefab = Make.Add<GrenadeFreeze>("IceGrenade", prefabs).gameObject;
+        manager.normalGrenadePrefab = Grenade<GrenadeNormal>("NormalGrenade", prefabs);
+        manager.fireGrenadePrefab = Grenade<GrenadeMolotov>("FireGrenade", prefabs);
+        manager.iceGrenadePrefab = Grenade<GrenadeFreeze>("IceGrenade", prefabs);
 
         M4A1Upgrader m4a1 = Make.Add<M4A1Upgrader>("M4A1", equipments.transform);
         m4a1.title = "M4A1";
@@ -339,6 +339,14 @@ public static class MainMenuScene
         flashLight.title = "FLASH LIGHT";
         flashLight.type = BONUS_ATTRIBUTE_TYPE.FLASH_LIGHT;
         flashLight.displaySpritesList = new DisplaySprites[0];
+    }
+
+    // A grenade (its mover comes with it) that hits the zombies in its radius where it lands.
+    static GameObject Grenade<T>(string name, Transform prefabs) where T : BaseGrenade
+    {
+        T grenade = Make.Add<T>(name, prefabs);
+        grenade.layerMaskCollider = 1 << LevelPrefabs.ZombieLayer;
+        return grenade.gameObject;
     }
 
     // The barrier the player wears in a level is an asset, not a scene object: it lives on across scenes under an

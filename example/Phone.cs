@@ -42,6 +42,12 @@ public static class Phone
         EasyTouch.Touch(new Vector2(x, y), 0.1f);
     }
 
+    // A drag: a finger put down at one screen point, moved to another over half a second and lifted there.
+    public static void Drag(float x1, float y1, float x2, float y2)
+    {
+        EasyTouch.Drag(new Vector2(x1, y1), new Vector2(x2, y2), 0.5f);
+    }
+
     // The back key (Android sends Escape): pressed, then two frames go by, the one it is down in and the one it is up in.
     public static void Back()
     {

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    const string Usage = "steps: scene NAME | run SECONDS | click NAME | tap X Y | back | screen";
+    const string Usage = "steps: scene NAME | run SECONDS | click NAME | tap X Y | drag X1 Y1 X2 Y2 | back | screen";
 
     public static int Main(string[] args)
     {
@@ -19,7 +19,7 @@ public static class Program
         for (int i = 0; i < args.Length; i++)
         {
             string step = args[i];
-            int count = step == "tap" ? 2 : step == "screen" || step == "back" ? 0 : 1;
+            int count = step == "tap" ? 2 : step == "drag" ? 4 : step == "screen" || step == "back" ? 0 : 1;
             if (i + count >= args.Length)
             {
                 Console.Error.WriteLine(Usage);
@@ -39,6 +39,9 @@ public static class Program
                     break;
                 case "tap":
                     Phone.Tap(Number(args[i + 1]), Number(args[i + 2]));
+                    break;
+                case "drag":
+                    Phone.Drag(Number(args[i + 1]), Number(args[i + 2]), Number(args[i + 3]), Number(args[i + 4]));
                     break;
                 case "back":
                     Phone.Back();

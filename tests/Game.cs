@@ -8,7 +8,7 @@ public static class Game
     // where every test starts.
     public static void Fresh()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "tests_playerprefs.json"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "tests_playerprefs_" + Environment.ProcessId + ".json"));
         EngineLoop.Reset();
         PlayerPrefs.DeleteAll();
         SceneLoader.PutExtras(null);

@@ -14,6 +14,7 @@ namespace HedgehogTeam.EasyTouch
             public Vector2 to;
             public float seconds;
             public float elapsed;
+            public GameObject pickedUIElement;
         }
 
         static EasyTouchRunner runner;
@@ -62,6 +63,7 @@ namespace HedgehogTeam.EasyTouch
             }
             bool ending = !starting && active.elapsed >= active.seconds;
             Vector2 position = active.seconds > 0f ? Vector2.Lerp(active.from, active.to, active.elapsed / active.seconds) : active.to;
+            Finger finger = active;
             if (ending)
             {
                 active = null;
@@ -71,11 +73,16 @@ namespace HedgehogTeam.EasyTouch
                 gesture = new Gesture();
                 return;
             }
+            if (starting)
+            {
+                finger.pickedUIElement = PickUIElement(position);
+            }
             Gesture next = new Gesture();
             next.fingerIndex = 0;
             next.position = position;
             next.pickedObject = PickObject(position);
-            next.pickedUIElement = PickUIElement(position);
+            // a finger that came down on the UI stays a touch of that element wherever it moves, up to its lift
+            next.pickedUIElement = finger.pickedUIElement;
             if (next.pickedUIElement != null)
             {
                 next.type = ending ? EasyTouch.EvtType.On_UIElementTouchUp : EasyTouch.EvtType.On_OverUIElement;
