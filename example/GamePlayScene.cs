@@ -35,6 +35,7 @@ public static class GamePlayScene
         menus.dialogPrefabs.Add(ReadyPrefab(prefabs));
         LevelPrefabs.Menus(menus, prefabs);
         PausePrefabs.Build(menus, menu, prefabs);
+        VictoryPrefabs.Build(menus, prefabs);
         Player(finder, prefabs);
         LevelPrefabs.Hud(finder, menu);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
