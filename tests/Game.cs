@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
 
 public static class Game
 {
@@ -13,5 +15,24 @@ public static class Game
         PlayerPrefs.DeleteAll();
         SceneLoader.PutExtras(null);
         Scenes.Register();
+    }
+
+    // From the map: stage 1, level 1, start; then the count-down runs out and the first zombies walk in.
+    public static void StartLevel()
+    {
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStage1"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonLevel1"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStartGame"));
+        Phone.Run(11);
+        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
+    }
+
+    public static bool Shown<T>() where T : Menu<T>
+    {
+        return Menu<T>.Instance != null && Menu<T>.Instance.gameObject.activeInHierarchy;
     }
 }

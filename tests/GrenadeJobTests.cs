@@ -12,19 +12,6 @@ public class GrenadeJobTests
     // The first grenade slot sits at the bottom right of the screen.
     const float SlotX = 1800f, SlotY = 160f;
 
-    static void StartLevel()
-    {
-        SceneManager.LoadScene("MainMenu");
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStartGame"));
-        Phone.Run(11);
-        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
-    }
-
     static InGameItemSlot Slot()
     {
         return Object.FindObjectsOfType<InGameItemSlot>().Single(s => s.name == "GrenadeSlot1");
@@ -51,7 +38,7 @@ public class GrenadeJobTests
     public void DraggingAChargedSlotOntoAZombieThrowsTheGrenadeThereAndAfterChargingASecondOneKillsIt()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         List<float> damages = new List<float>();
         int killed = 0;
         EventManager.Instance.AddListener<OnPlayerDoDamageToEnemy>(e => damages.Add(e.amount));
@@ -79,7 +66,7 @@ public class GrenadeJobTests
     public void ASlotLiftedOverItselfOrStillChargingThrowsNothing()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         int killed = 0;
         EventManager.Instance.AddListener<OnEnemyDead>(e => killed++);
         Vector3 zombie = ZombieOnScreen();

@@ -7,37 +7,19 @@ using Xunit;
 // menu resumes or leaves; the revive offer by ad, its count-down, the one revive a level allows; retry.
 public class PauseJobTests
 {
-    static void StartLevel()
-    {
-        SceneManager.LoadScene("MainMenu");
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStartGame"));
-        Phone.Run(11);
-        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
-    }
-
     // Left unfired, the zombies reach the player and kill him: the revive offer shows.
     static void Die()
     {
-        for (float t = 0f; t < 40f && !Shown<ReviveMenu>(); t += 0.5f)
+        for (float t = 0f; t < 40f && !Game.Shown<ReviveMenu>(); t += 0.5f)
             Phone.Run(0.5f);
-        Assert.True(Shown<ReviveMenu>());
-    }
-
-    static bool Shown<T>() where T : Menu<T>
-    {
-        return Menu<T>.Instance != null && Menu<T>.Instance.gameObject.activeInHierarchy;
+        Assert.True(Game.Shown<ReviveMenu>());
     }
 
     [Fact]
     public void ThePauseButtonStopsTimeAndInputAndResumeRestoresThem()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         for (float t = 0f; t < 5f && Object.FindObjectOfType<BaseEnemy>() == null; t += 0.5f)
             Phone.Run(0.5f);
         BaseEnemy zombie = Object.FindObjectOfType<BaseEnemy>();
@@ -45,7 +27,7 @@ public class PauseJobTests
 
         Assert.True(Phone.Click("ButtonPause"));
         Phone.Run(2);
-        Assert.True(Shown<PauseMenu>());
+        Assert.True(Game.Shown<PauseMenu>());
         Assert.Equal(0f, Time.timeScale);
         Assert.False(EasyTouch.instance.enabled);
         Assert.Equal(at, zombie.transform.position);
@@ -57,7 +39,7 @@ public class PauseJobTests
 
         Assert.True(Phone.Click("ButtonResume"));
         Phone.Run(1);
-        Assert.False(Shown<PauseMenu>());
+        Assert.False(Game.Shown<PauseMenu>());
         Assert.Equal(1f, Time.timeScale);
         Assert.True(EasyTouch.instance.enabled);
         Assert.NotEqual(at, zombie.transform.position);
@@ -68,7 +50,7 @@ public class PauseJobTests
     public void HomeFromThePauseMenuLeavesForTheMapWithTimeRunning()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Phone.Click("ButtonPause");
         Phone.Run(1);
 
@@ -83,13 +65,13 @@ public class PauseJobTests
     public void ARewardedAdBuysTheRevivalWithoutRubies()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Die();
 
         Assert.True(Phone.Click("ButtonReviveFree"));
         Phone.Run(4);
 
-        Assert.False(Shown<ReviveMenu>());
+        Assert.False(Game.Shown<ReviveMenu>());
         Assert.Equal(0, MoneySystem.Instance.GetCurrentRubys());
         Assert.Equal(50f, Finder.Instance.playerController.Health);
         Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
@@ -100,14 +82,14 @@ public class PauseJobTests
     public void TheCountDownRunningOutLeadsToGameOver()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Die();
 
         Phone.Run(5);
-        Assert.True(Shown<ReviveMenu>());
+        Assert.True(Game.Shown<ReviveMenu>());
         Phone.Run(4);
-        Assert.False(Shown<ReviveMenu>());
-        Assert.True(Shown<GameOverMenu>());
+        Assert.False(Game.Shown<ReviveMenu>());
+        Assert.True(Game.Shown<GameOverMenu>());
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -116,19 +98,19 @@ public class PauseJobTests
     {
         Game.Fresh();
         MoneySystem.Instance.AddRubys(10);
-        StartLevel();
+        Game.StartLevel();
         Die();
         Phone.Click("ButtonReviveRuby");
         Phone.Run(3);
         Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
 
         bool offered = false;
-        for (float t = 0f; t < 40f && !Shown<GameOverMenu>(); t += 0.5f)
+        for (float t = 0f; t < 40f && !Game.Shown<GameOverMenu>(); t += 0.5f)
         {
             Phone.Run(0.5f);
-            offered |= Shown<ReviveMenu>();
+            offered |= Game.Shown<ReviveMenu>();
         }
-        Assert.True(Shown<GameOverMenu>());
+        Assert.True(Game.Shown<GameOverMenu>());
         Assert.False(offered);
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -137,16 +119,16 @@ public class PauseJobTests
     public void RetryFromGameOverOpensTheSameLevelsEquipmentAndStartsItAgain()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Die();
         Phone.Back();
         Phone.Run(4);
-        Assert.True(Shown<GameOverMenu>());
+        Assert.True(Game.Shown<GameOverMenu>());
 
         Assert.True(Phone.Click("ButtonRetry"));
         Phone.Run(10);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-        Assert.True(Shown<EquipMenu>());
+        Assert.True(Game.Shown<EquipMenu>());
         Assert.True(Phone.Click("ButtonStartGame"));
         Phone.Run(11);
         Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);

@@ -11,20 +11,6 @@ using Xunit;
 // with its gold) or, when the player dies, with the revive offer and then game over.
 public class PlayJobTests
 {
-    // From the map: stage 1, level 1, start; then the count-down runs out and the first zombies walk in.
-    static void StartLevel()
-    {
-        SceneManager.LoadScene("MainMenu");
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStartGame"));
-        Phone.Run(11);
-        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
-    }
-
     static BaseEnemy[] Zombies()
     {
         return UnityEngine.Object.FindObjectsOfType<BaseEnemy>();
@@ -45,16 +31,11 @@ public class PlayJobTests
         }
     }
 
-    static bool Shown<T>() where T : Menu<T>
-    {
-        return Menu<T>.Instance != null && Menu<T>.Instance.gameObject.activeInHierarchy;
-    }
-
     [Fact]
     public void TappingTheZombiesWinsTheLevelAndSavesItWithTheGoldPickedUp()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         int killed = 0;
         EventManager.Instance.AddListener<OnEnemyDead>(e => killed++);
 
@@ -62,7 +43,7 @@ public class PlayJobTests
         Phone.Run(8);
 
         Assert.Equal(7, killed);
-        Assert.True(Shown<VictoryMenu>());
+        Assert.True(Game.Shown<VictoryMenu>());
         Assert.Equal(1, PlayerPrefsManager.GetCompletedLevel());
         int stars = PlayerPrefsManager.GetInt("level_record_1_1_stars");
         Assert.InRange(stars, 1, 3);
@@ -76,15 +57,15 @@ public class PlayJobTests
     public void APlayerWhoDoesNotFireDiesIsOfferedARevivalAndOnBackGetsGameOverWithTheLevelStillOpen()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
 
         Phone.Run(25);
-        Assert.True(Shown<ReviveMenu>());
+        Assert.True(Game.Shown<ReviveMenu>());
         Assert.Equal(0f, Time.timeScale);
         Phone.Back();
         Phone.Run(4);
 
-        Assert.True(Shown<GameOverMenu>());
+        Assert.True(Game.Shown<GameOverMenu>());
         Assert.Equal(0, PlayerPrefsManager.GetCompletedLevel());
         Assert.Equal(0, MoneySystem.Instance.GetCurrentGolds());
         Assert.True(Phone.Click("ButtonMenu"));
@@ -98,7 +79,7 @@ public class PlayJobTests
     {
         Game.Fresh();
         MoneySystem.Instance.AddRubys(10);
-        StartLevel();
+        Game.StartLevel();
         Phone.Run(25);
         PlayerController player = Finder.Instance.playerController;
         int clips = player.activeGun.RestClip;
@@ -106,7 +87,7 @@ public class PlayJobTests
         Assert.True(Phone.Click("ButtonReviveRuby"));
         Phone.Run(3);
 
-        Assert.False(Shown<ReviveMenu>());
+        Assert.False(Game.Shown<ReviveMenu>());
         Assert.Equal(0, MoneySystem.Instance.GetCurrentRubys());
         Assert.Equal(50f, player.Health);
         Assert.True(player.activeGun.RestClip > clips);
@@ -145,7 +126,7 @@ public class PlayJobTests
     public void TheReloadButtonFillsAPartSpentClipAfterTheReloadTime()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         BaseWeapon gun = Finder.Instance.playerController.activeGun;
         Phone.Tap(960, 700);
         Phone.Run(0.5f);
@@ -164,7 +145,7 @@ public class PlayJobTests
     public void TheDropRulesOfALevelStopListeningWhenTheLevelIsLeft()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Assert.NotEqual(0, DropRuleListeners());
 
         SceneManager.LoadScene("MainMenu");

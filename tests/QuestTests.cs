@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class QuestTests
@@ -25,44 +24,11 @@ public class QuestTests
         return go.AddComponent<T>();
     }
 
-    // The main menu's quest button opens the quest menu, made from an inactive prefab with its list item.
+    // The main menu's quest button opens the quest menu.
     static void OpenQuestMenu()
     {
         SceneManager.LoadScene("MainMenu");
         Phone.Run(0.1f);
-        GameObject prefab = new GameObject("QuestMenu");
-        prefab.SetActive(false);
-        QuestMenu menu = prefab.AddComponent<QuestMenu>();
-        menu.topBarMenu = MainMenuScene.TopBar(prefab.transform);
-        menu.textEmpty = Make.Ui<RectTransform>("TextEmpty", prefab.transform).gameObject;
-        QuestRewardPopup popup = Make.Ui<QuestRewardPopup>("RewardPopup", prefab.transform);
-        popup.gameObject.SetActive(false);
-        popup.goldReward = Make.Ui<RectTransform>("Gold", popup.transform).gameObject;
-        popup.txtGold = Make.Text("Text", popup.goldReward.transform, "");
-        popup.rubyReward = Make.Ui<RectTransform>("Ruby", popup.transform).gameObject;
-        popup.txtRuby = Make.Text("Text", popup.rubyReward.transform, "");
-        popup.buttonClose = Make.Button("ButtonClose", popup.transform);
-        menu.rewardPopup = popup;
-        Make.Field(menu, "_list", Make.Ui<AddComponent.List>("List", prefab.transform));
-
-        ListQuestItem item = Make.Ui<ListQuestItem>("QuestItem", prefab.transform);
-        item.gameObject.SetActive(false);
-        Make.Field(item, "_title", Make.Text("Title", item.transform, ""));
-        Button claim = Make.Button("ButtonClaim", item.transform);
-        Make.Text("Text", claim.transform, "CLAIM");
-        Make.Field(item, "_claim", claim);
-        Make.Field(item, "_completed", Make.Text("Completed", item.transform, ""));
-        Make.Field(item, "_progress", Make.Ui<Slider>("Progress", item.transform));
-        item.textNumber = Make.Text("Number", item.transform, "");
-        item.rewardPanel = Make.Ui<RectTransform>("Rewards", item.transform).gameObject;
-        item.goldReward = Make.Ui<RectTransform>("Gold", item.rewardPanel.transform).gameObject;
-        Make.Text("Text", item.goldReward.transform, "");
-        item.rubyReward = Make.Ui<RectTransform>("Ruby", item.rewardPanel.transform).gameObject;
-        Make.Text("Text", item.rubyReward.transform, "");
-        item.icon = Make.Ui<Image>("Icon", item.transform);
-        Make.Field(menu, "_listItem", item);
-
-        MenuManager.Instance.menuPrefabs.Add(menu);
         MainMenu.Instance.OnQuestButtonClick();
         Phone.Run(0.1f);
     }

@@ -8,19 +8,6 @@ using Xunit;
 // map where the next level is open.
 public class VictoryJobTests
 {
-    static void StartLevel()
-    {
-        SceneManager.LoadScene("MainMenu");
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStartGame"));
-        Phone.Run(11);
-        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
-    }
-
     static void TapZombies(float seconds)
     {
         for (float t = 0f; t < seconds; t += 0.3f)
@@ -35,11 +22,6 @@ public class VictoryJobTests
         }
     }
 
-    static bool Shown<T>() where T : Menu<T>
-    {
-        return Menu<T>.Instance != null && Menu<T>.Instance.gameObject.activeInHierarchy;
-    }
-
     static int Stars()
     {
         return PlayerPrefsManager.GetInt("level_record_1_1_stars");
@@ -49,10 +31,10 @@ public class VictoryJobTests
     public void AWinWithFullHealthAndALongComboEarnsThreeStarsTheDoubleRewardPaysTheGoldAgainAndTheNextLevelOpens()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         TapZombies(25);
         Phone.Run(8);
-        Assert.True(Shown<VictoryMenu>());
+        Assert.True(Game.Shown<VictoryMenu>());
         Assert.Equal(3, Stars());
         int gold = MoneySystem.Instance.GetCurrentGolds();
         int picked = int.Parse(Menu<GamePlayMenu>.Instance.goldText.text);
@@ -64,7 +46,7 @@ public class VictoryJobTests
         Assert.True(Phone.Click("ButtonMenu"));
         Phone.Run(10);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-        Assert.True(Shown<EquipMenu>());
+        Assert.True(Game.Shown<EquipMenu>());
         Assert.Equal(2, PlayerPrefsManager.GetSelectedLevel());
         Assert.Contains("LEVEL 2", Phone.Screen());
         Assert.Empty(EngineLoop.Exceptions);
@@ -74,11 +56,11 @@ public class VictoryJobTests
     public void AWinWithLowHealthAndNoComboEarnsOnlyTheStarForWinning()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Finder.Instance.playerController.Health = Finder.Instance.playerController.maxHealth * 0.5f;
         Finder.Instance.gamePlayerManager.MakeGameVictory();
         Phone.Run(8);
-        Assert.True(Shown<VictoryMenu>());
+        Assert.True(Game.Shown<VictoryMenu>());
         Assert.Equal(1, Stars());
         Assert.Equal(200, MoneySystem.Instance.GetCurrentGolds());
     }
@@ -87,7 +69,7 @@ public class VictoryJobTests
     public void AWinWithFullHealthButNoComboEarnsTheHealthStarOnly()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Finder.Instance.gamePlayerManager.MakeGameVictory();
         Phone.Run(8);
         Assert.Equal(2, Stars());
@@ -98,7 +80,7 @@ public class VictoryJobTests
     public void ADoubleRewardAdThatIsNotWatchedToTheEndPaysNothingMore()
     {
         Game.Fresh();
-        StartLevel();
+        Game.StartLevel();
         Finder.Instance.gamePlayerManager.MakeGameVictory();
         Phone.Run(8);
         int gold = MoneySystem.Instance.GetCurrentGolds();
@@ -115,14 +97,14 @@ public class VictoryJobTests
     {
         Game.Fresh();
         PlayerPrefsManager.SetInt("victory_count", 4);
-        StartLevel();
+        Game.StartLevel();
         Finder.Instance.gamePlayerManager.MakeGameVictory();
         Phone.Run(8);
-        Assert.False(Shown<VictoryMenu>());
+        Assert.False(Game.Shown<VictoryMenu>());
         Assert.True(RateMenu.Instance.gameObject.activeInHierarchy);
         Assert.True(Phone.Click("ButtonLater"));
         Phone.Run(1);
-        Assert.True(Shown<VictoryMenu>());
+        Assert.True(Game.Shown<VictoryMenu>());
         Assert.False(PlayerPrefsManager.GetBool("show_rate_menu", false));
     }
 }
