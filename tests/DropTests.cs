@@ -193,13 +193,9 @@ public class DropTests : IDisposable
             WaveTests.Kill(zombie);
     }
 
-    // The DataManager keeps the drop rules it read for the whole run, and each rule listens on the
-    // EventManager from its first level on: every test reads them afresh and leaves none listening.
+    // The DataManager keeps the drop rules it read, with their state, for the whole run: every test reads them afresh.
     static void ForgetDropRules()
     {
-        FieldInfo field = typeof(EventManager).GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic);
-        foreach (List<Delegate> handlers in ((Dictionary<Type, List<Delegate>>)field.GetValue(EventManager.Instance)).Values)
-            handlers.RemoveAll(h => h.Target is DropItemLogicBase);
         typeof(DataManager).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 }
