@@ -37,6 +37,7 @@ public static class GamePlayScene
         PausePrefabs.Build(menus, menu, prefabs);
         VictoryPrefabs.Build(menus, prefabs);
         Player(finder, prefabs);
+        TutorialPrefabs.InGame(finder.TutorialManager, menu.buttonUseMissile);
         LevelPrefabs.Hud(finder, menu);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
         LevelPrefabs.Drops(prefabs);

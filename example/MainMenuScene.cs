@@ -10,6 +10,7 @@ public static class MainMenuScene
     public static void Build()
     {
         Make.Add<OneTracker>("OneTracker");
+        TutorialPrefabs.Menus();
         MenuManager menus = Make.Canvas<MenuManager>("Menus");
 
         MainMenu mainMenu = Make.Ui<MainMenu>("MainMenu", menus.transform);
@@ -76,7 +77,10 @@ public static class MainMenuScene
             int s = stage;
             Button button = Make.Button("ButtonStage" + stage, locks.transform, () => mainMenu.OnStageButtonClick(s));
             if (stage == 1)
+            {
+                mainMenu.btnStage1 = button;
                 continue;
+            }
             StageLockAnimation stageLock = Make.Ui<SkeletonGraphic>("Lock", button.transform).gameObject.AddComponent<StageLockAnimation>();
             stageLock.stage = stage;
             stageLock.skeletonGraphic = stageLock.GetComponent<SkeletonGraphic>();
@@ -257,7 +261,7 @@ public static class MainMenuScene
     }
 
     // The spawner lives on across scenes, so its pool prefab lives under it.
-    static void Spawner()
+    public static void Spawner()
     {
         SpawnerManager spawner = Make.Add<SpawnerManager>("SpawnerManager");
         Transform prefabs = Prefabs();
@@ -353,7 +357,7 @@ public static class MainMenuScene
     // inactive root, made once per run.
     static Transform assets;
 
-    static GameObject Barrier(string name)
+    public static GameObject Barrier(string name)
     {
         if (assets == null)
         {

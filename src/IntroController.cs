@@ -2,14 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// Marks the level as the first-run intro: game play, menus and the player look for it to skip
-/// records, pausing and tracking. Winning the intro saves it as passed, so later starts go to the
-/// main menu.
+/// records, pausing and tracking. It opens with the story dialogue. Winning the intro saves it as
+/// passed, so later starts go to the main menu.
 /// </summary>
 public class IntroController : MonoBehaviour
 {
+    public DialogueComponent dialogue;
+
     void Start()
     {
         EventManager.Instance.AddListener<OnPlayerCompleteStageLevel>(OnPlayerCompleteStageLevel);
+        dialogue.ShowDialogue();
     }
 
     void OnDestroy()

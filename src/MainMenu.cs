@@ -16,6 +16,7 @@ using UnityEngine.UI;
 public class MainMenu : SimpleMenu<MainMenu>
 {
     public TopBarMenu topBarMenu;
+    public Button btnStage1;
 
     [SerializeField]
     private FirstTimePurchasePanel firstTimePurchasePanel;
@@ -185,13 +186,12 @@ public class MainMenu : SimpleMenu<MainMenu>
     }
 
     /// <summary>
-    /// Get btn left
+    /// Get btn stage 1
     /// </summary>
     /// <returns></returns>
     public Button GetBtnStage1()
     {
-        // Returns the top bar's left button, which Start wires to the settings menu.
-        return topBarMenu.buttonLeft.GetComponent<Button>();
+        return btnStage1;
     }
     public void OpenQuestMenu()
     {
