@@ -1,6 +1,7 @@
 // The tutorial: the steps of a level under its tutorial manager (fire, throw a grenade, call the rescue), the main
-// menu's chains of steps (the way to the first level; the AK unlocked, bought and upgraded), and what the intro
-// brings with it: the gear no equip menu built, the zombies of its level and the story dialogue it opens with.
+// menu's chains of steps (the way to the first level; the AK unlocked, bought, equipped and upgraded), and what
+// the intro brings with it: the gear no equip menu built, the zombies of its level, the story dialogue it opens
+// with.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -90,8 +91,9 @@ public static class TutorialPrefabs
     {
         T tut = Make.Add<T>(name, manager);
         tut.tutType = type;
-        if (tut is FingerButtonTut)
-            ((FingerButtonTut)(BaseTut)tut).finger = Make.Add<Transform>("Finger", tut.transform);
+        FingerButtonTut pointer = tut as FingerButtonTut;
+        if (pointer != null)
+            pointer.finger = Make.Add<Transform>("Finger", tut.transform);
         return tut;
     }
 
