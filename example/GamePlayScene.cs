@@ -21,6 +21,7 @@ public static class GamePlayScene
     public static void Build(int firstLevel)
     {
         Finder finder = Make.Add<Finder>("Finder");
+        SocialPrefabs.Finder(finder);
         Make.Add<RemoteSettingsConfig>("RemoteSettingsConfig");
         MenuManager menus = Make.Canvas<MenuManager>("Menus");
         GamePlayMenu menu = Make.Ui<GamePlayMenu>("GamePlayMenu", menus.transform);

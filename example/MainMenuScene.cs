@@ -87,6 +87,7 @@ public static class MainMenuScene
         AreaShop shop = Make.Button("AreaShop", locks.transform).gameObject.AddComponent<AreaShop>();
         shop.activeState = Make.Ui<RectTransform>("ActiveState", shop.transform).gameObject;
         shop.inActiveState = Make.Ui<RectTransform>("InactiveState", shop.transform).gameObject;
+        SocialPrefabs.Map(locks.transform, GamePlayScene.LevelOfStages.Length);
     }
 
     // The stage menu: a top bar with the stage as title and a button per level, each with its number and three stars.

@@ -12,6 +12,7 @@ public static class Game
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "tests_playerprefs_" + Environment.ProcessId + ".json"));
         EngineLoop.Reset();
+        UnityEngine.Random.InitState(0);
         PlayerPrefs.DeleteAll();
         SceneLoader.PutExtras(null);
         Scenes.Register();

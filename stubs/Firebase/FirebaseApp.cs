@@ -1,4 +1,5 @@
-// Stand-in for the Firebase SDK: FirebaseApp, AppOptions, DependencyStatus (not the real SDK).
+// Stand-in for the Firebase SDK: FirebaseApp, AppOptions, DependencyStatus (not the real SDK). The app's configured
+// database URL is the setting FIREBASE_DATABASE_URL (a file: URL on this machine), none when unset.
 using System;
 
 namespace Firebase
@@ -11,7 +12,14 @@ namespace Firebase
 
     public sealed class AppOptions
     {
-        public Uri DatabaseUrl { get; set; }
+        public Uri DatabaseUrl
+        {
+            get
+            {
+                string url = Environment.GetEnvironmentVariable("FIREBASE_DATABASE_URL");
+                return string.IsNullOrEmpty(url) ? null : new Uri(url);
+            }
+        }
     }
 
     public sealed class FirebaseApp
@@ -19,6 +27,9 @@ namespace Firebase
         static readonly FirebaseApp defaultInstance = new FirebaseApp();
 
         AppOptions options = new AppOptions();
+
+        // stand-in only: the URL SetEditorDatabaseUrl last set
+        internal Uri databaseUrl;
 
         public static FirebaseApp DefaultInstance
         {

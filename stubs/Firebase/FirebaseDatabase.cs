@@ -1,7 +1,10 @@
-// Stand-in for the Firebase SDK: Firebase.Database as a small in-memory JSON tree (references, get, raw set, transactions) (not the real SDK).
+// Stand-in for the Firebase SDK: Firebase.Database as a small JSON tree (references, get, raw set, transactions) (not the real SDK).
+// It opens the URL last set with SetEditorDatabaseUrl: a file: URL is a JSON file on this machine, read before each
+// call and written after each change; any other URL is never called, its tree is kept in memory for the run.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -10,17 +13,37 @@ namespace Firebase.Database
     public sealed class FirebaseDatabase
     {
         internal JObject root = new JObject();
+        readonly Uri url;
+
+        FirebaseDatabase(Uri url)
+        {
+            this.url = url;
+        }
 
         public static FirebaseDatabase DefaultInstance
         {
             get
             {
                 FirebaseRunState state = FirebaseRunState.Current;
-                if (state.database == null)
+                Uri url = FirebaseApp.DefaultInstance.databaseUrl;
+                if (state.database == null || state.database.url != url)
                 {
-                    state.database = new FirebaseDatabase();
+                    state.database = new FirebaseDatabase(url);
                 }
                 return state.database;
+            }
+        }
+
+        string FilePath
+        {
+            get { return url != null && url.IsFile ? url.LocalPath : null; }
+        }
+
+        void Load()
+        {
+            if (FilePath != null)
+            {
+                root = File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
             }
         }
 
@@ -31,6 +54,7 @@ namespace Firebase.Database
 
         internal JToken Read(string[] path)
         {
+            Load();
             JToken node = root;
             foreach (string key in path)
             {
@@ -45,6 +69,16 @@ namespace Firebase.Database
         }
 
         internal void Write(string[] path, JToken value)
+        {
+            Load();
+            Change(path, value);
+            if (FilePath != null)
+            {
+                File.WriteAllText(FilePath, root.ToString());
+            }
+        }
+
+        void Change(string[] path, JToken value)
         {
             if (path.Length == 0)
             {

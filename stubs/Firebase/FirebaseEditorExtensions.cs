@@ -1,4 +1,4 @@
-// Stand-in for the Firebase SDK: Firebase.Unity.Editor.FirebaseEditorExtensions (no-op; the database is in memory) (not the real SDK).
+// Stand-in for the Firebase SDK: Firebase.Unity.Editor.FirebaseEditorExtensions (sets the URL the database stand-in opens) (not the real SDK).
 using System;
 
 namespace Firebase.Unity.Editor
@@ -7,10 +7,12 @@ namespace Firebase.Unity.Editor
     {
         public static void SetEditorDatabaseUrl(this FirebaseApp app, string url)
         {
+            app.databaseUrl = new Uri(url);
         }
 
         public static void SetEditorDatabaseUrl(this FirebaseApp app, Uri url)
         {
+            app.databaseUrl = url;
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Firebase SDK: Firebase.Messaging (subscriptions succeed, no message or token ever arrives) (not the real SDK).
+// Stand-in for the Firebase SDK: Firebase.Messaging (subscriptions succeed, no message ever arrives; a handler that
+// joins TokenReceived gets this run's registration token on the next frame) (not the real SDK).
 using System;
 using UnityEngine;
 
@@ -10,6 +11,11 @@ namespace Firebase.Messaging
 
     public sealed class TokenReceivedEventArgs : EventArgs
     {
+        public TokenReceivedEventArgs(string token)
+        {
+            Token = token;
+        }
+
         public string Token { get; }
     }
 
@@ -17,7 +23,16 @@ namespace Firebase.Messaging
     {
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
 
-        public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+        {
+            add
+            {
+                MessagingRunner.NextFrame(() => value(null, new TokenReceivedEventArgs(MessagingRunner.Get().Token)));
+            }
+            remove
+            {
+            }
+        }
 
         public static void Subscribe(string topic)
         {

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Firebase.Messaging;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The social side from the start: the Google Play sign-in that opens the profiles' database, the Facebook login and
+// invite of the daily bonus (paid as the remote settings say), the friends' pictures at their highest stage on the
+// map, the player's profile saved when a level is won, the cloud messages' token, and the remote tuning values.
+public class SocialJobTests : IDisposable
+{
+    static readonly string Dir = Path.Combine(Path.GetTempPath(), "social_job_" + Environment.ProcessId);
+    static readonly string Database = Path.Combine(Dir, "database.json");
+
+    // The local files the stand-ins read: the player and his friends (a picture each), their saved profiles, the
+    // remote settings.
+    static void Files(string friendsJson, string profilesJson, string remoteJson)
+    {
+        Directory.CreateDirectory(Dir);
+        Picture("ann.png", 50);
+        Picture("bob.png", 64);
+        File.WriteAllText(Path.Combine(Dir, "social.json"), "{\"me\": {\"id\": \"1001\", \"name\": \"Me\", \"picture\": {\"data\": {\"url\": \"" + Url("me.png") + "\"}}}, \"friends\": " + friendsJson + "}");
+        File.WriteAllText(Database, profilesJson);
+        File.WriteAllText(Path.Combine(Dir, "remote.json"), remoteJson);
+        Environment.SetEnvironmentVariable("SOCIAL_DATA_FILE", Path.Combine(Dir, "social.json"));
+        Environment.SetEnvironmentVariable("FIREBASE_DATABASE_URL", new Uri(Database).AbsoluteUri);
+        Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", Path.Combine(Dir, "remote.json"));
+    }
+
+    static string Url(string file)
+    {
+        return new Uri(Path.Combine(Dir, file)).AbsoluteUri;
+    }
+
+    static string Friend(string id, string name, string picture)
+    {
+        return "{\"id\": \"" + id + "\", \"name\": \"" + name + "\", \"picture\": {\"data\": {\"url\": \"" + picture + "\"}}}";
+    }
+
+    static string Profile(string id, int stage)
+    {
+        return "\"" + id + "\": {\"fbid\": \"" + id + "\", \"name\": \"old\", \"picture\": \"old\", \"highest_stage\": " + stage + ", \"highest_level\": 1, \"total_score\": 1000}";
+    }
+
+    // A PNG header of a square picture this many pixels wide.
+    static void Picture(string file, int size)
+    {
+        byte[] png = new byte[24];
+        new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(png, 0);
+        png[19] = (byte)size;
+        png[23] = (byte)size;
+        File.WriteAllBytes(Path.Combine(Dir, file), png);
+    }
+
+    static JObject Saved(string id)
+    {
+        return (JObject)JObject.Parse(File.ReadAllText(Database))["user-profile"]?[id];
+    }
+
+    // The widths of the pictures shown over a stage's button on the map.
+    static int[] Shown(int stage)
+    {
+        FriendAvatars friends = UnityEngine.Object.FindObjectOfType<MapMenuSocial>().StageAvatars[stage - 1];
+        return friends.avatars.Where(a => a.gameObject.activeSelf).Select(a => a.avatar.sprite.texture.width).ToArray();
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("SOCIAL_DATA_FILE", null);
+        Environment.SetEnvironmentVariable("FIREBASE_DATABASE_URL", null);
+        Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", null);
+    }
+
+    static void TapZombies(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += 0.3f)
+        {
+            BaseEnemy zombie = UnityEngine.Object.FindObjectsOfType<BaseEnemy>().OrderBy(z => z.transform.position.y).FirstOrDefault();
+            if (zombie != null)
+            {
+                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
+                Phone.Tap(screen.x, screen.y);
+            }
+            Phone.Run(0.3f);
+        }
+    }
+
+    [Fact]
+    public void FromTheStartTheInvitePaysTheRemoteRubiesTheMapShowsTheFriendsAtTheirStagesAndAWinSavesTheProfile()
+    {
+        Game.Fresh();
+        Files("[" + Friend("2002", "Ann", Url("ann.png")) + ", " + Friend("3003", "Bob", Url("bob.png")) + "]",
+            "{\"user-profile\": {" + Profile("2002", 2) + ", " + Profile("3003", 3) + "}}", "{\"invite_fb_ruby\": 25}");
+        PlayerPrefsManager.SetPassIntro(true);
+        PlayerPrefsManager.SetString("daily_bonus_day", DateTime.Now.ToString("MMddyyyy"));
+        SceneManager.LoadScene("Splash");
+        Phone.Run(12);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+
+        Assert.True(Phone.Click("ButtonDailyBonus"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonFacebook"));
+        Phone.Run(1);
+        Assert.Equal(50, MoneySystem.Instance.GetCurrentRubys());
+        Assert.True(Phone.Click("ButtonOK"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonFacebook"));
+        Phone.Run(1);
+        Assert.Equal(75, MoneySystem.Instance.GetCurrentRubys());
+        Assert.True(Phone.Click("ButtonOK"));
+        Phone.Back();
+
+        Assert.True(Phone.Click("ButtonStage1"));
+        Phone.Run(1);
+        Phone.Back();
+        Phone.Run(1);
+        Assert.Equal(new[] { 50 }, Shown(2));
+        Assert.Equal(new[] { 64 }, Shown(3));
+        Assert.Empty(Shown(1));
+
+        Assert.True(Phone.Click("ButtonStage1"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonLevel1"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStartGame"));
+        Phone.Run(11);
+        TapZombies(25);
+        Phone.Run(8);
+        Assert.True(Game.Shown<VictoryMenu>());
+
+        JObject me = Saved("1001");
+        Assert.Equal("Me", (string)me["name"]);
+        Assert.Equal(PlayerPrefsManager.GetInt("level_record_1_1_score"), (long)me["total_score"]);
+        Assert.Equal(3, (int)me["scoreData"]["scores"][0]["stars"]);
+        Assert.Equal(PlayerPrefs.GetString("fcm_token"), (string)me["fcm_token"]);
+        Assert.Equal(2, (int)Saved("2002")["highest_stage"]);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
