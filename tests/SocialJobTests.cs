@@ -140,4 +140,136 @@ public class SocialJobTests : IDisposable
         Assert.Equal(2, (int)Saved("2002")["highest_stage"]);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    // The player's profile as a win saves it: every level's stars and score, their total, under his id, replacing his
+    // earlier entry and keeping the others; no id, no entry.
+    [Fact]
+    public void TheSavedProfileSumsTheScoresOfEveryLevelAndReplacesOnlyThePlayersOwnEntry()
+    {
+        Game.Fresh();
+        Files("[]", "{\"user-profile\": {" + Profile("1001", 1) + ", " + Profile("2002", 2) + "}}", "{}");
+        FacebookUser user = new FacebookUser { id = "1001", name = "Me" };
+        user.picture.data.url = Url("me.png");
+        StageDataCollection data = new StageDataCollection();
+        data.stageData.Add(new StageData { index = 1, levelData = new List<LevelData> { new LevelData { index = 1, stars = 3, score = 120 }, null, new LevelData { index = 2, stars = 1, score = 80 } } });
+        data.stageData.Add(new StageData { index = 2 });
+        data.stageData.Add(null);
+
+        GooglePlayGame.Instance.UpdateUserProfile(user, data, 2, 3);
+        JObject me = Saved("1001");
+        Assert.Equal(200, (long)me["total_score"]);
+        Assert.Equal(new[] { 3, 1 }, me["scoreData"]["scores"].Select(s => (int)s["stars"]));
+        Assert.Equal(2, (int)me["highest_stage"]);
+        Assert.Equal(3, (int)me["highest_level"]);
+        Assert.Equal(Url("me.png"), (string)me["picture"]);
+        Assert.Equal(2, (int)Saved("2002")["highest_stage"]);
+
+        GooglePlayGame.Instance.UpdateUserProfile(user, null, 2, 3);
+        Assert.Equal(0, (long)Saved("1001")["total_score"]);
+        Assert.Empty(Saved("1001")["scoreData"]["scores"]);
+
+        string before = File.ReadAllText(Database);
+        GooglePlayGame.Instance.UpdateUserProfile(new FacebookUser(), data, 2, 3);
+        Assert.Equal(before, File.ReadAllText(Database));
+    }
+
+    // The map groups the friends that have a profile by their highest stage, with the name and picture Facebook gives
+    // now; a picture that does not load stays hidden, a stage past the map shows nothing, and a new showing clears
+    // the old pictures first.
+    [Fact]
+    public void TheMapShowsOnlyFriendsWithAProfileGroupedByStageAndClearsTheOldPicturesOnTheNextShowing()
+    {
+        Game.Fresh();
+        Files("[" + Friend("2002", "Ann", Url("ann.png")) + ", " + Friend("3003", "Bob", Url("bob.png")) + ", " + Friend("4004", "Cy", Url("ann.png")) + ", "
+            + Friend("5005", "Dee", "http://pictures.invalid/dee.png") + ", " + Friend("6006", "Eve", Url("bob.png")) + "]",
+            "{\"user-profile\": {" + Profile("2002", 2) + ", " + Profile("3003", 2) + ", " + Profile("5005", 3) + ", " + Profile("6006", 9) + "}}", "{}");
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(2);
+        Finder.Instance.socialManager.FBLogin(null);
+        Assert.True(Phone.Click("ButtonStage1"));
+        Phone.Run(1);
+        Phone.Back();
+        Phone.Run(1);
+
+        Assert.Equal(new[] { 50, 64 }, Shown(2));
+        Assert.Empty(Shown(3));
+        List<UserProfile> profiles = Finder.Instance.googlePlayGame.facebookFriendProfiles;
+        Assert.Equal(new[] { "2002", "3003", "5005", "6006" }, profiles.Select(p => p.fbid));
+        Assert.Equal(new[] { "Ann", Url("ann.png") }, new[] { profiles[0].name, profiles[0].picture });
+
+        profiles.RemoveAt(1);
+        Assert.True(Phone.Click("ButtonStage1"));
+        Phone.Run(1);
+        Phone.Back();
+        Phone.Run(1);
+        Assert.Equal(new[] { 50 }, Shown(2));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    // An invite that reaches no friend pays nothing and can be tried again; one that reaches a friend pays the
+    // rubies once and the button waits out the delay.
+    [Fact]
+    public void AnInviteWithNoFriendToAskPaysNothingAndAPaidInviteWaitsForTheDelay()
+    {
+        Game.Fresh();
+        Files("[]", "{}", "{\"invite_fb_delay\": 600}");
+        PlayerPrefsManager.SetPassIntro(true);
+        PlayerPrefsManager.SetString("daily_bonus_day", DateTime.Now.ToString("MMddyyyy"));
+        SceneManager.LoadScene("Splash");
+        Phone.Run(12);
+        Assert.True(Phone.Click("ButtonDailyBonus"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonFacebook"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonOK"));
+        Phone.Run(1);
+        int rubies = MoneySystem.Instance.GetCurrentRubys();
+
+        Assert.True(Phone.Click("ButtonFacebook"));
+        Phone.Run(1);
+        Assert.Equal(rubies, MoneySystem.Instance.GetCurrentRubys());
+        Assert.True(DailyBonusMenu.Instance.btnConnectFacebook.interactable);
+
+        Files("[" + Friend("2002", "Ann", Url("ann.png")) + "]", "{}", "{\"invite_fb_delay\": 600}");
+        Assert.True(Phone.Click("ButtonFacebook"));
+        Phone.Run(1);
+        Assert.Equal(rubies + 10, MoneySystem.Instance.GetCurrentRubys());
+        Assert.False(DailyBonusMenu.Instance.btnConnectFacebook.interactable);
+        Assert.Equal("Next time:\n10:00", DailyBonusMenu.Instance.txtFBMessage.text);
+    }
+
+    // The tuning values: defaults at the start, then the remote keys; a missing key keeps its value, the ads switches
+    // count only 1 as on, and a first purchase reward that does not parse keeps the old reward.
+    [Fact]
+    public void RemoteKeysOverwriteTheDefaultsMissingKeysKeepThemAndABadRewardIsIgnored()
+    {
+        Game.Fresh();
+        Files("[]", "{}", "{\"cinema_reward\": 4000, \"admob_enable\": 2, \"first_time_purchase\": \"{gold:\", \"infinity_mode_enable\": false}");
+        new GameObject("RemoteSettingsConfig").AddComponent<RemoteSettingsConfig>();
+        Phone.Run(0.1f);
+
+        Assert.Equal(4000, RemoteSettingsConfig.CinemaReward);
+        Assert.Equal(3, RemoteSettingsConfig.MiniGameFreeTurn);
+        Assert.False(RemoteSettingsConfig.AdmobEnable);
+        Assert.True(RemoteSettingsConfig.UnityAdsEnable);
+        Assert.False(RemoteSettingsConfig.InfinityModeEnable);
+        Assert.Equal(30000, RemoteSettingsConfig.FirstTimePurchaseGolds);
+        Assert.Equal(300, RemoteSettingsConfig.FirstTimePurchaseRuby);
+    }
+
+    // The cloud messages' token is kept for the profile; an empty one keeps the last.
+    [Fact]
+    public void TheCloudTokenIsKeptAndAnEmptyOneKeepsTheLast()
+    {
+        Game.Fresh();
+        CloudMessageReceiver receiver = new GameObject("CloudMessageReceiver").AddComponent<CloudMessageReceiver>();
+        Phone.Run(1);
+        string token = PlayerPrefs.GetString("fcm_token");
+        Assert.NotEmpty(token);
+
+        receiver.OnTokenReceived(null, new TokenReceivedEventArgs(""));
+        Assert.Equal(token, PlayerPrefs.GetString("fcm_token"));
+        receiver.OnTokenReceived(null, new TokenReceivedEventArgs("next"));
+        Assert.Equal("next", PlayerPrefs.GetString("fcm_token"));
+    }
 }
