@@ -38,6 +38,7 @@ public static class GamePlayScene
         VictoryPrefabs.Build(menus, prefabs);
         Player(finder, prefabs);
         LevelPrefabs.Hud(finder, menu);
+        ThemePrefabs.Build(finder, menu, prefabs);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
         LevelPrefabs.Drops(prefabs);
         GameObject zombie = LevelPrefabs.Zombie(prefabs);

@@ -20,7 +20,7 @@ public static class LevelPrefabs
         WaveRoot root = Make.Add<WaveRoot>(name, prefabs);
         root.levelId = level;
         root.totalGoldRange = new Vector2(100f, 150f);
-        int[] waves = stage == 1 && level >= 1 && level <= Stage1.Length ? Stage1[level - 1] : new int[0];
+        int[] waves = stage == 1 && level >= 1 && level <= Stage1.Length ? Stage1[level - 1] : ThemePrefabs.Waves(root, stage, level);
         root.waves = new GameObject[waves.Length];
         if (waves.Length == 0)
             return root;

@@ -324,13 +324,13 @@ public static class MainMenuScene
         BarrierUpgrader barrier = Make.Add<BarrierUpgrader>("Barrier", equipments.transform);
         barrier.title = "BARRIER";
         barrier.type = BONUS_ATTRIBUTE_TYPE.BARRIER_DEFAULT;
-        barrier.baseBonusAttributes = new BaseBonusAttributeInfor { bonusShield = 100f };
+        barrier.baseBonusAttributes = new BaseBonusAttributeInfor { uniqueType = POWER_UP_UNIQUE.BARRIER, bonusShield = 100f };
         barrier.barrierLevelInfors = new[] { new BarrierLevelInfor { barrierPrefab = Barrier("BarrierDefault") } };
         barrier.displaySpritesList = Sprites("Barrier");
         BarrierUpgrader stone = Make.Add<BarrierUpgrader>("BarrierStone", equipments.transform);
         stone.title = "STONE BARRIER";
         stone.type = BONUS_ATTRIBUTE_TYPE.BARRIER_STONE;
-        stone.baseBonusAttributes = new BaseBonusAttributeInfor { bonusShield = 200f };
+        stone.baseBonusAttributes = new BaseBonusAttributeInfor { uniqueType = POWER_UP_UNIQUE.BARRIER, bonusShield = 200f };
         stone.barrierLevelInfors = new[] { new BarrierLevelInfor { barrierPrefab = Barrier("BarrierStone") } };
         stone.displaySpritesList = Sprites("BarrierStone");
         stone.costToUnlock.gold = 1000;
@@ -339,6 +339,7 @@ public static class MainMenuScene
         flashLight.title = "FLASH LIGHT";
         flashLight.type = BONUS_ATTRIBUTE_TYPE.FLASH_LIGHT;
         flashLight.displaySpritesList = new DisplaySprites[0];
+        ThemePrefabs.Equipments(equipments.transform);
     }
 
     // A grenade (its mover comes with it) that hits the zombies in its radius where it lands.

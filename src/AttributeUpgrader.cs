@@ -77,6 +77,7 @@ public class BaseBonusAttributeUpgrader : BaseUpgrader<BaseBonusAttributeInfor> 
         t.costToUnlock = costToUnlock;
         t.Cost.gold = (int) (baseCost.gold * (level + 1) * multiplierCostForGold);
         t.Cost.ruby = (int) (baseCost.ruby * (level + 1) * multiplierCostForRuby);
+        t.uniqueType = baseBonusAttributes.uniqueType;
         t.bonusHealth = baseBonusAttributes.bonusHealth;
         t.bonusShield = baseBonusAttributes.bonusShield;
         t.decreasingReloadingPercent = baseBonusAttributes.decreasingReloadingPercent;
