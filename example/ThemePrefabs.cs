@@ -35,7 +35,7 @@ public static class ThemePrefabs
         Energy(finder.playerController, menu, prefabs);
         Intros(menu.transform.parent);
         Items(finder.playerController, prefabs);
-        Missiles(prefabs);
+        Missiles(menu.transform.parent.GetComponent<MenuManager>(), prefabs);
     }
 
     // The environment manager: the 2D lighting on the camera, the dark over the field and the light around the
@@ -139,9 +139,11 @@ public static class ThemePrefabs
         shield.costToUnlock.ruby = 50;
     }
 
-    // The missile support the menu's button calls: missiles that fall on the zombies and blow up where they land.
-    static void Missiles(Transform prefabs)
+    // The missile support the menu's button calls: missiles that fall on the zombies and blow up where they land, and
+    // the notice that they are coming.
+    static void Missiles(MenuManager menus, Transform prefabs)
     {
+        menus.dialogPrefabs.Add(Make.Ui<Animator>("NotificationCallBackup", prefabs).gameObject.AddComponent<NotificationCallBackupMenu>());
         MissileSupportController support = Make.Add<MissileSupportController>("MissileSupport");
         GrenadeMissileSupport missile = Make.Add<GrenadeMissileSupport>("Missile", prefabs);
         missile.layerMaskCollider = 1 << LevelPrefabs.ZombieLayer;
