@@ -28,11 +28,6 @@ public class ItemEnergySheild : InstanceManager<ItemEnergySheild>
         EventManager.Instance.AddListener<OnPlayerShieldChange>(OnPlayerShieldChange);
     }
 
-    void OnDestroy()
-    {
-        EventManager.Instance.RemoveListener<OnPlayerShieldChange>(OnPlayerShieldChange);
-    }
-
     bool IsEnergySheildEnable()
     {
         var bonusAttributeInfors = SingletonBehaviour<PlayerEquipmentContainer>.Instance.bonusAttributeInfors;
