@@ -128,15 +128,38 @@ public static class ThemePrefabs
         Make.Add<ItemHPRegeneration>("HPRegeneration", player.transform);
     }
 
-    // In the main menu's equipment: the energy shield power-up, bought with rubies.
+    // In the main menu's equipment: the energy shield power-up, bought with rubies, and the fire the fire grenade
+    // leaves where it lands, burning every half second.
     public static void Equipments(Transform equipments)
     {
+        equipments.Find("FireGrenade").GetComponent<FireGrenadeUpgrader>().baseFireRate = 0.5f;
+        equipments.GetComponent<PlayerEquipmentsManager>().fireGrenadePrefab.GetComponent<GrenadeMolotov>().rangeAffectPrefab = FireRange();
         BaseBonusAttributeUpgrader shield = Make.Add<BaseBonusAttributeUpgrader>("EnergyShield", equipments);
         shield.title = "ENERGY SHIELD";
         shield.type = BONUS_ATTRIBUTE_TYPE.ENERGY_SHEILD;
         shield.baseBonusAttributes = new BaseBonusAttributeInfor { uniqueType = POWER_UP_UNIQUE.ENERGY_SHEILD };
         shield.displaySpritesList = new[] { new DisplaySprites { equipSprite = new Sprite { name = "EnergyShield" } } };
         shield.costToUnlock.ruby = 50;
+    }
+
+    // The grenade is carried into the level, so its fire is an asset, not a scene object: it lives on across scenes
+    // under an inactive root, made once per run.
+    static Transform assets;
+
+    static GameObject FireRange()
+    {
+        if (assets == null)
+        {
+            assets = MainMenuScene.Prefabs();
+            Object.DontDestroyOnLoad(assets.gameObject);
+        }
+        Transform asset = assets.Find("FireRange");
+        if (asset != null)
+            return asset.gameObject;
+        RangeAffectMolotov fire = Make.Add<RangeAffectMolotov>("FireRange", assets);
+        fire.effectPrefab = Make.Add<ParticleSystem>("FireEffect", assets).gameObject;
+        fire.effectPrefab.AddComponent<ParticleExtension>();
+        return fire.gameObject;
     }
 
     // The missile support the menu's button calls: missiles that fall on the zombies and blow up where they land, and

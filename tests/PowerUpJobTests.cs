@@ -273,4 +273,35 @@ public class PowerUpJobTests
         Assert.Null(Root("Fog(Clone)"));
         Assert.Equal(1, PlayerPrefsManager.GetInt("ENVI_VISIT_COUNTFog"));
     }
+
+    [Fact]
+    public void TheFireGrenadeLeavesAFireThatBurnsTheZombiesInItFourTimesOverItsDurationAndSlowsThem()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetInt("FIRE_GRE_UNLOCK", 1);
+        Game.StartLevel();
+        List<float> damages = new List<float>();
+        EventManager.Instance.AddListener<OnPlayerDoDamageToEnemy>(e => damages.Add(e.amount));
+        BaseEnemy zombie = null;
+        for (float t = 0f; t < 15f && (zombie == null || Camera.main.WorldToScreenPoint(zombie.transform.position).y > 900f); t += 0.1f)
+        {
+            Phone.Run(0.1f);
+            zombie = Lowest();
+        }
+        Vector3 at = Camera.main.WorldToScreenPoint(zombie.transform.position);
+
+        Phone.Drag(Slot2X, Slot2Y, at.x, at.y);
+        Phone.Run(1.5f);
+        Assert.NotEmpty(damages);
+        float y = zombie.transform.position.y;
+        Phone.Run(0.4f);
+        Assert.InRange(y - zombie.transform.position.y, 0.05f, 0.35f);
+        Phone.Run(2f);
+        Assert.All(damages, d => Assert.Equal(25f, d));
+        Assert.Equal(50f / 150f, zombie.healthBarFill.localScale.x, 3);
+        int burns = damages.Count;
+        Phone.Run(1f);
+        Assert.Equal(burns, damages.Count);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
