@@ -1,7 +1,8 @@
 // Power-ups, items and themes in a level: the themes of stage 1 levels 4-5 and stage 2 levels 1-9 (a dark level, a
 // level with a new enemy, fog, snow), the environment manager with the lights of the dark and the fog and snow it
 // spawns, the vision item that runs on energy with its bar and on/off button, the intros before play (the theme's
-// dialog, the new enemy's panel), the energy shield and HP regeneration on the player, and the missile support.
+// dialog, the new enemy's panel), the energy shield and HP regeneration on the player, and the missile support; in the
+// main menu's equipment, the energy shield power-up and the fire the fire grenade leaves.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,6 +29,7 @@ public static class ThemePrefabs
         return new int[0];
     }
 
+    // The level's part: the manager goes through the intros before play.
     public static void Build(Finder finder, GamePlayMenu menu, Transform prefabs)
     {
         finder.gamePlayerManager.hasIntro = true;
