@@ -40,6 +40,7 @@ public static class GamePlayScene
         Player(finder, prefabs);
         TutorialPrefabs.InGame(finder.TutorialManager, menu.buttonUseMissile);
         LevelPrefabs.Hud(finder, menu);
+        ThemePrefabs.Build(finder, menu, prefabs);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
         LevelPrefabs.Drops(prefabs);
         GameObject zombie = LevelPrefabs.Zombie(prefabs);
