@@ -40,6 +40,7 @@ public static class GamePlayScene
         LevelPrefabs.Hud(finder, menu);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
         LevelPrefabs.Drops(prefabs);
+        BossPrefabs.Build(finder, menu);
         GameObject zombie = LevelPrefabs.Zombie(prefabs);
         GameLevelController levels = Make.Add<GameLevelController>("GameLevelController");
         levels.stageDesigns = new StageDesign[LevelOfStages.Length];
@@ -51,6 +52,7 @@ public static class GamePlayScene
             for (int level = firstLevel; level <= LevelOfStages[stage - 1]; level++)
             {
                 WaveRoot wave = LevelPrefabs.Waves("WaveStage" + stage + "Level" + level, prefabs, stage, level, zombie);
+                BossPrefabs.Spawner(wave, prefabs, stage, level);
                 design.levelDesigns[level - firstLevel] = new LevelDesign { index = level, enemyWave = wave.gameObject };
             }
             levels.stageDesigns[stage - 1] = design;

@@ -184,7 +184,8 @@ public class WaveRoot : MonoBehaviour
 
 	void DelayLevelCompleted ()
 	{
-		if (OnCompleted == null) {
+		// A boss's summoned ally is a boss too: the level ends only when no boss is left on the field.
+		if (OnCompleted == null || FindObjectOfType<AbstractBoss> () != null) {
 			return;
 		}
 		OnCompleted ();

@@ -110,7 +110,7 @@ namespace UnityEngine
             public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, int> ints = new Dictionary<string, int>();
             public Dictionary<string, bool> bools = new Dictionary<string, bool>();
-            public List<KeyValuePair<string, string>> clipEndEvents = new List<KeyValuePair<string, string>>();
+            public List<KeyValuePair<string, KeyValuePair<string, object>>> clipEndEvents = new List<KeyValuePair<string, KeyValuePair<string, object>>>();
         }
 
         private State data;
@@ -138,7 +138,7 @@ namespace UnityEngine
                         copy.floats = new Dictionary<string, float>(data.floats);
                         copy.ints = new Dictionary<string, int>(data.ints);
                         copy.bools = new Dictionary<string, bool>(data.bools);
-                        copy.clipEndEvents = new List<KeyValuePair<string, string>>(data.clipEndEvents);
+                        copy.clipEndEvents = new List<KeyValuePair<string, KeyValuePair<string, object>>>(data.clipEndEvents);
                     }
                     data = copy;
                 }
@@ -146,10 +146,11 @@ namespace UnityEngine
             }
         }
 
-        // stand-in only: stands for an animation event at the end of the state's clip calling methodName
-        public void AddClipEndEvent(string stateName, string methodName)
+        // stand-in only: stands for an animation event at the end of the state's clip calling methodName (with the
+        // event's parameter, when it has one)
+        public void AddClipEndEvent(string stateName, string methodName, object parameter = null)
         {
-            Data.clipEndEvents.Add(new KeyValuePair<string, string>(stateName, methodName));
+            Data.clipEndEvents.Add(new KeyValuePair<string, KeyValuePair<string, object>>(stateName, new KeyValuePair<string, object>(methodName, parameter)));
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -262,11 +263,11 @@ namespace UnityEngine
             }
             endReached = true;
             string ended = currentState;
-            foreach (KeyValuePair<string, string> clipEvent in Data.clipEndEvents.ToArray())
+            foreach (KeyValuePair<string, KeyValuePair<string, object>> clipEvent in Data.clipEndEvents.ToArray())
             {
                 if (clipEvent.Key == ended && this != null)
                 {
-                    SendMessage(clipEvent.Value);
+                    SendMessage(clipEvent.Value.Key, clipEvent.Value.Value);
                 }
             }
         }

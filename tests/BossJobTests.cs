@@ -1,0 +1,131 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Boss levels: level 10 of stages 1, 3, 4 and 5 started from the map; the boss comes in when the count-down ends,
+// shows its health bar, attacks in phases by its health, and on its death plays its dead script and the level is won;
+// a boss that kills the player ends the level lost, with no revival offer.
+public class BossJobTests
+{
+    // From the map, as a player whose save opens the stage's level 10.
+    static void StartBossLevel(int stage)
+    {
+        PlayerPrefsManager.SetCompletedStage(stage - 1);
+        PlayerPrefsManager.SetCompletedLevel(9);
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStage" + stage));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonLevel10"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStartGame"));
+        Phone.Run(11);
+    }
+
+    static T Boss<T>() where T : BaseBoss
+    {
+        return Object.FindObjectOfType<T>();
+    }
+
+    static MonoBehaviour Find(Type type)
+    {
+        return Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType() == type);
+    }
+
+    static float BossHealth()
+    {
+        return Menu<GamePlayMenu>.Instance.uiBossHealthbar.healthBarImage.fillAmount;
+    }
+
+    [Theory]
+    [InlineData(1, typeof(BossTrump), typeof(BossTrumpDeadScript))]
+    [InlineData(3, typeof(BossIronMan), typeof(BossIronManDeadScript))]
+    [InlineData(4, typeof(Boss04KrakenChild), typeof(BossKrakenDeadScript))]
+    [InlineData(5, typeof(BossDrAlien), typeof(BossAlienDeadScript))]
+    public void TappingTheBossUntilItDiesWinsTheBossLevel(int stage, Type bossType, Type deadScript)
+    {
+        Game.Fresh();
+        StartBossLevel(stage);
+        Assert.NotNull(Find(bossType));
+        Assert.True(Menu<GamePlayMenu>.Instance.uiBossHealthbar.gameObject.activeInHierarchy);
+
+        for (float t = 0f; t < 60f && Find(bossType) != null; t += 0.5f)
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(Find(bossType).transform.position);
+            Phone.Tap(screen.x, screen.y);
+            Phone.Run(0.5f);
+        }
+        Phone.Run(10);
+
+        Assert.Equal(0f, BossHealth());
+        Assert.NotNull(Find(deadScript));
+        Assert.True(Game.Shown<VictoryMenu>());
+        Assert.Equal(stage, PlayerPrefsManager.GetCompletedStage());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AtThirtyPercentHealthTrumpComesCloseAndBeatsThePlayerToGameOverWithNoRevivalOffer()
+    {
+        Game.Fresh();
+        StartBossLevel(1);
+        BossTrump boss = Boss<BossTrump>();
+        boss.TakeDamage(2100f, null);
+        Assert.Equal(0.3f, BossHealth(), 3);
+        float closest = float.MaxValue;
+
+        for (float t = 0f; t < 60f && !Game.Shown<GameOverMenu>(); t += 0.5f)
+        {
+            closest = Mathf.Min(closest, boss.transform.position.y);
+            Phone.Run(0.5f);
+        }
+
+        Assert.Equal(-2.5f, closest, 1);
+        Assert.Equal(0f, Finder.Instance.playerController.Health);
+        Assert.True(Game.Shown<GameOverMenu>());
+        Assert.False(Game.Shown<ReviveMenu>());
+        Assert.Equal(0, PlayerPrefsManager.GetCompletedStage());
+    }
+
+    [Fact]
+    public void JustAboveThirtyPercentTrumpKeepsHisDistanceAndWhatHeThrowsHurtsThePlayer()
+    {
+        Game.Fresh();
+        StartBossLevel(1);
+        BossTrump boss = Boss<BossTrump>();
+        boss.TakeDamage(2070f, null);
+        float closest = float.MaxValue;
+
+        for (float t = 0f; t < 15f; t += 0.5f)
+        {
+            closest = Mathf.Min(closest, boss.transform.position.y);
+            Phone.Run(0.5f);
+        }
+
+        Assert.True(closest > 1f);
+        Assert.True(Finder.Instance.playerController.Shield < Finder.Instance.playerController.MaxShield);
+        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
+    }
+
+    [Fact]
+    public void AnAllyDrAlienSummonsCostsHimHealthWhenItDiesButDoesNotEndTheLevel()
+    {
+        Game.Fresh();
+        StartBossLevel(5);
+        Phone.Run(10);
+        BossAllyBloodDevil ally = Boss<BossAllyBloodDevil>();
+        Assert.NotNull(ally);
+        Assert.True(ally.IsActived);
+
+        ally.TakeDamage(ally.maxHealth, null);
+        Phone.Run(8);
+
+        Assert.Equal(0.85f, BossHealth(), 3);
+        Assert.NotNull(Boss<BossDrAlien>());
+        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
+        Assert.False(Game.Shown<VictoryMenu>());
+    }
+}
