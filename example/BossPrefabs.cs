@@ -10,11 +10,15 @@ using UnityEngine.UI;
 
 public static class BossPrefabs
 {
-    // The health bar's fill and the player's blood point.
-    public static void Build(Finder finder, GamePlayMenu menu)
+    // The health bar's fill, the player's blood point and the smoke where a falling rock lands by him.
+    public static void Build(Finder finder, GamePlayMenu menu, Transform prefabs)
     {
         menu.uiBossHealthbar.healthBarImage = Make.Ui<Image>("Fill", menu.uiBossHealthbar.transform);
         finder.playerController.positionCreateBlood = Make.Add<Transform>("Blood", finder.playerController.transform);
+        SmokeEmiter smoke = Make.Add<SmokeEmiter>("Smoke", finder.playerController.transform);
+        smoke.smokePrefab = new GameObject("Smoke");
+        smoke.smokePrefab.transform.SetParent(prefabs, false);
+        finder.playerController.smokeEmiters = new[] { smoke.transform };
     }
 
     // The boss spawner of a boss level, under its waves.
@@ -122,7 +126,7 @@ public static class BossPrefabs
         return missile;
     }
 
-    // Trump: at full health he throws money, below 60% he shoots or throws harder, below 30% he also comes close to
+    // Trump: at full health he throws money, from 60% down he shoots or throws harder, from 30% down he comes close to
     // beat the player. The throw and shoot clips call him at their ends.
     static void Trump(Transform root, Transform prefabs)
     {
@@ -166,7 +170,7 @@ public static class BossPrefabs
         return new BossTrumpPhaseInfo { phaseHealthPercentage = health, skillInfos = infos };
     }
 
-    // Iron Man: missiles at full health, the laser or missile rain below 60%, both after missiles below 30%.
+    // Iron Man: missiles at full health, the laser or missile rain from 60% down, either after missiles from 30% down.
     static void IronMan(Transform root, Transform prefabs)
     {
         BossIronManSpawner spawner = Spawner<BossIronManSpawner>(root);
@@ -217,7 +221,7 @@ public static class BossPrefabs
         return new BossIronManPhaseInfo { phaseHealthPercentage = health, skillInfos = infos };
     }
 
-    // The Kraken: rocks at full health, ink and the power jump below 60%, close range and both after ink below 30%.
+    // The Kraken: rocks at full health, ink or the power jump from 60% down, close range or both from 30% down.
     // The throw, drum and ink clips call it at their ends; its ink lands on one of the screen's spots.
     static void Kraken(Transform root, Transform prefabs)
     {
@@ -241,8 +245,13 @@ public static class BossPrefabs
         boss.shortAttackDamage = 2f;
         boss.shortAttackRate = 0.25f;
         boss.shortAttackDuration = 5f;
+        // The ground the falling rocks land on by the player.
+        BoxCollider2D ground = Make.Add<BoxCollider2D>("Ground", spawner.transform);
+        ground.transform.position = new Vector3(0f, -5f, 0f);
+        ground.size = new Vector2(20f, 1f);
+        ground.gameObject.layer = LevelPrefabs.BoundLayer;
         ProjectileFreeFallToPlayer falling = Projectile<ProjectileFreeFallToPlayer>("FallingRock", prefabs).GetComponent<ProjectileFreeFallToPlayer>();
-        falling.layerCheckCollider = 1 << LayerMask.NameToLayer("Player");
+        falling.layerCheckCollider = 1 << LevelPrefabs.BoundLayer;
         boss.powerJumpRockPrefab = falling.gameObject;
         boss.powerJumpRockVelocityHorizontal = new Vector2(-1f, 1f);
         boss.rockPerJumps = 3;

@@ -40,7 +40,7 @@ public static class GamePlayScene
         LevelPrefabs.Hud(finder, menu);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
         LevelPrefabs.Drops(prefabs);
-        BossPrefabs.Build(finder, menu);
+        BossPrefabs.Build(finder, menu, prefabs);
         GameObject zombie = LevelPrefabs.Zombie(prefabs);
         GameLevelController levels = Make.Add<GameLevelController>("GameLevelController");
         levels.stageDesigns = new StageDesign[LevelOfStages.Length];

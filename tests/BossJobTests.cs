@@ -76,17 +76,19 @@ public class BossJobTests
         boss.TakeDamage(2100f, null);
         Assert.Equal(0.3f, BossHealth(), 3);
         float closest = float.MaxValue;
+        bool offered = false;
 
         for (float t = 0f; t < 60f && !Game.Shown<GameOverMenu>(); t += 0.5f)
         {
             closest = Mathf.Min(closest, boss.transform.position.y);
+            offered |= Game.Shown<ReviveMenu>();
             Phone.Run(0.5f);
         }
 
         Assert.Equal(-2.5f, closest, 1);
         Assert.Equal(0f, Finder.Instance.playerController.Health);
         Assert.True(Game.Shown<GameOverMenu>());
-        Assert.False(Game.Shown<ReviveMenu>());
+        Assert.False(offered);
         Assert.Equal(0, PlayerPrefsManager.GetCompletedStage());
     }
 
