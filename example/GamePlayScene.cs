@@ -43,6 +43,7 @@ public static class GamePlayScene
         ThemePrefabs.Build(finder, menu, prefabs);
         finder.gamePlayerManager.coinPrefab = LevelPrefabs.Coin(prefabs);
         LevelPrefabs.Drops(prefabs);
+        BossPrefabs.Build(finder, menu, prefabs);
         GameObject zombie = LevelPrefabs.Zombie(prefabs);
         GameLevelController levels = Make.Add<GameLevelController>("GameLevelController");
         levels.stageDesigns = new StageDesign[LevelOfStages.Length];
@@ -54,6 +55,7 @@ public static class GamePlayScene
             for (int level = firstLevel; level <= LevelOfStages[stage - 1]; level++)
             {
                 WaveRoot wave = LevelPrefabs.Waves("WaveStage" + stage + "Level" + level, prefabs, stage, level, zombie);
+                BossPrefabs.Spawner(wave, prefabs, stage, level);
                 design.levelDesigns[level - firstLevel] = new LevelDesign { index = level, enemyWave = wave.gameObject };
             }
             levels.stageDesigns[stage - 1] = design;
