@@ -18,6 +18,7 @@ public static class MainMenuScene
         Make.Field(mainMenu, "firstTimePurchasePanel", FirstTimePurchase(mainMenu.transform, "main_menu"));
         Make.Button("ButtonShop", mainMenu.transform, mainMenu.OnShopButtonClick);
         DailyBonusPrefab.Button(mainMenu.transform);
+        ComboPrefabs.Button(mainMenu.transform);
         DailyBonusPrefab.Finder();
 
         Transform prefabs = Prefabs();

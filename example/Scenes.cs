@@ -11,5 +11,6 @@ public static class Scenes
         SceneManager.RegisterScene("Tutorial", 3, TutorialScene.Build);
         SceneManager.RegisterScene("GamePlay", 4, GamePlayScene.Build);
         SceneManager.RegisterScene("MiniGame", 5, MiniGameScene.Build);
+        SceneManager.RegisterScene("ComboMode", 6, ComboModeScene.Build);
     }
 }

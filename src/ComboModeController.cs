@@ -3,8 +3,8 @@
  * and listens to combo events to update the counter and countdown bar. On reaching the goal it
  * rewards the player, drains the bar and plays the success animation, then declares victory and
  * saves the next level. IsCompleted is shared by the handlers so nothing updates after the goal is
- * hit. Failure goes through MakeGameOver, which plays the fail animation before the game-over
- * call.
+ * hit or the combo breaks. A break fails the challenge through MakeGameOver, which plays the fail
+ * animation before the game-over call.
  */
 using DG.Tweening;
 using Malee;
@@ -84,6 +84,14 @@ public class ComboModeController : InstanceManager<ComboModeController>
     {
         base.Awake();
         currentLevel = GetLevelIndex();
+
+        // The level's loadout, which EquipWeaponTest builds when it starts.
+        EquipWeaponTest equip = InstanceManager<EquipWeaponTest>.Instance;
+        equip.weaponTestingForms = ComboModeData.weapons.weaponTestingForms;
+        equip.itemTestingForms = ComboModeData.weapons.itemTestingForms;
+        equip.attributeTestingForms = ComboModeData.weapons.attributeTestingForms;
+        equip.bonusAttributeTestingForms = ComboModeData.weapons.bonusAttributeTestingForms;
+        equip.itemVisionTestingForms = ComboModeData.weapons.itemVisionTestingForms;
     }
 
     protected void Start()
@@ -95,6 +103,7 @@ public class ComboModeController : InstanceManager<ComboModeController>
 
         ComboController.Instance.SpecificEnemyType = ComboModeData.specificEnemyType;
         ChangeTargetAvatar();
+        PopupComboInformations.Show(new OpCoin { gold = ComboModeData.TotalGold });
 
         Menu<GamePlayMenu>.Instance.SetActiveScorePanel(false);
     }
@@ -201,7 +210,13 @@ public class ComboModeController : InstanceManager<ComboModeController>
 
     private void OnComboBreak(OnComboBreak param)
     {
+        if (IsCompleted)
+        {
+            return;
+        }
 
+        IsCompleted = true;
+        MakeGameOver();
     }
 
     public void PlayAnimationFail(Action onCompleted)

@@ -34,6 +34,11 @@ public class GameLevelController : MonoBehaviour {
             PlayerPrefsManager.SetSelectedStage((int)testLevel.x);
             PlayerPrefsManager.SetSelectedLevel((int)testLevel.y);
             LoadLevelMap((int)testLevel.x,(int)testLevel.y);
+        } else if(InstanceManager<ComboModeController>.Instance != null) {
+            // A combo level plays the design of the combo level it is at.
+            LevelDesign design = InstanceManager<ComboModeController>.Instance.ComboModeData.levelDesign;
+            Instantiate(design.background);
+            activeEnemyWave = Instantiate(design.enemyWave).GetComponent<WaveRoot>();
         } else {
             int stage = -1,level = -1;
             Intent extras = SceneLoader.GetExtras();

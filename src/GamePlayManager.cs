@@ -478,6 +478,17 @@ public class GamePlayManager : AbstractFSMBehaviour
 
         ForceToClearIngameUI();
 
+        // A combo level pays its reward with the level's pickups and shows its own victory menu.
+        if (InstanceManager<ComboModeController>.Instance != null)
+        {
+            int golds = tempCurrentGolds + ComboModeController.Instance.ComboModeData.TotalGold;
+            MoneySystem.Instance.AddGolds(golds);
+            MoneySystem.Instance.AddRubys(tempCurrentRubys);
+            ComboVictoryMenu.Show(golds, tempCurrentRubys);
+            GlobalEventsTrigger.TriggerEventOnGamePlayEnding();
+            return;
+        }
+
         var introController = FindObjectOfType<IntroController>();
         // With an IntroController present the level awards all three stars and both star flags,
         // and skips saving records, experience, profile and victory count.
