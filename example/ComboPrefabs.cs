@@ -43,7 +43,7 @@ public static class ComboPrefabs
                 weaponTestingForms = new[] { new WeaponTestingForm { IsActive = true, Level = i, type = WEAPON_TYPE.M4A1 } },
                 itemTestingForms = new GrenadeTestingForm[0],
                 attributeTestingForms = new AttributeTestingForm[0],
-                bonusAttributeTestingForms = new BonusAttributeTestingForm[0],
+                bonusAttributeTestingForms = new[] { new BonusAttributeTestingForm { IsActive = true, type = BONUS_ATTRIBUTE_TYPE.BARRIER_DEFAULT } },
                 itemVisionTestingForms = new EnergyTestingForm[0],
             };
             combo.ComboModeDataGroup.Add(new ComboModeData { Goal = Levels[i][0], TotalGold = Levels[i][1], levelDesign = design, weapons = weapons });
@@ -81,7 +81,7 @@ public static class ComboPrefabs
         return root.gameObject;
     }
 
-    // The equipment the loadout is built from: the M4A1 at the levels the combo levels give it.
+    // The equipment the loadout is built from: the M4A1 at the levels the combo levels give it, and the barrier.
     static void Equipments(PlayerEquipmentsManager manager, Transform prefabs)
     {
         M4A1Upgrader m4a1 = Make.Add<M4A1Upgrader>("M4A1", manager.transform);
@@ -91,6 +91,11 @@ public static class ComboPrefabs
         m4a1.weaponPrefab = LevelPrefabs.M4A1(prefabs);
         m4a1.baseFirerate = 0.2f;
         m4a1.baseAmmoInClip = 20;
+        BarrierUpgrader barrier = Make.Add<BarrierUpgrader>("Barrier", manager.transform);
+        barrier.type = BONUS_ATTRIBUTE_TYPE.BARRIER_DEFAULT;
+        barrier.baseBonusAttributes = new BaseBonusAttributeInfor { uniqueType = POWER_UP_UNIQUE.BARRIER };
+        barrier.displaySpritesList = new DisplaySprites[0];
+        barrier.barrierLevelInfors = new[] { new BarrierLevelInfor { barrierPrefab = MainMenuScene.Barrier("BarrierDefault") } };
     }
 
     // The missiles the goal calls down on the field, unless the level already has them.
