@@ -23,20 +23,6 @@ public class ComboModeJobTests
         Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
     }
 
-    static void TapZombies(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 0.3f)
-        {
-            BaseEnemy zombie = Object.FindObjectsOfType<BaseEnemy>().OrderBy(z => z.transform.position.y).FirstOrDefault();
-            if (zombie != null)
-            {
-                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
-                Phone.Tap(screen.x, screen.y);
-            }
-            Phone.Run(0.3f);
-        }
-    }
-
     static int Golds()
     {
         return MoneySystem.Instance.GetCurrentGolds();
@@ -56,7 +42,7 @@ public class ComboModeJobTests
         Assert.True(Phone.Click("ButtonClosePanelInfor"));
         Phone.Run(8);
 
-        TapZombies(15);
+        Game.TapZombies(15);
         Phone.Run(8);
         Assert.True(Game.Shown<ComboVictoryMenu>());
         Assert.False(Game.Shown<GameOverMenu>());
@@ -79,7 +65,7 @@ public class ComboModeJobTests
     {
         Game.Fresh();
         StartComboMode();
-        TapZombies(1);
+        Game.TapZombies(1);
         int combo = int.Parse(ComboModeController.Instance.textCombo.text.Split('>')[1].Split('<')[0]);
         Assert.InRange(combo, 1, 4);
         Phone.Run(2.5f);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -35,5 +36,20 @@ public static class Game
     public static bool Shown<T>() where T : Menu<T>
     {
         return Menu<T>.Instance != null && Menu<T>.Instance.gameObject.activeInHierarchy;
+    }
+
+    // Taps the lowest zombie until none is left or the time is up.
+    public static void TapZombies(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += 0.3f)
+        {
+            BaseEnemy zombie = UnityEngine.Object.FindObjectsOfType<BaseEnemy>().OrderBy(z => z.transform.position.y).FirstOrDefault();
+            if (zombie != null)
+            {
+                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
+                Phone.Tap(screen.x, screen.y);
+            }
+            Phone.Run(0.3f);
+        }
     }
 }

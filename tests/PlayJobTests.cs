@@ -16,21 +16,6 @@ public class PlayJobTests
         return UnityEngine.Object.FindObjectsOfType<BaseEnemy>();
     }
 
-    // Taps the lowest zombie until none is left or the time is up.
-    static void TapZombies(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 0.3f)
-        {
-            BaseEnemy zombie = Zombies().OrderBy(z => z.transform.position.y).FirstOrDefault();
-            if (zombie != null)
-            {
-                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
-                Phone.Tap(screen.x, screen.y);
-            }
-            Phone.Run(0.3f);
-        }
-    }
-
     [Fact]
     public void TappingTheZombiesWinsTheLevelAndSavesItWithTheGoldPickedUp()
     {
@@ -39,7 +24,7 @@ public class PlayJobTests
         int killed = 0;
         EventManager.Instance.AddListener<OnEnemyDead>(e => killed++);
 
-        TapZombies(25);
+        Game.TapZombies(25);
         Phone.Run(8);
 
         Assert.Equal(7, killed);

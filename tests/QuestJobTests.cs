@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -19,21 +18,6 @@ public class QuestJobTests
     static string BadgeCount()
     {
         return Badge().GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
-    // Taps the lowest zombie until none is left or the time is up.
-    static void TapZombies(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 0.3f)
-        {
-            BaseEnemy zombie = UnityEngine.Object.FindObjectsOfType<BaseEnemy>().OrderBy(z => z.transform.position.y).FirstOrDefault();
-            if (zombie != null)
-            {
-                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
-                Phone.Tap(screen.x, screen.y);
-            }
-            Phone.Run(0.3f);
-        }
     }
 
     [Fact]
@@ -63,9 +47,9 @@ public class QuestJobTests
         QuestNotificationAnimationController notification = UnityEngine.Object.FindObjectOfType<QuestNotificationAnimationController>();
         BaseQuestInfoItem kills = GameQuestManager.Instance.QuestItems.Find(quest => quest.id == "kill_zombies");
         for (int i = 0; i < 80 && kills.GetCurrentProgress() < 100; i++)
-            TapZombies(0.3f);
+            Game.TapZombies(0.3f);
         Assert.Equal("Kill 100 zombies", notification.textDescription.text);
-        TapZombies(20);
+        Game.TapZombies(20);
         Phone.Run(8);
         Assert.True(Phone.Click("ButtonMenu"));
         Phone.Run(10);

@@ -75,20 +75,6 @@ public class SocialJobTests : IDisposable
         Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", null);
     }
 
-    static void TapZombies(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 0.3f)
-        {
-            BaseEnemy zombie = UnityEngine.Object.FindObjectsOfType<BaseEnemy>().OrderBy(z => z.transform.position.y).FirstOrDefault();
-            if (zombie != null)
-            {
-                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
-                Phone.Tap(screen.x, screen.y);
-            }
-            Phone.Run(0.3f);
-        }
-    }
-
     [Fact]
     public void FromTheStartTheInvitePaysTheRemoteRubiesTheMapShowsTheFriendsAtTheirStagesAndAWinSavesTheProfile()
     {
@@ -128,7 +114,7 @@ public class SocialJobTests : IDisposable
         Phone.Run(1);
         Assert.True(Phone.Click("ButtonStartGame"));
         Phone.Run(11);
-        TapZombies(25);
+        Game.TapZombies(25);
         Phone.Run(8);
         Assert.True(Game.Shown<VictoryMenu>());
 

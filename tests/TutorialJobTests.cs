@@ -34,20 +34,6 @@ public class TutorialJobTests
         return line.text;
     }
 
-    static void TapZombies(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 0.3f)
-        {
-            BaseEnemy zombie = Object.FindObjectsOfType<BaseEnemy>().OrderBy(z => z.transform.position.y).FirstOrDefault();
-            if (zombie != null)
-            {
-                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
-                Phone.Tap(screen.x, screen.y);
-            }
-            Phone.Run(0.3f);
-        }
-    }
-
     // The phone closes the game and opens it again on the same save.
     static void Restart()
     {
@@ -80,14 +66,14 @@ public class TutorialJobTests
         Phone.Tap(960f, 700f);
         Phone.Run(0.5f);
         Assert.Null(Step());
-        TapZombies(5);
+        Game.TapZombies(5);
         Assert.Equal("TutUseGrenade", Step()?.name);
         Phone.Drag(1800f, 160f, 960f, 700f);
         Phone.Run(1);
         Assert.Equal(1, Learned(TUT_TYPE.USE_GRENADE));
-        TapZombies(2);
+        Game.TapZombies(2);
         Follow("TutRescue");
-        TapZombies(20);
+        Game.TapZombies(20);
         Phone.Run(8);
         Assert.True(Game.Shown<VictoryMenu>());
         Assert.True(PlayerPrefsManager.IsPassIntro());

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -8,20 +7,6 @@ using Xunit;
 // map where the next level is open.
 public class VictoryJobTests
 {
-    static void TapZombies(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 0.3f)
-        {
-            BaseEnemy zombie = Object.FindObjectsOfType<BaseEnemy>().OrderBy(z => z.transform.position.y).FirstOrDefault();
-            if (zombie != null)
-            {
-                Vector3 screen = Camera.main.WorldToScreenPoint(zombie.transform.position);
-                Phone.Tap(screen.x, screen.y);
-            }
-            Phone.Run(0.3f);
-        }
-    }
-
     static int Stars()
     {
         return PlayerPrefsManager.GetInt("level_record_1_1_stars");
@@ -32,7 +17,7 @@ public class VictoryJobTests
     {
         Game.Fresh();
         Game.StartLevel();
-        TapZombies(25);
+        Game.TapZombies(25);
         Phone.Run(8);
         Assert.True(Game.Shown<VictoryMenu>());
         Assert.Equal(3, Stars());
