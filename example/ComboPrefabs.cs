@@ -126,17 +126,8 @@ public static class ComboPrefabs
     {
         ComboVictoryMenu victory = Make.Ui<ComboVictoryMenu>("ComboVictoryMenu", prefabs);
         victory.btnMenu = Make.Button("ButtonMenu", victory.transform);
-        victory.txtGold = Counter("Gold", victory.transform);
-        victory.txtRuby = Counter("Ruby", victory.transform);
+        victory.txtGold = Make.Counter("Gold", victory.transform);
+        victory.txtRuby = Make.Counter("Ruby", victory.transform);
         return victory;
-    }
-
-    static TMPro.TextMeshProUGUI Counter(string name, Transform menu)
-    {
-        TMPro.TextMeshProUGUI text = Make.Text(name, menu, "");
-        NumberCounterEffect counter = text.gameObject.AddComponent<NumberCounterEffect>();
-        counter.textCounter = text;
-        counter.counterCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-        return text;
     }
 }

@@ -198,13 +198,13 @@ public static class LevelPrefabs
         victory.btnX2Coin = Make.Button("ButtonX2Coin", victory.transform);
         victory.targetRetrySceneName = "MainMenu";
         victory.targetMenuSceneName = "MainMenu";
-        victory.txtScore = Counter("Score", victory.transform);
-        victory.txtGold = Counter("Gold", victory.transform);
-        victory.txtRuby = Counter("Ruby", victory.transform);
+        victory.txtScore = Make.Counter("Score", victory.transform);
+        victory.txtGold = Make.Counter("Gold", victory.transform);
+        victory.txtRuby = Make.Counter("Ruby", victory.transform);
         victory.comboAnimator = Make.Add<Animator>("Combo", victory.transform);
         victory.bloodAnimator = Make.Add<Animator>("Blood", victory.transform);
-        victory.txtCombo = Counter("ComboCount", victory.transform);
-        victory.txtBlood = Counter("HealthLeft", victory.transform);
+        victory.txtCombo = Make.Counter("ComboCount", victory.transform);
+        victory.txtBlood = Make.Counter("HealthLeft", victory.transform);
         victory.stars = new GameObject[3];
         for (int i = 0; i < victory.stars.Length; i++)
         {
@@ -229,18 +229,9 @@ public static class LevelPrefabs
         over.btnMenu = Make.Button("ButtonMenu", over.transform);
         over.targetRetrySceneName = "MainMenu";
         over.targetMenuSceneName = "MainMenu";
-        over.txtScore = Counter("Score", over.transform);
-        over.txtGold = Counter("Gold", over.transform);
-        over.txtRuby = Counter("Ruby", over.transform);
+        over.txtScore = Make.Counter("Score", over.transform);
+        over.txtGold = Make.Counter("Gold", over.transform);
+        over.txtRuby = Make.Counter("Ruby", over.transform);
         menus.menuPrefabs.Add(over);
-    }
-
-    static TMPro.TextMeshProUGUI Counter(string name, Transform menu)
-    {
-        TMPro.TextMeshProUGUI text = Make.Text(name, menu, "");
-        NumberCounterEffect counter = text.gameObject.AddComponent<NumberCounterEffect>();
-        counter.textCounter = text;
-        counter.counterCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-        return text;
     }
 }

@@ -1,4 +1,4 @@
-// Builder helpers shared by the scenes: objects, UI objects, texts, buttons and inspector fields.
+// Builder helpers shared by the scenes: objects, UI objects, texts, counters, buttons and inspector fields.
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -34,6 +34,16 @@ public static class Make
         TextMeshProUGUI label = Ui<TextMeshProUGUI>(name, parent);
         label.text = text;
         return label;
+    }
+
+    // A text whose number counts up to the value it is given.
+    public static TextMeshProUGUI Counter(string name, Transform parent)
+    {
+        TextMeshProUGUI text = Text(name, parent, "");
+        NumberCounterEffect counter = text.gameObject.AddComponent<NumberCounterEffect>();
+        counter.textCounter = text;
+        counter.counterCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+        return text;
     }
 
     // A button (image and button, as the editor makes one) with the listener the inspector wires.

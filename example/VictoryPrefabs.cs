@@ -23,21 +23,12 @@ public static class VictoryPrefabs
         reward.buttonDouble = Make.Button("ButtonDouble", reward.transform);
         reward.buttonClose = Make.Button("ButtonClose", reward.transform);
         reward.message = Make.Text("Message", reward.transform, "");
-        reward.goldTxt = Counter("Gold", reward.transform);
-        reward.resultGoldTxt = Counter("GoldDoubled", reward.transform);
-        reward.rubyTxt = Counter("Ruby", reward.transform);
-        reward.resultRubyTxt = Counter("RubyDoubled", reward.transform);
+        reward.goldTxt = Make.Counter("Gold", reward.transform);
+        reward.resultGoldTxt = Make.Counter("GoldDoubled", reward.transform);
+        reward.rubyTxt = Make.Counter("Ruby", reward.transform);
+        reward.resultRubyTxt = Make.Counter("RubyDoubled", reward.transform);
         reward.X2Gold = Make.Ui<RectTransform>("X2Gold", reward.transform).gameObject;
         reward.X2Ruby = Make.Ui<RectTransform>("X2Ruby", reward.transform).gameObject;
         menus.menuPrefabs.Add(reward);
-    }
-
-    static TMPro.TextMeshProUGUI Counter(string name, Transform menu)
-    {
-        TMPro.TextMeshProUGUI text = Make.Text(name, menu, "");
-        NumberCounterEffect counter = text.gameObject.AddComponent<NumberCounterEffect>();
-        counter.textCounter = text;
-        counter.counterCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-        return text;
     }
 }
