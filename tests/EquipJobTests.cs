@@ -13,10 +13,7 @@ public class EquipJobTests
     {
         SceneManager.LoadScene("MainMenu");
         Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
+        Game.OpenLevel1();
     }
 
     static void Play()

@@ -19,15 +19,21 @@ public static class Game
         Scenes.Register();
     }
 
+    // From the map shown: stage 1, level 1, and its equip menu opens.
+    public static void OpenLevel1()
+    {
+        Assert.True(Phone.Click("ButtonStage1"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonLevel1"));
+        Phone.Run(1);
+    }
+
     // From the map: stage 1, level 1, start; then the count-down runs out and the first zombies walk in.
     public static void StartLevel()
     {
         SceneManager.LoadScene("MainMenu");
         Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
+        OpenLevel1();
         Assert.True(Phone.Click("ButtonStartGame"));
         Phone.Run(11);
         Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());

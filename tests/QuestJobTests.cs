@@ -32,10 +32,7 @@ public class QuestJobTests
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.False(Badge().activeSelf);
 
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
+        Game.OpenLevel1();
         Assert.True(Phone.Click("ButtonStartGame"));
         Phone.Run(11);
         ButtonUseGauntlet gauntlet = UnityEngine.Object.FindObjectOfType<ButtonUseGauntlet>();

@@ -108,10 +108,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal(new[] { 64 }, Shown(3));
         Assert.Empty(Shown(1));
 
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
+        Game.OpenLevel1();
         Assert.True(Phone.Click("ButtonStartGame"));
         Phone.Run(11);
         Game.TapZombies(25);

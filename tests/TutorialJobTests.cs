@@ -120,10 +120,7 @@ public class TutorialJobTests
     {
         SceneManager.LoadScene("MainMenu");
         Phone.Run(1);
-        Assert.True(Phone.Click("ButtonStage1"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLevel1"));
-        Phone.Run(1);
+        Game.OpenLevel1();
     }
 
     [Fact]
