@@ -1,8 +1,8 @@
 // Boss levels: the spawner a boss level's waves hold, with the positions and paths it hands the boss, and the boss it
-// spawns when the count-down ends (stage 1 level 10: Trump; stage 3 level 10: Iron Man; stage 4 level 10: the Kraken;
-// stage 5 level 10: Dr Alien and the allies he summons): its body on the enemy layer, its phases by health, the
-// projectiles of its attacks and its dead effect with the dead script. Also the boss health bar's fill and the point on
-// the player the attacks aim at.
+// spawns when the count-down ends (stage 1 level 10: Trump; stage 2 level 10: the hulk and the zombies his remote
+// calls; stage 3 level 10: Iron Man; stage 4 level 10: the Kraken; stage 5 level 10: Dr Alien and the allies he
+// summons): its body on the enemy layer, its phases by health, the projectiles of its attacks and its dead effect with
+// the dead script. Also the boss health bar's fill and the point on the player the attacks aim at.
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
@@ -28,6 +28,8 @@ public static class BossPrefabs
             return;
         if (stage == 1)
             Trump(root.transform, prefabs);
+        else if (stage == 2)
+            Hulk(root.transform, prefabs);
         else if (stage == 3)
             IronMan(root.transform, prefabs);
         else if (stage == 4)
@@ -168,6 +170,57 @@ public static class BossPrefabs
         for (int i = 0; i < skills.Length; i++)
             infos[i] = new BossTrumpSkillInfo { type = skills[i], chance = (i + 1f) / skills.Length };
         return new BossTrumpPhaseInfo { phaseHealthPercentage = health, skillInfos = infos };
+    }
+
+    // The hulk: bowling balls or the remote that calls zombies down the paths at full health, bullets with two hands or
+    // a ball then the rush at the player from 60% down, bullets then the rush or balls from 30% down. The throw clips
+    // call him at their ends; enough damage while he rushes stuns him.
+    static void Hulk(Transform root, Transform prefabs)
+    {
+        Boss02HulkMilitarySpawner spawner = Spawner<Boss02HulkMilitarySpawner>(root);
+        spawner.normalMovePath = Path("NormalMove", spawner.transform, -4f, 3f, 4f, 3f, 0f, 2f);
+        spawner.rushPreparePosition = Point("RushPrepare", spawner.transform, 0f, 4f);
+        spawner.rushDestinationPosition = Point("RushDestination", spawner.transform, 0f, -2.5f);
+        spawner.remoteZombiePaths = new[] { ZombiePath("RemoteLeft", spawner.transform, -5f), ZombiePath("RemoteRight", spawner.transform, 5f) };
+
+        Boss02HulkMilitary boss = Body<Boss02HulkMilitary, EffectExpZombieBossDie>("BossHulkMilitary", prefabs, 3000f);
+        Animator animator = boss.gameObject.AddComponent<Animator>();
+        animator.AddClipEndEvent(Boss02AnimationState.attack_throw_normal.ToString(), "ThrowBowlingBall");
+        animator.AddClipEndEvent(Boss02AnimationState.attack_throw_2hands.ToString(), "ThrowingBullet", 0);
+        animator.AddClipEndEvent(Boss02AnimationState.attack_remote_start.ToString(), "ThrowingRemote");
+        boss.bowlingBallThrowPrefab = Projectile<ProjectileCurveDamageToPlayer>("HulkBowlingBall", prefabs);
+        boss.bowlingBallThrowOrigin = Point("BallOrigin", boss.transform, 0f, 0f);
+        boss.bulletThrowPrefab = Projectile<ProjectileStraightDamageToPlayer>("HulkMilitaryBullet", prefabs);
+        boss.bulletThrowOrigins = new[] { Point("BulletOrigin", boss.transform, 0f, 0f) };
+        boss.remoteThrowPrefab = Projectile<ProjectileCurveDamageToPlayer>("HulkRemote", prefabs);
+        boss.remoteAttackZombie = LevelPrefabs.Zombie(prefabs);
+        boss.remoteAttackTotalZombies = 4;
+        boss.bowlingBallThrowHealth = 100f;
+        boss.bulletThrowHealth = 100f;
+        boss.stunRequireDamage = 1000f;
+        boss.gameObject.AddComponent<BossHulkMilitaryPhase>().phaseInfos = new[]
+        {
+            HulkPhase(1f, Boss02Skill.Attack_Normal, Boss02Skill.Attack_with_Remote),
+            HulkPhase(0.6f, Boss02Skill.Attack_2Hands, Boss02Skill.Attack_Normal_then_Rush),
+            HulkPhase(0.3f, Boss02Skill.Attack_2Hands_then_rush, Boss02Skill.Attack_Normal_x2_Times)
+        };
+        spawner.bossPrefab = boss.gameObject;
+    }
+
+    // A path the remote's zombies walk down from the top at x, to the player.
+    static DOTweenPath ZombiePath(string name, Transform parent, float x)
+    {
+        DOTweenPath path = Path(name, parent, x, 5.5f, x / 2f, 0f);
+        path.gameObject.AddComponent<PathDestinations>().destinations = new[] { Point("End", path.transform, 0f, -3f) };
+        return path;
+    }
+
+    static BossHulkMilitaryPhaseInfo HulkPhase(float health, params Boss02Skill[] skills)
+    {
+        BossHulkMilitaryInfo[] infos = new BossHulkMilitaryInfo[skills.Length];
+        for (int i = 0; i < skills.Length; i++)
+            infos[i] = new BossHulkMilitaryInfo { type = skills[i], chance = (i + 1f) / skills.Length };
+        return new BossHulkMilitaryPhaseInfo { phaseHealthPercentage = health, skillInfos = infos };
     }
 
     // Iron Man: missiles at full health, the laser or missile rain from 60% down, either after missiles from 30% down.

@@ -5,9 +5,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Boss levels: level 10 of stages 1, 3, 4 and 5 started from the map; the boss comes in when the count-down ends,
+// Boss levels: level 10 of stages 1 to 5 started from the map; the boss comes in when the count-down ends,
 // shows its health bar, attacks in phases by its health, and on its death plays its dead script and the level is won;
-// a boss that kills the player ends the level lost, with no revival offer.
+// a boss that kills the player ends the level lost, with no revival offer; the hulk's rush, shot hard enough, stuns him.
 public class BossJobTests
 {
     // From the map, as a player whose save opens the stage's level 10.
@@ -42,6 +42,7 @@ public class BossJobTests
 
     [Theory]
     [InlineData(1, typeof(BossTrump), typeof(BossTrumpDeadScript))]
+    [InlineData(2, typeof(Boss02HulkMilitary), typeof(EffectExpZombieBossDie))]
     [InlineData(3, typeof(BossIronMan), typeof(BossIronManDeadScript))]
     [InlineData(4, typeof(Boss04KrakenChild), typeof(BossKrakenDeadScript))]
     [InlineData(5, typeof(BossDrAlien), typeof(BossAlienDeadScript))]
@@ -109,6 +110,29 @@ public class BossJobTests
 
         Assert.True(closest > 1f);
         Assert.True(Finder.Instance.playerController.Shield < Finder.Instance.playerController.MaxShield);
+        Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
+    }
+
+    [Fact]
+    public void ShotHardEnoughWhileHeRushesTheHulkIsStunnedWhereHeIsAndDoesNotHitThePlayer()
+    {
+        Game.Fresh();
+        StartBossLevel(2);
+        Boss02HulkMilitary boss = Boss<Boss02HulkMilitary>();
+        Animator animator = boss.GetComponent<Animator>();
+        boss.TakeDamage(1500f, null);
+        for (float t = 0f; t < 30f && !animator.GetCurrentAnimatorStateInfo(0).IsName("rush_attack_start"); t += 0.25f)
+            Phone.Run(0.25f);
+        float shield = Finder.Instance.playerController.Shield;
+
+        boss.TakeDamage(boss.stunRequireDamage, null);
+        Phone.Run(3);
+
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("stun"));
+        Assert.True(boss.transform.position.y > 3f);
+        Assert.Equal(shield, Finder.Instance.playerController.Shield);
+        Phone.Run(boss.stunDuration);
+        Assert.False(animator.GetCurrentAnimatorStateInfo(0).IsName("stun"));
         Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
     }
 
