@@ -16,7 +16,7 @@ public static class CinemaPrefabs
         menus.dialogPrefabs.Add(NotificationPrefab(prefabs));
     }
 
-    static NotificationMenu NotificationPrefab(Transform prefabs)
+    public static NotificationMenu NotificationPrefab(Transform prefabs)
     {
         NotificationMenu notice = Make.Ui<NotificationMenu>("NotificationMenu", prefabs);
         notice.txtMessage = Make.Text("Message", notice.transform, "");

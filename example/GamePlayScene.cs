@@ -1,9 +1,10 @@
 // The GamePlay scene: a level. The level controller holds the design of every stage and level (a background per
 // stage, waves per level: stage 1 levels 1-3 with zombies, the others empty) and loads the one the equip menu passed
 // on; the game-play menu the wave reports to, with the gun buttons, grenade slots, reload button, HUD, gauntlet
-// button and quest notification (QuestPrefabs); the level's end menus and drops (LevelPrefabs); the player who arms
-// himself with what the equip menu built, and the level's manager who puts the guns in his hands; the camera, the
-// screen a tap fires on, and the ads the manager reads at load.
+// button and quest notification (QuestPrefabs); the level's end menus and drops (LevelPrefabs); the bank and the
+// notice that a lack of rubies opens (BankPrefabs, CinemaPrefabs); the player who arms himself with what the equip
+// menu built, and the level's manager who puts the guns in his hands; the camera, the screen a tap fires on, and the
+// ads the manager reads at load.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -37,6 +38,8 @@ public static class GamePlayScene
         LevelPrefabs.Menus(menus, prefabs);
         PausePrefabs.Build(menus, menu, prefabs);
         VictoryPrefabs.Build(menus, prefabs);
+        BankPrefabs.Add(menus, prefabs);
+        menus.dialogPrefabs.Add(CinemaPrefabs.NotificationPrefab(prefabs));
         Player(finder, prefabs);
         TutorialPrefabs.InGame(finder.TutorialManager, menu.buttonUseMissile);
         LevelPrefabs.Hud(finder, menu);
@@ -64,7 +67,8 @@ public static class GamePlayScene
         LoadingScene.Door("closed");
     }
 
-    // A button per gun the player can carry and a slot per grenade, each shown only when there is one to hold.
+    // A button per gun the player can carry and a slot per grenade kind the equipment manager builds (normal, fire,
+    // ice), each shown only when there is one to hold.
     static void Gear(Transform menu)
     {
         InGameWeaponList guns = Make.Ui<InGameWeaponList>("Weapons", menu);
@@ -72,7 +76,7 @@ public static class GamePlayScene
         for (int i = 0; i < guns.weaponButtons.Length; i++)
             guns.weaponButtons[i] = Make.Button("ButtonWeapon" + (i + 1), guns.transform);
         InGameItemList items = Make.Ui<InGameItemList>("Grenades", menu);
-        items.itemSlots = new InGameItemSlot[2];
+        items.itemSlots = new InGameItemSlot[3];
         for (int i = 0; i < items.itemSlots.Length; i++)
         {
             // The slot's own image takes the finger (bottom right of the screen); its icon and cover let it through.

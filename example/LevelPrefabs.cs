@@ -3,6 +3,7 @@
 // score and combo counters, and the menus of the warnings and of the level's end (win, revive offer, game over).
 using DG.Tweening;
 using Spine.Unity;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -145,14 +146,19 @@ public static class LevelPrefabs
         return item;
     }
 
-    // The HUD: health and shield bars, the hurt flash, the wave progress, the counters (score, gold, ruby and where
-    // coins fly to, which pulse on a pickup); and the score and combo keepers.
+    // The HUD: health and shield bars, the hurt flash, the rounds left in the clip of the gun in hand, the wave progress,
+    // the counters (score, gold, ruby and where coins fly to, which pulse on a pickup); and the score and combo keepers.
     public static void Hud(Finder finder, GamePlayMenu menu)
     {
         menu.playerHealthBar = Bar("HealthBar", menu.transform);
         menu.playerShieldBar = Bar("ShieldBar", menu.transform);
         menu.hurtEffect = Make.Ui<UIHurtEffect>("HurtEffect", menu.transform);
         menu.hurtEffect.hurtImage = Make.Ui<Image>("Image", menu.hurtEffect.transform);
+        AmmoTextProgress ammo = Make.Text("Ammo", menu.transform, "").gameObject.AddComponent<AmmoTextProgress>();
+        ammo.ammoText = ammo.GetComponent<TextMeshProUGUI>();
+        menu.ammunitionBeltBar = ammo.gameObject.AddComponent<AmmunitionBeltBar>();
+        menu.ammunitionBeltBar.clipBars = new AmmoClipBar[0];
+        menu.ammunitionBeltBar.ammoText = ammo;
         WaveProgressBar waves = Make.Ui<CanvasGroup>("WaveProgress", menu.transform).gameObject.AddComponent<WaveProgressBar>();
         waves.avatarWaveAnim = Make.Add<Animator>("Skull", waves.transform);
         waves.frame = Make.Ui<Image>("Frame", waves.transform);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -82,6 +83,28 @@ public class PlayJobTests
     }
 
     [Fact]
+    public void TooFewRubiesForTheRevivalOpenTheBankOverTheLevelAndItsClosingTriesAgainAndIsRefused()
+    {
+        Game.Fresh();
+        MoneySystem.Instance.AddRubys(5);
+        Game.StartLevel();
+        Phone.Run(25);
+
+        Assert.True(Phone.Click("ButtonReviveRuby"));
+        Assert.True(Phone.Click("ButtonOK"));
+        Phone.Run(1);
+        Assert.True(Game.Shown<BankMenu>());
+        Assert.True(Phone.Click("ButtonClosePurchase"));
+        Assert.True(Phone.Click("ButtonLeft"));
+        Phone.Run(1.5f);
+
+        Assert.False(Game.Shown<BankMenu>());
+        Assert.True(Game.Shown<ReviveMenu>());
+        Assert.Equal(5, MoneySystem.Instance.GetCurrentRubys());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void TapsDuringTheCountDownDoNotFire()
     {
         Game.Fresh();
@@ -124,6 +147,27 @@ public class PlayJobTests
         Assert.Equal(gun.ammoInClip - 2, gun.CurrentAmmoInClip);
         Phone.Run(0.6f);
         Assert.Equal(gun.ammoInClip, gun.CurrentAmmoInClip);
+    }
+
+    [Fact]
+    public void TheAmmoDisplayShowsTheRoundsInTheClipOneFewerAShotAndAFullClipAfterAReload()
+    {
+        Game.Fresh();
+        Game.StartLevel();
+        BaseWeapon gun = Finder.Instance.playerController.activeGun;
+        TMP_Text ammo = Menu<GamePlayMenu>.Instance.ammunitionBeltBar.GetComponent<TMP_Text>();
+        Assert.Equal(gun.ammoInClip.ToString(), ammo.text);
+
+        Phone.Tap(960, 700);
+        Phone.Run(0.5f);
+        Assert.Equal((gun.ammoInClip - 1).ToString(), ammo.text);
+        Phone.Tap(960, 700);
+        Phone.Run(0.5f);
+        Assert.Equal((gun.ammoInClip - 2).ToString(), ammo.text);
+
+        Assert.True(Phone.Click("ButtonReload"));
+        Phone.Run(1.1f);
+        Assert.Equal(gun.ammoInClip.ToString(), ammo.text);
     }
 
     [Fact]
