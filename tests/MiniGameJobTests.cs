@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using KnockerGame;
 using UnityEngine;
@@ -76,7 +77,7 @@ public class MiniGameJobTests
     }
 
     [Fact]
-    public void NoTapsUntilTheClockEndsLosesPaysNoGiftAndReturnsToTheMainMenu()
+    public void NoTapsUntilTheClockEndsLosesPaysNoGiftAndReturnsToTheMainMenuOnce()
     {
         Game.Fresh();
         int golds = MoneySystem.Instance.GetCurrentGolds();
@@ -85,10 +86,12 @@ public class MiniGameJobTests
 
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("ZombieCount \"0\"", Phone.Screen());
+        List<string> loaded = new List<string>();
+        SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
         Assert.True(Phone.Click("ButtonDone"));
         Phone.Run(10);
 
-        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { "Loading", "MainMenu" }, loaded);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(golds, MoneySystem.Instance.GetCurrentGolds());
         Assert.Empty(EngineLoop.Exceptions);

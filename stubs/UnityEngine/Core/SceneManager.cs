@@ -38,10 +38,11 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
 
+        // The first scene loads at once; once a scene is active, a load waits for the frame's end, as in the engine.
         public static void LoadScene(string sceneName)
         {
             next = sceneName;
-            if (!EngineLoop.inFrame) Flush();
+            if (!EngineLoop.inFrame && active.name == null) Flush();
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
