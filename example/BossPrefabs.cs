@@ -129,7 +129,7 @@ public static class BossPrefabs
     }
 
     // Trump: at full health he throws money, from 60% down he shoots or throws harder, from 30% down he comes close to
-    // beat the player. The throw and shoot clips call him at their ends.
+    // beat the player. The throw and shoot clips loop and call him at each end.
     static void Trump(Transform root, Transform prefabs)
     {
         BossTrumpSpawner spawner = Spawner<BossTrumpSpawner>(root);
@@ -143,6 +143,7 @@ public static class BossPrefabs
         Animator animator = boss.gameObject.AddComponent<Animator>();
         animator.AddClipEndEvent(BossTrumpAnimatorStates.attack_throw_loop.ToString(), "ThrowingMoney", 0);
         animator.AddClipEndEvent(BossTrumpAnimatorStates.attack_shooting_loop.ToString(), "ShootingBullet", 0);
+        animator.loopingStates = new[] { BossTrumpAnimatorStates.attack_throw_loop.ToString(), BossTrumpAnimatorStates.attack_shooting_loop.ToString() };
         boss.gameObject.AddComponent<BossTrumpAnimator>();
         boss.stunDamageRequire = 1000f;
         boss.throwingOrigins = new[] { Point("ThrowOrigin", boss.transform, 0f, 0f) };
@@ -406,6 +407,7 @@ public static class BossPrefabs
         Animator trumpAnimator = trump.gameObject.AddComponent<Animator>();
         trumpAnimator.AddClipEndEvent(BossTrumpAnimatorStates.attack_throw_loop.ToString(), "ThrowingMoney", 0);
         trumpAnimator.AddClipEndEvent(BossTrumpAnimatorStates.attack_shooting_loop.ToString(), "ShootingBullet", 0);
+        trumpAnimator.loopingStates = new[] { BossTrumpAnimatorStates.attack_throw_loop.ToString(), BossTrumpAnimatorStates.attack_shooting_loop.ToString() };
         trump.gameObject.AddComponent<BossTrumpAnimator>();
         trump.throwingOrigins = new[] { Point("ThrowOrigin", trump.transform, 0f, 0f) };
         trump.shootingOrigins = new[] { Point("ShootOrigin", trump.transform, 0f, 0f) };

@@ -113,6 +113,26 @@ public class BossJobTests
         Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
     }
 
+    // His clip of the throw loops at the attack's rate: each time round he throws money, so an attack throws many times.
+    [Fact]
+    public void TrumpsThrowingAttackThrowsMoneyEachTimeItsClipLoops()
+    {
+        Game.Fresh();
+        StartBossLevel(1);
+        ProjectileCurveDamageToPlayer[] flying = new ProjectileCurveDamageToPlayer[0];
+        int throws = 0;
+
+        for (int frame = 0; frame < 60 * 12; frame++)
+        {
+            ProjectileCurveDamageToPlayer[] now = Object.FindObjectsOfType<ProjectileCurveDamageToPlayer>();
+            throws += now.Count(money => !flying.Contains(money));
+            flying = now;
+            Phone.Run(1f / 60f);
+        }
+
+        Assert.True(throws > 1);
+    }
+
     [Fact]
     public void ShotHardEnoughWhileHeRushesTheHulkIsStunnedWhereHeIsAndDoesNotHitThePlayer()
     {

@@ -121,6 +121,9 @@ namespace UnityEngine
         // stand-in only: the state the controller enters on its own (entry state), or null
         public string defaultState;
 
+        // stand-in only: the states whose clips loop; their end events fire each time round
+        public string[] loopingStates;
+
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
@@ -261,7 +264,11 @@ namespace UnityEngine
             {
                 return;
             }
-            endReached = true;
+            endReached = loopingStates == null || System.Array.IndexOf(loopingStates, currentState) < 0;
+            if (!endReached)
+            {
+                stateTime -= AnimationClip.PlaceholderLength;
+            }
             string ended = currentState;
             foreach (KeyValuePair<string, KeyValuePair<string, object>> clipEvent in Data.clipEndEvents.ToArray())
             {
