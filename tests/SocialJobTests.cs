@@ -73,6 +73,7 @@ public class SocialJobTests : IDisposable
         Environment.SetEnvironmentVariable("SOCIAL_DATA_FILE", null);
         Environment.SetEnvironmentVariable("FIREBASE_DATABASE_URL", null);
         Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", null);
+        File.Delete(Path.Combine(Dir, "facebook_token.json"));
     }
 
     [Fact]

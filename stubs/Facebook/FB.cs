@@ -22,6 +22,7 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             FacebookRunState.Current.initialized = true;
+            FacebookRunState.Current.accessToken = LocalSocialData.KeptToken();
             if (onInitComplete != null)
             {
                 onInitComplete();
@@ -38,6 +39,7 @@ namespace Facebook.Unity
             FacebookRunState state = FacebookRunState.Current;
             string userId = LocalSocialData.PlayerId();
             state.accessToken = new AccessToken("local-token-" + (++state.lastId), userId);
+            LocalSocialData.KeepToken(state.accessToken);
             JObject raw = new JObject
             {
                 ["access_token"] = state.accessToken.TokenString,
@@ -54,6 +56,7 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             FacebookRunState.Current.accessToken = null;
+            LocalSocialData.KeepToken(null);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)

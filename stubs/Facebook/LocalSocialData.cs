@@ -2,6 +2,7 @@
 // File: env var SOCIAL_DATA_FILE, default "social.json" in the current directory; shape
 // {"me": {"id": "...", "name": "...", "picture": {"data": {"url": "..."}}}, "friends": [ {same fields}, ... ]}.
 // Missing file: no friends, and the profile holds only the local id.
+// The phone's kept login: the access token in "facebook_token.json" beside that file, until logout.
 using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -13,14 +14,47 @@ namespace Facebook.Unity
     {
         const string LocalId = "local-player";
 
-        static JObject Load()
+        static string DataFile()
         {
             string file = Environment.GetEnvironmentVariable("SOCIAL_DATA_FILE");
             if (string.IsNullOrEmpty(file))
             {
                 file = "social.json";
             }
+            return file;
+        }
+
+        static JObject Load()
+        {
+            string file = DataFile();
             return File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+        }
+
+        static string TokenFile()
+        {
+            return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(DataFile())), "facebook_token.json");
+        }
+
+        // The token kept from an earlier login, or null.
+        internal static AccessToken KeptToken()
+        {
+            if (!File.Exists(TokenFile()))
+            {
+                return null;
+            }
+            JObject kept = JObject.Parse(File.ReadAllText(TokenFile()));
+            return new AccessToken((string)kept["access_token"], (string)kept["user_id"]);
+        }
+
+        // Keeps the token (null: forgets it).
+        internal static void KeepToken(AccessToken token)
+        {
+            if (token == null)
+            {
+                File.Delete(TokenFile());
+                return;
+            }
+            File.WriteAllText(TokenFile(), new JObject { ["access_token"] = token.TokenString, ["user_id"] = token.UserId }.ToString());
         }
 
         internal static JObject Me()
