@@ -164,12 +164,14 @@ public static class ThemePrefabs
         return fire.gameObject;
     }
 
-    // The missile support the menu's button calls: missiles that fall on the zombies and blow up where they land, and
-    // the notice that they are coming.
+    // The missile support the menu's button calls: missiles that fall on the zombies' path down to the wall and blow up
+    // where they land, and the notice that they are coming.
     static void Missiles(MenuManager menus, Transform prefabs)
     {
         menus.dialogPrefabs.Add(Make.Ui<Animator>("NotificationCallBackup", prefabs).gameObject.AddComponent<NotificationCallBackupMenu>());
         MissileSupportController support = Make.Add<MissileSupportController>("MissileSupport");
+        support.targetViewportMin = new Vector2(0.45f, 0.2f);
+        support.targetViewportMax = new Vector2(0.55f, 0.9f);
         GrenadeMissileSupport missile = Make.Add<GrenadeMissileSupport>("Missile", prefabs);
         missile.layerMaskCollider = 1 << LevelPrefabs.ZombieLayer;
         missile.soundExplosion = new AudioClipExtend { clip = new AudioClip("MissileExplosion") };

@@ -71,8 +71,10 @@ public class TutorialJobTests
         Phone.Drag(1800f, 160f, 960f, 700f);
         Phone.Run(1);
         Assert.Equal(1, Learned(TUT_TYPE.USE_GRENADE));
-        Game.TapZombies(2);
+        Phone.Run(2);
+        Assert.NotEmpty(Object.FindObjectsOfType<BaseEnemy>());
         Follow("TutRescue");
+        Assert.Empty(Object.FindObjectsOfType<BaseEnemy>());
         Game.TapZombies(20);
         Phone.Run(8);
         Assert.True(Game.Shown<VictoryMenu>());
