@@ -48,7 +48,7 @@ public static class BankPrefabs
         return dialog;
     }
 
-    static IAPButton Buy(string name, Transform parent, string productId)
+    public static IAPButton Buy(string name, Transform parent, string productId)
     {
         IAPButton button = Make.Button(name, parent).gameObject.AddComponent<IAPButton>();
         button.productId = productId;

@@ -13,9 +13,9 @@ public static class ComboPrefabs
     static readonly int[][] Levels = { new[] { 5, 500, 8 }, new[] { 8, 800, 12 } };
 
     // The main menu's button into combo mode.
-    public static void Button(Transform mainMenu)
+    public static void Button(MainMenu mainMenu)
     {
-        Make.Button("ButtonComboMode", mainMenu, () => SceneLoader.Load("ComboMode", true));
+        Make.Button("ButtonComboMode", mainMenu.transform, mainMenu.OnComboModeButtonClick);
     }
 
     // The controller and the loadout's builder come first, so that they start before the player and the manager.

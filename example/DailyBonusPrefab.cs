@@ -51,10 +51,11 @@ public static class DailyBonusPrefab
         menu.dailyBonusAnim = Anim(menu.transform);
 
         menu.ftpPanel = Make.Ui<RectTransform>("FirstTimePurchase", menu.transform).gameObject;
-        menu.btnFTP = Make.Button("ButtonFTP", menu.ftpPanel.transform);
+        IAPButton ftp = BankPrefabs.Buy("ButtonFTP", menu.ftpPanel.transform, BankPrefabs.FirstTimePack);
+        menu.btnFTP = ftp.GetComponent<Button>();
         menu.txtFTPGolds = Make.Text("Golds", menu.ftpPanel.transform, "");
         menu.txtFTPRuby = Make.Text("Ruby", menu.ftpPanel.transform, "");
-        menu.iapButtons = new IAPButton[0];
+        menu.iapButtons = new[] { ftp };
         menu.punchZombiePanel = Make.Ui<RectTransform>("MiniGame", menu.transform).gameObject;
         menu.btnPlayPunchZombie = Make.Button("ButtonPlayMiniGame", menu.punchZombiePanel.transform);
         menu.btnLeaderboard = Make.Button("ButtonLeaderboard", menu.transform);

@@ -19,7 +19,7 @@ public static class MainMenuScene
         Make.Field(mainMenu, "firstTimePurchasePanel", FirstTimePurchase(mainMenu.transform, "main_menu"));
         Make.Button("ButtonShop", mainMenu.transform, mainMenu.OnShopButtonClick);
         DailyBonusPrefab.Button(mainMenu.transform);
-        ComboPrefabs.Button(mainMenu.transform);
+        ComboPrefabs.Button(mainMenu);
         DailyBonusPrefab.Finder();
 
         Transform prefabs = Prefabs();

@@ -180,6 +180,11 @@ public class MainMenu : SimpleMenu<MainMenu>
         SettingMenu.Show();
     }
 
+    public void OnComboModeButtonClick()
+    {
+        SceneLoader.Load("ComboMode", true);
+    }
+
     public override void OnBackPressed()
     {
         ExitMenu.Show();

@@ -79,7 +79,7 @@ public class BankJobTests
     }
 
     [Fact]
-    public void AFailedFirstTimePurchaseShowsTheNoticeAndClosesTheOffer()
+    public void AFailedFirstTimePurchaseShowsTheNoticeAndClosesTheOfferAndTheDailyBonusOfferFailsAsWell()
     {
         Game.Fresh();
         OpenMainMenu();
@@ -95,6 +95,21 @@ public class BankJobTests
         Assert.Contains("event ftp_iap_fail_first_time_pack", log);
         Assert.Equal("NOTICE", DialogMenu.Instance.txtTitle.text);
         Assert.True(PurchaseDialog.Instance == null);
+        AssertNoMoney();
+        Assert.Equal(0, PlayerPrefsManager.GetInt("first_time_purchase"));
+
+        Assert.True(Phone.Click("ButtonOK"));
+        Assert.True(Phone.Click("ButtonDailyBonus"));
+        Phone.Run(1);
+        log = Logged(() =>
+        {
+            Assert.True(Phone.Click("ButtonFTP"));
+            Phone.Run(1.5f);
+        });
+
+        Assert.Contains("event bank_iap_fail_first_time_pack {source=daily_bonus", log);
+        Assert.Equal("NOTICE", DialogMenu.Instance.txtTitle.text);
+        Assert.NotNull(DailyBonusMenu.Instance);
         AssertNoMoney();
         Assert.Equal(0, PlayerPrefsManager.GetInt("first_time_purchase"));
     }

@@ -34,8 +34,10 @@ public class ComboModeJobTests
         Game.Fresh();
         SceneManager.LoadScene("MainMenu");
         Phone.Run(1);
+        Assert.True(Game.Shown<MainMenu>());
         Assert.True(Phone.Click("ButtonComboMode"));
         Phone.Run(4);
+        Assert.Equal("ComboMode", SceneManager.GetActiveScene().name);
         string screen = Phone.Screen();
         Assert.Contains("Goal \"5\"", screen);
         Assert.Contains("Gold \"500\"", screen);
