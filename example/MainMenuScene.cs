@@ -294,16 +294,18 @@ public static class MainMenuScene
         ak47.title = "AK47";
         ak47.type = WEAPON_TYPE.AK47;
         ak47.displaySpritesList = Sprites("AK47");
-        ak47.weaponPrefab = Make.Add<BaseWeapon>("AK47", prefabs).gameObject;
+        ak47.weaponPrefab = LevelPrefabs.M4A1(prefabs);
+        ak47.weaponPrefab.name = "AK47";
+        ak47.baseFirerate = 0.15f;
+        ak47.baseAmmoInClip = 30;
         ak47.costToUnlock.gold = 1500;
         ak47.baseCost.gold = 2000;
-        MiniGunUpgrader miniGun = Make.Add<MiniGunUpgrader>("MiniGun", equipments.transform);
-        miniGun.title = "MINIGUN";
-        miniGun.type = WEAPON_TYPE.MINIGUN;
-        miniGun.displaySpritesList = Sprites("MiniGun");
-        miniGun.weaponPrefab = Make.Add<BaseWeapon>("MiniGun", prefabs).gameObject;
-        miniGun.costToUnlock.gold = 8000;
-        miniGun.isMultiEnemiesAbility = true;
+        Weapon<FlameGunUpgrader>("FlameGun", "FLAME GUN", WEAPON_TYPE.FLAMEGUN, 0.1f, 60, 3000, equipments.transform).baseDamage = 30f;
+        Weapon<BladeGunUpgrader>("BladeGun", "BLADE GUN", WEAPON_TYPE.BLADEGUN, 0.8f, 8, 4000, equipments.transform).baseChildBladeCreated = 3f;
+        Weapon<ShotGunUpgrader>("ShotGun", "SHOTGUN", WEAPON_TYPE.SHOTGUN, 0.7f, 8, 5000, equipments.transform);
+        Weapon<ChainsawUpgrader>("Chainsaw", "CHAINSAW", WEAPON_TYPE.CHAINSAW, 0.2f, 40, 6000, equipments.transform);
+        Weapon<RocketLaucherUpgrader>("Rocket", "ROCKET LAUNCHER", WEAPON_TYPE.ROCKET, 1f, 4, 7000, equipments.transform).isRadiusAbility = true;
+        Weapon<MiniGunUpgrader>("MiniGun", "MINIGUN", WEAPON_TYPE.MINIGUN, 0.08f, 100, 8000, equipments.transform).isMultiEnemiesAbility = true;
 
         NormalGrenadeUpgrader normal = Make.Add<NormalGrenadeUpgrader>("NormalGrenade", equipments.transform);
         normal.title = "GRENADE";
@@ -314,10 +316,14 @@ public static class MainMenuScene
         fire.title = "FIRE GRENADE";
         fire.type = ITEM_TYPE.FIRE_GRENADE;
         fire.displaySpritesList = Sprites("FireGrenade");
+        fire.costToUnlock.gold = 1000;
+        fire.baseCost.gold = 500;
         IceGrenadeUpgrader ice = Make.Add<IceGrenadeUpgrader>("IceGrenade", equipments.transform);
         ice.title = "ICE GRENADE";
         ice.type = ITEM_TYPE.ICE_GRENADE;
         ice.displaySpritesList = Sprites("IceGrenade");
+        ice.costToUnlock.gold = 1200;
+        ice.baseCost.gold = 600;
 
         HealthUpgrader health = Make.Add<HealthUpgrader>("Health", equipments.transform);
         health.title = "HEALTH";
@@ -345,7 +351,28 @@ public static class MainMenuScene
         flashLight.title = "FLASH LIGHT";
         flashLight.type = BONUS_ATTRIBUTE_TYPE.FLASH_LIGHT;
         flashLight.displaySpritesList = new DisplaySprites[0];
+        NightVisionUpgrader nightVision = Make.Add<NightVisionUpgrader>("NightVision", equipments.transform);
+        nightVision.title = "NIGHT VISION";
+        nightVision.type = BONUS_ATTRIBUTE_TYPE.NIGHT_VISION;
+        nightVision.displaySpritesList = Sprites("NightVision");
+        nightVision.costToUnlock.gold = 2000;
+        nightVision.baseCost.gold = 1000;
         ThemePrefabs.Equipments(equipments.transform);
+    }
+
+    // A gun's upgrader: its prefab (WeaponPrefabs), its fire rate and clip, its price to unlock and first upgrade.
+    static T Weapon<T>(string name, string title, WEAPON_TYPE type, float fireRate, int ammoInClip, int gold, Transform equipments) where T : BaseWeaponUpgrader<BaseWeaponInfor>
+    {
+        T weapon = Make.Add<T>(name, equipments);
+        weapon.title = title;
+        weapon.type = type;
+        weapon.displaySpritesList = Sprites(name);
+        weapon.weaponPrefab = WeaponPrefabs.Get(name);
+        weapon.baseFirerate = fireRate;
+        weapon.baseAmmoInClip = ammoInClip;
+        weapon.costToUnlock.gold = gold;
+        weapon.baseCost.gold = gold;
+        return weapon;
     }
 
     // A grenade (its mover comes with it) that hits the zombies in its radius where it lands.

@@ -70,7 +70,7 @@ public class Weapon_ShootGun : BaseWeapon
         // The pellet keeps the fan angle for its rotation and moves along the matching unit
         // direction.
         bullet.transform.eulerAngles = dataBulletSpread.eulerAngles;
-        BulletStraight bulletStraight = bullet.GetComponent<BulletStraight>();
+        BulletShootGun bulletStraight = bullet.GetComponent<BulletShootGun>();
         bulletStraight.SetMoveDirection(dataBulletSpread.direction);
         bulletStraight.SetAttributes(this);
         bulletStraight.Active();

@@ -131,4 +131,28 @@ public class EquipJobTests
         Assert.Equal(new[] { 1, 2 }, Shown());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    // A gun of each kind of firing, unlocked, equipped second and taken in hand: its own shots kill zombies.
+    [Theory]
+    [InlineData(WEAPON_TYPE.AK47, "AK47_UNLOCK")]
+    [InlineData(WEAPON_TYPE.FLAMEGUN, "FLAME_UNLOCK")]
+    [InlineData(WEAPON_TYPE.BLADEGUN, "BLADE_UNLOCK")]
+    [InlineData(WEAPON_TYPE.SHOTGUN, "SHOTGUN_UNLOCK")]
+    [InlineData(WEAPON_TYPE.CHAINSAW, "CHAINSAW_UNLOCK")]
+    [InlineData(WEAPON_TYPE.ROCKET, "ROCKET_UNLOCK")]
+    [InlineData(WEAPON_TYPE.MINIGUN, "MINI_UNLOCK")]
+    public void EachGunInHandKillsZombies(WEAPON_TYPE type, string unlockKey)
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetInt(unlockKey, 1);
+        PlayerPrefsManager.SetEquipedWeapon(new System.Collections.Generic.List<WEAPON_TYPE> { WEAPON_TYPE.M4A1, type });
+        Game.StartLevel();
+        Assert.True(Phone.Click("ButtonWeapon2"));
+        Assert.Equal(type, Finder.Instance.playerController.activeGun.type);
+
+        Game.TapZombies(15);
+
+        Assert.True(Finder.Instance.scoreController.CurrentScore > 0);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }

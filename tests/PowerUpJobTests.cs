@@ -304,4 +304,18 @@ public class PowerUpJobTests
         Assert.Equal(burns, damages.Count);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void ADarkLevelGetsTheNightVisionOnceItIsUnlocked()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetCompletedLevel(3);
+        PlayerPrefsManager.SetInt("ENVI_VISIT_COUNTDarkest", 1);
+        PlayerPrefsManager.SetInt("NIGHT_VISIONVISON_UNLOCK_KEY", 1);
+        StartLevel(1, 4);
+        Phone.Run(6);
+
+        Assert.Equal("NightVision(Clone)", Finder.Instance.playerController.positionSpawnFlashLight.GetChild(0).name);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
