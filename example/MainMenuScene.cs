@@ -1,6 +1,6 @@
 // The MainMenu scene: the main menu and its map under the menu manager, the stage, equip (and shop) menu prefabs, the
-// bank and its first purchase offer (BankPrefabs), the upgrade and notice dialogs, the daily bonus, the quests
-// (QuestPrefabs), the equipment the equip menu reads, the handler of what the last scene passed on, the door.
+// bank and its first purchase offer (BankPrefabs), the upgrade and notice dialogs, the daily bonus, the quests and the
+// gauntlet (QuestPrefabs), the equipment the equip menu reads, the handler of what the last scene passed on, the door.
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;

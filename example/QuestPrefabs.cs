@@ -1,6 +1,8 @@
 // The quests and the infinity gauntlet: the main menu's quest button with its badge of finished quests, the quest
-// menu with its list, item template and reward popup; in a level the gauntlet use button and the quest notification.
+// menu with its list, item template and reward popup; the main menu's gauntlet button, the gauntlet menu with its
+// stones, the quests' information menu and the popups; in a level the gauntlet use button and the quest notification.
 // The two managers (GameQuestManager, InfinityGauntletManager) are made by their Instance when first asked for.
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +14,15 @@ public static class QuestPrefabs
         mainMenu.questNotification = Make.Ui<Image>("QuestNotification", button.transform).gameObject;
         Make.Text("Count", mainMenu.questNotification.transform, "");
         menus.menuPrefabs.Add(Menu(prefabs));
+
+        Button status = Make.Button("ButtonGauntletStatus", mainMenu.transform);
+        status.onClick.AddListener(status.gameObject.AddComponent<ButtonGauntletStatus>().OnClick);
+        menus.menuPrefabs.Add(GauntletMenu(prefabs));
+        menus.menuPrefabs.Add(GauntletInformation(prefabs));
+        menus.dialogPrefabs.Add(QuestInformation(prefabs));
+        PopupInfinityModeIntroduce introduce = Make.Ui<PopupInfinityModeIntroduce>("PopupInfinityModeIntroduce", prefabs);
+        introduce.buttonClose = Make.Button("ButtonCloseIntroduce", introduce.transform);
+        menus.dialogPrefabs.Add(introduce);
     }
 
     // The quest menu: top bar, the list made from the item template, the empty text and the reward popup.
@@ -47,6 +58,60 @@ public static class QuestPrefabs
         item.icon = Make.Ui<Image>("Icon", item.transform);
         Make.Field(menu, "_listItem", item);
         return menu;
+    }
+
+    // The gauntlet menu: top bar, the count of stones found, a stone per quest (in the order of its type) that opens
+    // the quest's popup, and the information button.
+    static InfinityGauntletMenu GauntletMenu(Transform prefabs)
+    {
+        InfinityGauntletMenu menu = Make.Ui<InfinityGauntletMenu>("InfinityGauntletMenu", prefabs);
+        menu.topBarMenu = MainMenuScene.TopBar(menu.transform);
+        menu.textTotalStones = Make.Text("TotalStones", menu.transform, "");
+        menu.buttonInformation = Make.Button("ButtonInformation", menu.transform);
+        menu.stones = new Image[InfinityGauntletManager.TOTAL_STONES];
+        for (int i = 0; i < menu.stones.Length; i++)
+        {
+            Button stone = Make.Button("ButtonStone" + (InfinityQuestType)i, menu.transform);
+            stone.gameObject.AddComponent<ButtonShowInfinityQuestInformation>().questType = (InfinityQuestType)i;
+            Make.Text("Text", stone.transform, "");
+            menu.stones[i] = stone.image;
+        }
+        return menu;
+    }
+
+    // The quests' information menu: top bar, the list made from the item template, the count of stones, the buttons
+    // to the introduction and the effect of a full gauntlet.
+    static PopupInformationGauntletMode GauntletInformation(Transform prefabs)
+    {
+        PopupInformationGauntletMode menu = Make.Ui<PopupInformationGauntletMode>("PopupInformationGauntletMode", prefabs);
+        menu.topBarMenu = MainMenuScene.TopBar(menu.transform);
+        menu.panelInformation = Make.Ui<RectTransform>("Informations", menu.transform);
+        menu.textTotalStones = Make.Text("TotalStones", menu.transform, "");
+        menu.buttonInfor = Make.Button("ButtonIntroduce", menu.transform);
+        menu.gauntlet = Make.Button("ButtonGauntlet", menu.transform);
+        menu.effectGaunletCompleted = Make.Ui<RectTransform>("EffectCompleted", menu.transform).gameObject;
+        menu.tweenAnimation = menu.effectGaunletCompleted.AddComponent<DOTweenAnimation>();
+
+        ItemGuantletQuestInformation item = Make.Ui<ItemGuantletQuestInformation>("QuestInformation", menu.transform);
+        item.gameObject.SetActive(false);
+        item.textIndex = Make.Text("Index", item.transform, "");
+        item.textInformation = Make.Text("Information", item.transform, "");
+        item.icon = Make.Ui<Image>("Icon", item.transform);
+        item.buttonGoQuest = Make.Button("ButtonItemGoQuest", item.transform);
+        item.completedMark = Make.Ui<Image>("CompletedMark", item.transform).gameObject;
+        menu.informationPrefab = item.gameObject;
+        return menu;
+    }
+
+    // A stone's popup: its icon, the quest's information and the button that goes to the quest.
+    static PopupInfinityQuestInformation QuestInformation(Transform prefabs)
+    {
+        PopupInfinityQuestInformation popup = Make.Ui<PopupInfinityQuestInformation>("PopupInfinityQuestInformation", prefabs);
+        popup.icon = Make.Ui<Image>("Icon", popup.transform);
+        popup.textInformation = Make.Text("Information", popup.transform, "");
+        popup.buttonGoQuest = Make.Button("ButtonGoQuest", popup.transform);
+        popup.buttonClose = Make.Button("ButtonCloseQuestInformation", popup.transform);
+        return popup;
     }
 
     // In a level: the gauntlet button with its uses left, and the notification of a quest reaching its target.

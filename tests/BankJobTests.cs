@@ -9,7 +9,7 @@ using Xunit;
 public class BankJobTests
 {
     // The game started as the phone starts it, on a save past the tutorial whose daily bonus is taken today.
-    static void OpenMainMenu()
+    public static void OpenMainMenu()
     {
         PlayerPrefsManager.SetCompletedLevel(2);
         PlayerPrefsManager.SetString("daily_bonus_day", DateTime.Now.ToString("MMddyyyy"));

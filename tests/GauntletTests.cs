@@ -308,4 +308,35 @@ public class GauntletTests
         Assert.Equal(499, MoneySystem.Instance.GetCurrentRubys());
         Assert.NotNull(BankMenu.Instance);
     }
+
+    // From the main menu's gauntlet button: the shop stone's popup opens the bank while the rubies fall short, and buys
+    // the stone once they are enough; the gauntlet menu counts it.
+    [Fact]
+    public void TheGauntletMenuSendsToTheBankForTooFewRubiesThenBuysTheShopStone()
+    {
+        Game.Fresh();
+        BankJobTests.OpenMainMenu();
+        MoneySystem.Instance.AddRubys(499);
+        Assert.True(Phone.Click("ButtonGauntletStatus"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonStoneBuyOnShop"));
+        Phone.Run(1);
+
+        Assert.True(Phone.Click("ButtonGoQuest"));
+        Phone.Run(1);
+        Assert.True(Game.Shown<BankMenu>());
+        Assert.Equal(0, InfinityGauntletManager.Instance.GetTotalStones());
+        Assert.Equal(499, MoneySystem.Instance.GetCurrentRubys());
+
+        Assert.True(Phone.Click("ButtonLeft"));
+        Phone.Run(1.5f);
+        MoneySystem.Instance.AddRubys(1);
+        Assert.True(Phone.Click("ButtonGoQuest"));
+        Phone.Run(1);
+
+        Assert.True(Game.Shown<InfinityGauntletMenu>());
+        Assert.Equal("1/6", InfinityGauntletMenu.Instance.textTotalStones.text);
+        Assert.Equal(0, MoneySystem.Instance.GetCurrentRubys());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
