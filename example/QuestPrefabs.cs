@@ -80,10 +80,12 @@ public static class QuestPrefabs
     }
 
     // The quests' information menu: top bar, the list made from the item template, the count of stones, the buttons
-    // to the introduction and the effect of a full gauntlet.
+    // to the introduction and the effect of a full gauntlet. The gauntlet menu stays active beneath it, so that its
+    // stones hear a stone bought here.
     static PopupInformationGauntletMode GauntletInformation(Transform prefabs)
     {
         PopupInformationGauntletMode menu = Make.Ui<PopupInformationGauntletMode>("PopupInformationGauntletMode", prefabs);
+        menu.DisableMenusUnderneath = false;
         menu.topBarMenu = MainMenuScene.TopBar(menu.transform);
         menu.panelInformation = Make.Ui<RectTransform>("Informations", menu.transform);
         menu.textTotalStones = Make.Text("TotalStones", menu.transform, "");

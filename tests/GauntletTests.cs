@@ -339,4 +339,31 @@ public class GauntletTests
         Assert.Equal(0, MoneySystem.Instance.GetCurrentRubys());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    // From the quest list over the gauntlet menu: the shop stone bought there, the other five found before; back on the
+    // gauntlet menu, the count and the stone show it.
+    [Fact]
+    public void TheShopStoneBoughtFromTheQuestListShowsOnTheGauntletMenu()
+    {
+        Game.Fresh();
+        foreach (string quest in new[] { "KillTotalZombie", "KillTotalBoss", "SpendTotalDamage", "WhackTotalMole", "FinishComboMode" })
+            PlayerPrefsManager.SetString("infinity_quest_" + quest, "{\"Progress\":500000}");
+        BankJobTests.OpenMainMenu();
+        MoneySystem.Instance.AddRubys(500);
+        Assert.True(Phone.Click("ButtonGauntletStatus"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonInformation"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonCloseIntroduce"));
+        Phone.Run(0.5f);
+
+        Assert.True(Phone.Click("ButtonItemGoQuest"));
+        Phone.Run(1);
+        Phone.Back();
+        Phone.Run(1);
+
+        Assert.Empty(EngineLoop.Exceptions);
+        Assert.Equal("6/6", InfinityGauntletMenu.Instance.textTotalStones.text);
+        Assert.Contains("ButtonStoneBuyOnShop [button]\n        Text \"FOUND\"", Phone.Screen());
+    }
 }
