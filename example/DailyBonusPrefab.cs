@@ -66,13 +66,15 @@ public static class DailyBonusPrefab
         return menu;
     }
 
-    // The reveal: hidden until a claim, a box skeleton, and the animator that shows the reward and pays it.
+    // The reveal: hidden until a claim, a box skeleton on real time (it plays in a frozen level too), and the animator
+    // that shows the reward and pays it.
     static DailyBonusAnim Anim(Transform menu)
     {
         DailyBonusAnim anim = Make.Ui<DailyBonusAnim>("RewardReveal", menu);
         anim.gameObject.SetActive(false);
         anim.gameObject.AddComponent<Animator>();
         anim.dailyBonusOpenAnim = Make.Ui<SkeletonGraphic>("Box", anim.transform);
+        anim.dailyBonusOpenAnim.unscaledTime = true;
         anim.icon = Make.Ui<Image>("Icon", anim.transform);
         anim.reward = Make.Text("Reward", anim.transform, "");
         anim.animationStart = "start";

@@ -2,9 +2,9 @@
 // stage, waves per level: stage 1 levels 1-3 with zombies, the others empty) and loads the one the equip menu passed
 // on; the game-play menu the wave reports to, with the gun buttons, grenade slots, reload button, HUD, gauntlet
 // button and quest notification (QuestPrefabs); the level's end menus and drops (LevelPrefabs); the bank and the
-// notice that a lack of rubies opens (BankPrefabs, CinemaPrefabs); the player who arms himself with what the equip
-// menu built, and the level's manager who puts the guns in his hands; the camera, the screen a tap fires on, and the
-// ads the manager reads at load.
+// notice that a lack of rubies opens (BankPrefabs, CinemaPrefabs), with the daily bonus of the bank's free-ruby button;
+// the player who arms himself with what the equip menu built, and the level's manager who puts the guns in his hands;
+// the camera, the screen a tap fires on, and the ads the manager reads at load.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -39,6 +39,7 @@ public static class GamePlayScene
         PausePrefabs.Build(menus, menu, prefabs);
         VictoryPrefabs.Build(menus, prefabs);
         BankPrefabs.Add(menus, prefabs);
+        menus.dialogPrefabs.Add(DailyBonusPrefab.Build(prefabs));
         menus.dialogPrefabs.Add(CinemaPrefabs.NotificationPrefab(prefabs));
         Player(finder, prefabs);
         TutorialPrefabs.InGame(finder.TutorialManager, menu.buttonUseMissile);

@@ -95,6 +95,16 @@ public class PlayJobTests
         Phone.Run(1);
         Assert.True(Game.Shown<BankMenu>());
         Assert.True(Phone.Click("ButtonClosePurchase"));
+        // The free-ruby button's daily bonus pays in the frozen level.
+        int golds = MoneySystem.Instance.GetCurrentGolds();
+        Assert.True(Phone.Click("ButtonFreeRuby"));
+        Phone.Run(1);
+        Assert.NotNull(DailyBonusMenu.Instance);
+        Assert.True(Phone.Click("ButtonClaim"));
+        Phone.Run(5);
+        Assert.Equal(golds + 100, MoneySystem.Instance.GetCurrentGolds());
+        Phone.Back();
+        Phone.Run(1);
         Assert.True(Phone.Click("ButtonLeft"));
         Phone.Run(1.5f);
 

@@ -76,6 +76,7 @@ namespace Spine.Unity
     public class SkeletonGraphic : MaskableGraphic, ISkeletonComponent
     {
         public float timeScale = 1f;
+        public bool unscaledTime;
         [NonSerialized] Spine.AnimationState state;
 
         public Spine.AnimationState AnimationState
@@ -101,7 +102,7 @@ namespace Spine.Unity
 
         public virtual void Update()
         {
-            if (state != null) state.Update(Time.deltaTime * timeScale);
+            if (state != null) state.Update((unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * timeScale);
         }
     }
 
