@@ -2,10 +2,11 @@
  * Drives AdMob rewarded videos and interstitials for game placements and turns SDK callbacks into
  * the base class's load, start, finish and failure delegates. Init starts the SDK, takes the
  * shared rewarded-video instance and attaches its handlers, while each interstitial load builds a
- * fresh ad object with its own handlers. The show methods record the placement in
- * currentAdPlacement, and every handler reports that field, so a callback carries the placement
- * last passed to a show call rather than the one being loaded. An ad that is not ready is reported
- * at once through onAdFailedToLoad instead of being waited for.
+ * fresh ad object with its own handlers. The load methods record the placement in
+ * loadingAdPlacement, which the loaded and failed-to-load handlers report, and the show methods
+ * record theirs in currentAdPlacement, which the other handlers report. A rewarded video's reward
+ * reports a completed view, and its close reports an unfinished one only when no reward came. An
+ * ad that is not ready is reported at once through onAdFailedToLoad instead of being waited for.
  */
 using GoogleMobileAds.Api;
 using System;
@@ -37,9 +38,11 @@ public class AdmobAds : AdsNetwork
 	private static RewardBasedVideoAd rewardBasedVideo;
 	private static InterstitialAd interstitialAd;
 	/// <summary>
-	/// Set only when an ad is shown and read by every handler to tag its report.
+	/// Set only when an ad is shown and read by the show handlers to tag their report.
 	/// </summary>
 	private AdPlacement currentAdPlacement;
+	private AdPlacement loadingAdPlacement;
+	private bool isRewarded;
 
 	protected override void Init()
 	{
@@ -69,7 +72,7 @@ public class AdmobAds : AdsNetwork
 		// Called when an ad is shown.
 		rewardBasedVideo.OnAdOpening += HandleAdOpened;
 
-		// Opening and starting are both forwarded to onAdStarted.
+		// The video's start is forwarded to onAdStarted; its opening is not, so it is told once.
 		rewardBasedVideo.OnAdStarted += HandleAdStarted;
 
 		rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
@@ -100,6 +103,7 @@ public class AdmobAds : AdsNetwork
 		// With no rewarded-video instance or no id, loading is skipped and no callback fires.
 		if (rewardBasedVideo == null || TextUtil.Empty(placementId)) return;
 
+		loadingAdPlacement = adPlacement;
 		rewardBasedVideo.LoadAd(CreateAdRequest(placementId), placementId);
 	}
 
@@ -128,6 +132,7 @@ public class AdmobAds : AdsNetwork
 
 		// Recorded before Show so the handlers the show triggers report this placement.
 		currentAdPlacement = adPlacement;
+		isRewarded = false;
 		rewardBasedVideo.Show();
 	}
 
@@ -138,6 +143,7 @@ public class AdmobAds : AdsNetwork
 
 		if (rewardBasedVideo == null || TextUtil.Empty(placementId)) return;
 
+		loadingAdPlacement = AdPlacement.Default;
 		rewardBasedVideo.LoadAd(CreateAdRequest(placementId), placementId);
 	}
 
@@ -162,6 +168,7 @@ public class AdmobAds : AdsNetwork
 		}
 
 		currentAdPlacement = adPlacement;
+		isRewarded = false;
 		rewardBasedVideo.Show();
 	}
 
@@ -194,6 +201,7 @@ public class AdmobAds : AdsNetwork
 
 		// The handlers are attached before the load starts so its loaded or failed callback
 		// reaches them.
+		loadingAdPlacement = adPlacement;
 		interstitialAd.LoadAd(CreateAdRequest(placementId));
 	}
 
@@ -263,16 +271,14 @@ public class AdmobAds : AdsNetwork
 
 	private void HandleAdLoaded(object sender, EventArgs args)
 	{
-		// Reports currentAdPlacement, the last shown placement; before any show it holds the
-		// enum's zero value.
-		print("Admob ad loaded=" + currentAdPlacement);
+		print("Admob ad loaded=" + loadingAdPlacement);
 
-		if (onAdLoaded != null) onAdLoaded(currentAdPlacement, args);
+		if (onAdLoaded != null) onAdLoaded(loadingAdPlacement, args);
 	}
 
 	private void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
-		print("Admob ad failed to load=" + currentAdPlacement);
+		print("Admob ad failed to load=" + loadingAdPlacement);
 
 		if (onAdFailedToLoad != null)
 		{
@@ -285,7 +291,7 @@ public class AdmobAds : AdsNetwork
 				TimeWatched = 0,
 				WasCallToActionClicked = false,
 			};
-			onAdFailedToLoad(currentAdPlacement, adEndedEventArgs);
+			onAdFailedToLoad(loadingAdPlacement, adEndedEventArgs);
 		}
 	}
 
@@ -293,7 +299,7 @@ public class AdmobAds : AdsNetwork
 	{
 		print("Admob ad opened=" + currentAdPlacement);
 
-		if (onAdStarted != null) onAdStarted(currentAdPlacement, args);
+		if (onAdStarted != null && sender != rewardBasedVideo) onAdStarted(currentAdPlacement, args);
 	}
 
 	private void HandleAdStarted(object sender, EventArgs args)
@@ -307,13 +313,13 @@ public class AdmobAds : AdsNetwork
 	{
 		print("Admob ad closed=" + currentAdPlacement);
 
-		if (onAdFinished != null)
+		// A video rewarded has already been reported as completed; one closed before its reward
+		// is reported as an unfinished view.
+		if (onAdFinished != null && !isRewarded)
 		{
-			// A close always counts as a completed view with TimeWatched 0, however much of the
-			// video played.
 			var adEndedEventArgs = new AdEndedEventArgs
 			{
-				IsCompletedView = true,
+				IsCompletedView = false,
 				IsFailedToLoad = false,
 				TimeWatched = 0,
 				WasCallToActionClicked = false,
@@ -325,6 +331,7 @@ public class AdmobAds : AdsNetwork
 	private void HandleRewardBasedVideoRewarded(object sender, Reward args)
 	{
 		print("Admob ad rewarded=" + currentAdPlacement);
+		isRewarded = true;
 
 		if (onAdFinished != null)
 		{

@@ -21,12 +21,12 @@ public class AdsController : MonoBehaviour
 		AdNetwork networkAdtype = (AdNetwork)Enum.Parse(typeof(AdNetwork), priorityAdNet, true);
 		SetPriorityAdNet(networkAdtype);
 		var p = priorityAdsNetworks.First;
-		do
+		while (p != null)
 		{
 			var network = p.Value;
 			network.Load(adPlacement);
 			p = p.Next;
-		} while (p != null);
+		}
 	}
 
 	public void Load(AdPlacement adPlacement, AdNetwork adNetwork)
@@ -54,7 +54,7 @@ public class AdsController : MonoBehaviour
 
 		bool isShowAd = false;
 		var p = priorityAdsNetworks.First;
-		do
+		while (p != null)
 		{
 			var network = p.Value;
 			if (network.IsAdsLoaded(adPlacement))
@@ -65,7 +65,7 @@ public class AdsController : MonoBehaviour
 				break;
 			}
 			p = p.Next;
-		} while (p != null);
+		}
 
 		if (!isShowAd)
 		{
@@ -169,6 +169,7 @@ public class AdsController : MonoBehaviour
 		{
 			unityAds.onInitializeEvent = UnityOnInitializeEvent;
 			unityAds.onAdFinished = UnityOnAdFinished;
+			unityAds.onAdStarted = UnityOnAdStarted;
 			unityAds.onAdLoaded = UnityOnAdLoaded;
 			unityAds.onAdFailedToLoad = UnityOnAdFailedToLoad;
 		}

@@ -196,8 +196,10 @@ public class GooglePlayGame : SingletonBehaviour<GooglePlayGame>
 		foreach (var friend in Finder.Instance.socialManager.facebookFriends) {
 			GetUserProfile (friend, (UserProfile userProfile) => {
 				if (userProfile != null) {
-					tmpList.Add (userProfile);
-					facebookFriendProfiles = tmpList;
+					lock (tmpList) {
+						tmpList.Add (userProfile);
+						facebookFriendProfiles = tmpList;
+					}
 				}
 			});
 		}
@@ -211,7 +213,7 @@ public class GooglePlayGame : SingletonBehaviour<GooglePlayGame>
 		if (Firebase.FirebaseApp.DefaultInstance.Options.DatabaseUrl != null)
 			FirebaseEditorExtensions.SetEditorDatabaseUrl (Firebase.FirebaseApp.DefaultInstance, Firebase.FirebaseApp.DefaultInstance.Options.DatabaseUrl);
 		FirebaseDatabase.DefaultInstance.GetReference ("user-profile/" + friend.id).GetValueAsync ().ContinueWith (task => {
-			if (task.IsCompleted) {
+			if (!task.IsFaulted && !task.IsCanceled) {
 				DataSnapshot snapshot = task.Result;
 				// A missing entry comes back as empty JSON and is reported as a null profile.
 				if (string.IsNullOrEmpty (snapshot.GetRawJsonValue ())) {

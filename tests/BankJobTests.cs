@@ -18,7 +18,7 @@ public class BankJobTests
     }
 
     // What the game logs while the action runs (analytics go to the log).
-    static string Logged(Action action)
+    public static string Logged(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();

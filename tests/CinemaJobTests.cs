@@ -21,6 +21,22 @@ public class CinemaJobTests
         Phone.Run(15);
     }
 
+    // The same, on these remote settings.
+    static void OpenMainMenu(string remoteSettings)
+    {
+        string settings = Path.Combine(Path.GetTempPath(), "cinema_remote_settings.json");
+        File.WriteAllText(settings, remoteSettings);
+        Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", settings);
+        try
+        {
+            OpenMainMenu();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", null);
+        }
+    }
+
     static string Clock()
     {
         TextMeshProUGUI clock = UnityEngine.Object.FindObjectOfType<AreaCinema>().clockText;
@@ -104,6 +120,57 @@ public class CinemaJobTests
         {
             Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", null);
         }
+
+        Assert.Equal("NOTICE", DialogMenu.Instance.txtTitle.text);
+        Assert.Contains("run out of tickets", DialogMenu.Instance.txtMessage.text);
+        Assert.Equal(0, MoneySystem.Instance.GetCurrentGolds());
+    }
+
+    [Fact]
+    public void AUnityCinemaAdTellsItsStart()
+    {
+        Game.Fresh();
+        OpenMainMenu();
+
+        string log = BankJobTests.Logged(Watch);
+
+        Assert.Contains("event cinema_start_movie_UnityAds_Cinema", log);
+    }
+
+    [Fact]
+    public void AnAdmobCinemaAdRewardedAndThenClosedPaysTheGoldOnce()
+    {
+        Game.Fresh();
+        OpenMainMenu("{ \"unity_ads_enable\": 0, \"admob_enable\": 1 }");
+        Finder.Instance.adsController.Load(AdPlacement.Cinema);
+        Phone.Run(1);
+
+        Cinema.Show();
+        Phone.Run(2);
+
+        Assert.Equal(2500, MoneySystem.Instance.GetCurrentGolds());
+        Assert.Equal("CONGRATS", DialogMenu.Instance.txtTitle.text);
+    }
+
+    [Fact]
+    public void WithBothAdNetworksOffTheMainMenuOpensAndTheAreaStaysClosed()
+    {
+        Game.Fresh();
+        OpenMainMenu("{ \"unity_ads_enable\": 0, \"admob_enable\": 0 }");
+
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.False(Phone.Click("AreaCinema"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void WithBothAdNetworksOffTheCinemaPaysNothingAndShowsTheRunOutNotice()
+    {
+        Game.Fresh();
+        OpenMainMenu("{ \"unity_ads_enable\": 0, \"admob_enable\": 0 }");
+
+        Cinema.Show();
+        Phone.Run(1);
 
         Assert.Equal("NOTICE", DialogMenu.Instance.txtTitle.text);
         Assert.Contains("run out of tickets", DialogMenu.Instance.txtMessage.text);

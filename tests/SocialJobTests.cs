@@ -241,6 +241,25 @@ public class SocialJobTests : IDisposable
         Assert.Equal(300, RemoteSettingsConfig.FirstTimePurchaseRuby);
     }
 
+    // A friend's profile that cannot be read (here the database file is broken) is reported as none.
+    [Fact]
+    public void AFriendProfileThatCannotBeReadIsReportedAsNone()
+    {
+        Game.Fresh();
+        Files("[]", "{ broken", "{}");
+        int calls = 0;
+        UserProfile read = new UserProfile();
+
+        GooglePlayGame.Instance.GetUserProfile(new FacebookUser { id = "2002", name = "Ann" }, profile =>
+        {
+            calls++;
+            read = profile;
+        });
+
+        Assert.Equal(1, calls);
+        Assert.Null(read);
+    }
+
     // The cloud messages' token is kept for the profile; an empty one keeps the last.
     [Fact]
     public void TheCloudTokenIsKeptAndAnEmptyOneKeepsTheLast()

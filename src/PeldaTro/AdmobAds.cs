@@ -190,6 +190,7 @@ namespace PeldaTro
                 Debug.Log("admob intertitial fail to load: " + placementId);
                 return;
             }
+            isRewarded = false;
             currentAdPlacement = adPlacement;
             this.interstitialAd.Show();
             Debug.Log("admob intertitial show");
@@ -208,6 +209,10 @@ namespace PeldaTro
                 return;
             }
             currentAdPlacement = adPlacement;
+            if (bannerView != null)
+            {
+                bannerView.Destroy();
+            }
             bannerView = new BannerView(placementId, AdSize.SmartBanner, (adPlacement.GetAdPos() == AdPos.Bottom) ? AdPosition.Bottom : AdPosition.Top);
 
             // Add Event Handlers

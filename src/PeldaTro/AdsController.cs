@@ -86,7 +86,7 @@ namespace PeldaTro
                     var lst = new List<BaseAdsNetwork>(CurrentAdList[adPlacement]);// we make a copy of the list
                     foreach (var item in lst)
                     {
-                        Destroy(item.gameObject, 1f);
+                        Destroy(item.transform.parent.gameObject, 1f);
                     }
                 }
 
@@ -449,18 +449,18 @@ namespace PeldaTro
             PriorityAdNetwork = (AdNetwork) Enum.Parse(typeof (AdNetwork), priorityAdNetwork, true);
 
             // update enabled property
-            if (AdPlacementConfigs[AdNetwork.Admob] != null)
+            if (AdPlacementConfigs.ContainsKey(AdNetwork.Admob) && AdPlacementConfigs[AdNetwork.Admob] != null)
             {
                 AdPlacementConfigs[AdNetwork.Admob].isEnable = RemoteSettings.GetBool(KEY_ADMOB_ENABLE,
                     AdPlacementConfigs[AdNetwork.Admob].isEnable);
             }
 
-            if (AdPlacementConfigs[AdNetwork.Unity] != null)
+            if (AdPlacementConfigs.ContainsKey(AdNetwork.Unity) && AdPlacementConfigs[AdNetwork.Unity] != null)
             {
                 AdPlacementConfigs[AdNetwork.Unity].isEnable = RemoteSettings.GetBool(KEY_UNITY_ENABLE,
                     AdPlacementConfigs[AdNetwork.Unity].isEnable);
             }
-            if (AdPlacementConfigs[AdNetwork.IronSource] != null)
+            if (AdPlacementConfigs.ContainsKey(AdNetwork.IronSource) && AdPlacementConfigs[AdNetwork.IronSource] != null)
             {
                 AdPlacementConfigs[AdNetwork.IronSource].isEnable = RemoteSettings.GetBool(KEY_IRONSRC_ENABLE,
                     AdPlacementConfigs[AdNetwork.IronSource].isEnable);

@@ -178,7 +178,7 @@ namespace PeldaTro
                     AdEndedEventArgs adEndedEventArgs = new AdEndedEventArgs
                     {
                         IsCompletedView = false,
-                        IsFailedToLoad = false,
+                        IsFailedToLoad = true,
                         TimeWatched = 0,
                         WasCallToActionClicked = false
                     };
