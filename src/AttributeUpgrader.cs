@@ -37,6 +37,7 @@ public class ShieldUpgrader : BaseAttributeUpgrader<BaseAttributeInfor> {
     }
 
     protected override BaseAttributeInfor GetUpgradeInfor(BaseAttributeInfor t, int level) {
+        t = base.GetUpgradeInfor(t, level);
         ((ShieldInfor) t).shield = baseShield;
         for (int i = 1; i <= level; i++) {
             ((ShieldInfor) t).shield *= (1f + shieldIncreasingPercent);

@@ -45,5 +45,6 @@ public class AutoDisableAnimatorWithLight : AutoDisableAnimator
     {
         if (lightTwink != null)
             lightTwink.Hide();
+        lightTwink = null;
     }
 }

@@ -92,6 +92,7 @@ public abstract class BaseUpgrader<T> : MonoBehaviour, IUnlockable where T : Bas
 			} else {
 				this.currentLevel = this.maxLevel;
 				Debug.LogWarning ("can't upgrade more");
+				return;
 			}
 
 			GlobalEventsTrigger.TriggerEventOnUpgradeSuccess (this.currentLevel, this.GetCurrentInfor ());

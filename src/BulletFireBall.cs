@@ -11,6 +11,7 @@ public class BulletFireBall : BulletStraight
 
     private CircleCollider2D fireBallCollider;
     private float damageHitTimer;
+    private int damageHitFrame;
 
     public float liveDuration = 3f;
     public float takeDamageInterval = 0.3f;
@@ -81,9 +82,10 @@ public class BulletFireBall : BulletStraight
 
     private void OnHitDamageableObject(RaycastHit2D hit)
     {
-        if (damageHitTimer > Time.time) return;
+        if (damageHitTimer > Time.time && damageHitFrame != Time.frameCount) return;
 
         damageHitTimer = Time.time + takeDamageInterval;
+        damageHitFrame = Time.frameCount;
         DamageExtraInfomation extraInfo = new DamageExtraInfomation
         {
             damageByWeapon = damageWeaponType,

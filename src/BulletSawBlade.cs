@@ -132,6 +132,10 @@ public class BulletSawBlade : BaseBullet
 
     private void OnHitWall(RaycastHit2D hit)
     {
+        // Already moving away from this wall: no second bounce
+        if (Vector2.Dot(moveDirection, hit.normal) >= 0f)
+            return;
+
         // Create effect bullet hit collider
         SpawnImpactEffect(hit.point);
 

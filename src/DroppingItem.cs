@@ -36,7 +36,7 @@ public class DroppingItem : PowerUpItem
 
     protected virtual IEnumerator Execute ()
     {
-        yield return (intervalDelayUsing);
+        yield return new WaitForSeconds (intervalDelayUsing);
         Use ();
         Animator animator = GetComponent <Animator> ();
 

@@ -13,6 +13,7 @@ public class GoldDroppingItem : DroppingItem
 	public GameObject coinItemPrefab;
     public int bonusGold;
     private int goldPerCoin;
+    private int goldRemainder;
 	public int coinItemNumbers = 3;
 
 	void Awake ()
@@ -41,6 +42,7 @@ public class GoldDroppingItem : DroppingItem
 	private void CreateCoinItems (int amount)
 	{
 		goldPerCoin = (int)bonusGold / amount;
+		goldRemainder = bonusGold % amount;
 		for (int i = 0; i < amount; i++) {
 			CreateCoinItem ();
 		}
@@ -56,6 +58,7 @@ public class GoldDroppingItem : DroppingItem
 
 	private void OnCoinItemFinishMoveToUI ()
 	{
-        Finder.Instance.gamePlayerManager.AddGoldAndRuby (goldPerCoin, 0);
+        Finder.Instance.gamePlayerManager.AddGoldAndRuby (goldPerCoin + goldRemainder, 0);
+        goldRemainder = 0;
 	}
 }

@@ -11,6 +11,7 @@ public class ItemDrop01Upgrader : BaseItemUpgrader<ItemDrop01Infor>
     {
         ItemDrop01Infor infor = new ItemDrop01Infor();
         infor = GetUpgradeInfor(infor, level);
+        infor.ammoIncreasingPercent = baseAmmoIncreasingPercent;
 
         return infor;
     }

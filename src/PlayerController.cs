@@ -488,9 +488,11 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 
 			case FACE_DIRECTION.LEFT:
 				animator.SetBool("isLeft", true);
+				animator.SetBool("isRight", false);
 				break;
 
 			case FACE_DIRECTION.RIGHT:
+				animator.SetBool("isLeft", false);
 				animator.SetBool("isRight", true);
 				break;
 		}

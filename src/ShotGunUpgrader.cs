@@ -8,8 +8,10 @@ public class ShotGunUpgrader : BaseWeaponUpgrader<BaseWeaponInfor>
 
 	public override BaseWeaponInfor GetInfor(int level)
 	{
-		BaseWeaponInfor t = new BaseWeaponInfor();
+		BaseWeaponInfor t = new ShotgunInfor();
 		t = GetUpgradeInfor(t, level);
+		(t as ShotgunInfor).distanceAttack = baseDistanceAttack;
+		(t as ShotgunInfor).oneShotBulletsNo = baseOneShotBulletsNo;
 		return t;
 	}
 	

@@ -101,6 +101,34 @@ public class DropTests : IDisposable
     }
 
     [Fact]
+    public void WithTheCommonSettingsADroppedItemWaitsTheirDelayBeforeItHeals()
+    {
+        Game.Fresh();
+        WaveRoot level = Level(4);
+        DroppingItemManager.Instance.useCommonSettings = true;
+        PlayerController player = Finder.Instance.playerController;
+        player.Health = 40;
+        level.SpawnNextWave();
+        EngineLoop.Run(2);
+        KillAll();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(40, player.Health);
+
+        EngineLoop.Run(1);
+        Assert.Equal(90, player.Health);
+    }
+
+    [Fact]
+    public void TheAmmoDropUpgraderGivesItsAmmoBonus()
+    {
+        Game.Fresh();
+        ItemDrop01Upgrader upgrader = Make.Add<ItemDrop01Upgrader>("ItemDrop01");
+        upgrader.displaySpritesList = new DisplaySprites[0];
+
+        Assert.Equal(0.5f, upgrader.GetInfor(2).ammoIncreasingPercent);
+    }
+
+    [Fact]
     public void AmmoDropsOnlyBelowTheThresholdAndRefillsTheGuns()
     {
         Game.Fresh();

@@ -79,6 +79,20 @@ public class EquipJobTests
     }
 
     [Fact]
+    public void TheShieldGoesToPlayWithItsTypeTitleAndSavedLevel()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetInt("SHIELD_LEVEL", 2);
+        OpenEquip();
+        Play();
+
+        ShieldInfor shield = PlayerEquipmentContainer.Instance.attributeInfors.OfType<ShieldInfor>().Single();
+        Assert.Equal(ATTRIBUTE_TYPE.SHIELD, shield.type);
+        Assert.Equal("SHIELD", shield.title);
+        Assert.Equal(2, shield.level);
+    }
+
+    [Fact]
     public void TheChoiceIsSavedAndTheMenuOpensWithIt()
     {
         Game.Fresh();

@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -96,6 +97,23 @@ public class ShopJobTests
         Assert.Equal(MoneySystem.STATUS_FAILED, status);
         Assert.Equal(5000, MoneySystem.Instance.GetCurrentGolds());
         Assert.Equal(6, PlayerPrefsManager.GetInt("M4A1_LEVEL"));
+    }
+
+    [Fact]
+    public void TheShotgunInTheShopCarriesItsRangeAndPelletsPerShot()
+    {
+        Game.Fresh();
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(1);
+        ShotGunUpgrader upgrader = Object.FindObjectOfType<ShotGunUpgrader>();
+        upgrader.baseDistanceAttack = 6f;
+        upgrader.baseOneShotBulletsNo = 3;
+        Assert.True(Phone.Click("ButtonShop"));
+        Phone.Run(1);
+
+        ShotgunInfor shotgun = Assert.IsType<ShotgunInfor>(EquipMenu.Instance.weaponListPanel.WeaponList.Single(w => w.type == WEAPON_TYPE.SHOTGUN));
+        Assert.Equal(6f, shotgun.distanceAttack);
+        Assert.Equal(3, shotgun.oneShotBulletsNo);
     }
 
     [Fact]

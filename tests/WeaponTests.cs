@@ -232,6 +232,56 @@ public class WeaponTests
         Assert.True(Combat.Shown("ExpExplosion(Clone)"));
         Assert.True(item == null);
     }
+
+    [Fact]
+    public void AFireBallBurnsEveryZombieItOverlapsOnEachTick()
+    {
+        Game.Fresh();
+        Combat.Player(100f);
+        Combat.Pool();
+        GameObject zombie = Combat.ZombiePrefab(100f);
+        zombie.transform.Find("Body").gameObject.layer = LayerMask.NameToLayer("Zombie");
+        BaseEnemy left = Combat.Spawn(zombie, new Vector2(-0.5f, 3f));
+        BaseEnemy right = Combat.Spawn(zombie, new Vector2(0.5f, 3f));
+        BulletFireBall fireBall = Make.Add<CircleCollider2D>("FireBall").gameObject.AddComponent<BulletFireBall>();
+        fireBall.GetComponent<CircleCollider2D>().radius = 1.5f;
+        fireBall.lighting = Make.Add<SpriteRenderer>("Light", fireBall.transform);
+        fireBall.damage = 20f;
+        fireBall.layerMaskCollider = 1 << LayerMask.NameToLayer("Zombie");
+        fireBall.transform.position = new Vector3(0f, 3f, 0f);
+
+        fireBall.Active();
+        Frames(1);
+
+        Assert.Equal(0.8f, Combat.HealthShown(left), 3);
+        Assert.Equal(0.8f, Combat.HealthShown(right), 3);
+    }
+
+    [Fact]
+    public void ASawBladeBouncesBackFromAWallOfTwoCollidersWhereTheyMeet()
+    {
+        Game.Fresh();
+        Combat.Pool();
+        int wallLayer = LayerMask.NameToLayer("Wall");
+        foreach (float y in new[] { -2.5f, 2.5f })
+        {
+            BoxCollider2D wall = Make.Add<BoxCollider2D>("Wall");
+            wall.size = new Vector2(1f, 5f);
+            wall.transform.position = new Vector3(3f, y, 0f);
+            wall.gameObject.layer = wallLayer;
+        }
+        BulletSawBlade blade = Make.Add<CircleCollider2D>("Blade").gameObject.AddComponent<BulletSawBlade>();
+        blade.transform.position = new Vector3(0.2f, 0f, 0f);
+        blade.speed = 10f;
+        blade.layerMaskCollider = 1 << wallLayer;
+        blade.SetMoveDirection(new Vector2(1f, 0f));
+
+        blade.Active();
+        Frames(8);
+
+        Assert.True(blade.IsActive);
+        Assert.True(blade.transform.position.x < 0f);
+    }
 }
 
 public class PlayerHealthTests
