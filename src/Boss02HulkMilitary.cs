@@ -192,6 +192,7 @@ public class Boss02HulkMilitary : BaseBoss
     private void OnExitState_Attacking()
     {
         IsRushing = false;
+        bossMover.SetMovingPercent(1);
     }
 
     #endregion General Attack
@@ -393,7 +394,7 @@ public class Boss02HulkMilitary : BaseBoss
     private void HurtPlayer()
     {
         ShakeScreen(3f);
-        Finder.Instance.playerController.Hurt(rushDamage, shieldPenetration);
+        Finder.Instance.playerController.Hurt(rushDamage, rushShieldPenetration);
         Finder.Instance.playerController.CreateBloodExp();
     }
 
@@ -448,7 +449,7 @@ public class Boss02HulkMilitary : BaseBoss
     private IEnumerator IE_SpawnZombieBomber()
     {
         int pathIndex = 0;
-        for (int i = 0; i <= remoteAttackTotalZombies; i++)
+        for (int i = 0; i < remoteAttackTotalZombies; i++)
         {
             GameObject zombieGameObject = SpawnerManager.Instance.Instantiate(remoteAttackZombie);
             List<Vector3> waypoints = GetPath(pathIndex);

@@ -12,6 +12,11 @@ public class BossAlienDeadScript : MonoBehaviour
         StartCoroutine(PlayDeathSound());
     }
 
+    private void OnDisable()
+    {
+        SingletonBehaviour<SoundManager>.Instance.StopLoopSound(GetInstanceID());
+    }
+
     private IEnumerator PlayDeathSound()
     {
         var channelId = GetInstanceID();

@@ -177,7 +177,11 @@ public class BossAllyIronMan : BaseBoss
 
     private void MakeBossMove(List<Vector3> waypoints, System.Action onCompleteMove = null, bool IsPlayAnimation = true)
     {
-        if (IsPlayAnimation) bossSpineAnimator.PlayAnimation(animationMoveVertical, true, null);
+        if (IsPlayAnimation)
+        {
+            bossSpineAnimator.PlayAnimation(animationMoveVertical, true, null);
+            movingDirection = MovingDirection.Vertical;
+        }
 
         lastPosition = gameObject.transform.position;
 

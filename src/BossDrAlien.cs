@@ -285,6 +285,7 @@ public class BossDrAlien : BaseBoss
 	void MakeBossMove (List<Vector3> waypoints, System.Action onCompleteMove = null)
 	{
 		bossSpineAnimator.PlayAnimation (animMoving, true);
+		movingDirection = MovingDirection.Vertical;
 		lastPosition = (Vector2)gameObject.transform.position;
 		if (bossMover.IsPause)
 		{
@@ -636,6 +637,13 @@ public class BossDrAlien : BaseBoss
 
 	protected override void OnEnterDeathState ()
 	{
+		// The attack, the wait before it and a freeze end here, so nothing takes the walk back.
+		StopAllCoroutines ();
+		if (bossMover.IsPause)
+		{
+			bossMover.ResumeMoving ();
+			TogglePauseAnimation ();
+		}
 		// Base death handling is put off until the walk to deadPosition completes.
 		MakeBossMove (GetPathToPosition (deadPosition), () => {
 			MakeBossDeath ();

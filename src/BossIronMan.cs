@@ -218,6 +218,7 @@ public class BossIronMan : BaseBoss
     private void MakeBossMove(List<Vector3> waypoints, System.Action onCompleteMove = null)
     {
         PlaySpineAnimation(animationMoveVertical, true);
+        movingDirection = MovingDirection.Vertical;
         lastPosition = gameObject.transform.position;
         
         if (bossMover.IsPause)
@@ -318,6 +319,7 @@ public class BossIronMan : BaseBoss
             HurtPlayer(laserAttackDamage, laserAttackScreenShakeAmplitude);
             yield return new WaitForSeconds(laserAttackRate);
         }
+        SetActiveLaserEffect(false);
         if (currentState != stateAttacking) yield break;
         if (onAttackDone == null)
             SwitchState(stateMoving);

@@ -13,6 +13,11 @@ public class BossIronManDeadScript : MonoBehaviour
         StartCoroutine(PlayDeathSound());
     }
 
+    private void OnDisable()
+    {
+        SingletonBehaviour<SoundManager>.Instance.StopLoopSound(GetInstanceID());
+    }
+
     private IEnumerator PlayDeathSound()
     {
         var channelId = GetInstanceID();

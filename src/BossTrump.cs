@@ -471,7 +471,7 @@ public class BossTrump : BaseBoss
         waypoints.Shuffle();
         MakeBossMove(waypoints, () =>
         {
-            MakeBossMoveRandom(waypoints);
+            MakeBossShootingMoveRandom(waypoints);
         }, false);
     }
     /// <summary>

@@ -41,7 +41,7 @@ public class BulletEnemyThrower : BaseBullet
     {
         System.Collections.Generic.List<Vector3> paths = HA_MoveHelper.Instance.GetCurvePath(from, to);
 
-        gameObject.transform.DOPath(paths.ToArray(), speed).SetEase(Ease.Linear).OnComplete(() =>
+        gameObject.transform.DOPath(paths.ToArray(), speed).SetEase(Ease.Linear).SetSpeedBased().OnComplete(() =>
         {
             OnCompleteMoving();
         });

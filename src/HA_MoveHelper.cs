@@ -31,6 +31,12 @@ public class HA_MoveHelper
             return;
         }
 
+        if (to.y == from.y)
+        {
+            Debug.DrawLine(from, to, Color.green);
+            return;
+        }
+
         int resoliution = 30;
         for (int i = 1; i <= resoliution; i++)
         {
@@ -54,6 +60,12 @@ public class HA_MoveHelper
         if (to.y - from.y < 0f)
         {
             return GetCurvePath(to, from, true);
+        }
+
+        // at the same height the arc has no rise and takes no time: a straight line
+        if (to.y == from.y)
+        {
+            return new List<Vector3>() { from, to };
         }
 
         List<Vector3> drawPoints = new List<Vector3>();

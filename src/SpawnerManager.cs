@@ -39,6 +39,8 @@ public class SpawnerManager : MonoBehaviour
     private void Awake()
     {
         InitSingleTon();
+        if (instance != this)
+            return;
 
         SceneManager.sceneLoaded += (scene, mode) =>
         {

@@ -320,7 +320,8 @@ public class ZombieWave : AbstractFSMBehaviour
 
         if (initTrans.Length == 0)
         {
-            yield return null;
+            subWave.IsSpawningFinished = true;
+            yield break;
         }
 
         var prefab = zombieNumber.zombiePrefab;

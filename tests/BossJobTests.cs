@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -173,5 +174,129 @@ public class BossJobTests
         Assert.NotNull(Boss<BossDrAlien>());
         Assert.True(Finder.Instance.gamePlayerManager.IsPlaying());
         Assert.False(Game.Shown<VictoryMenu>());
+    }
+
+    [Fact]
+    public void DrAlienKilledWhileFrozenStillWalksToHisDeathAndTheLevelIsWon()
+    {
+        Game.Fresh();
+        StartBossLevel(5);
+        BossDrAlien boss = Boss<BossDrAlien>();
+
+        boss.Freeze(3f);
+        Phone.Run(0.5f);
+        boss.TakeDamage(boss.maxHealth, null);
+        Phone.Run(15);
+
+        Assert.NotNull(Find(typeof(BossAlienDeadScript)));
+        Assert.True(Game.Shown<VictoryMenu>());
+    }
+
+    // Killed far from his death spot, the attack that was due does not take his walk there back.
+    [Fact]
+    public void DrAlienKilledAwayFromTheMiddleStillWalksToHisDeathAndTheLevelIsWon()
+    {
+        Game.Fresh();
+        StartBossLevel(5);
+        BossDrAlien boss = Boss<BossDrAlien>();
+        Phone.Run(3);
+        for (float t = 0f; t < 10f && Mathf.Abs(boss.transform.position.x) < 3f; t += 1f / 60f)
+            Phone.Run(1f / 60f);
+
+        boss.TakeDamage(boss.maxHealth, null);
+        Phone.Run(15);
+
+        Assert.NotNull(Find(typeof(BossAlienDeadScript)));
+        Assert.True(Game.Shown<VictoryMenu>());
+    }
+
+    [Fact]
+    public void TheHulkStunnedWhileHeRunsWalksOnAtHisOwnSpeed()
+    {
+        Game.Fresh();
+        StartBossLevel(2);
+        Boss02HulkMilitary boss = Boss<Boss02HulkMilitary>();
+        boss.TakeDamage(1500f, null);
+        for (float t = 0f; t < 30f && !boss.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("rush_attack_start"); t += 0.25f)
+            Phone.Run(0.25f);
+        Phone.Run(1.5f);
+        Assert.True(boss.transform.position.y < 3f);
+
+        boss.TakeDamage(boss.stunRequireDamage, null);
+        Phone.Run(boss.stunDuration + 0.1f);
+        Vector3 from = boss.transform.position;
+        Phone.Run(0.25f);
+
+        Assert.Equal(boss.speed * 0.25f, Vector3.Distance(from, boss.transform.position), 1);
+    }
+
+    [Fact]
+    public void TrumpKeepsThrowingWhileHeWalksHisThrowingPathAgain()
+    {
+        Game.Fresh();
+        StartBossLevel(1);
+        Animator animator = Boss<BossTrump>().GetComponent<Animator>();
+        bool throwing = false, threw = false, walked = false;
+
+        for (int frame = 0; frame < 60 * 15; frame++)
+        {
+            AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+            walked |= throwing && state.IsName("Move");
+            throwing = state.IsName("attack_throw_loop") || (throwing && state.IsName("Move"));
+            threw |= throwing;
+            Phone.Run(1f / 60f);
+        }
+
+        Assert.True(threw);
+        Assert.False(walked);
+    }
+
+    [Fact]
+    public void IronManPutsHisLaserAwayBeforeHisMissileRain()
+    {
+        Game.Fresh();
+        StartBossLevel(3);
+        BossIronManPhase phase = Boss<BossIronMan>().GetComponent<BossIronManPhase>();
+        foreach (BossIronManPhaseInfo info in phase.phaseInfos)
+            info.skillInfos = new[] { new BossIronManSkillInfo { type = BossIronManSkill.Attack_Laser_then_Missile_Rain, chance = 1f } };
+        phase.PrepareSkillInfos();
+
+        for (float t = 0f; t < 30f && Object.FindObjectOfType<BossIronManMissileBig>() == null; t += 0.1f)
+            Phone.Run(0.1f);
+
+        Assert.NotNull(Object.FindObjectOfType<BossIronManMissileBig>());
+        Assert.Null(Object.FindObjectOfType<BossIronManLaserEffect>());
+    }
+
+    // Dr Alien's third ally, Iron Man, walks sideways with his sideways walk, after an attack or a new path too.
+    [Fact]
+    public void DrAlienAllyIronManWalksSidewaysWithHisSidewaysWalk()
+    {
+        Game.Fresh();
+        StartBossLevel(5);
+        BossAllyIronMan ironMan = null;
+        for (float t = 0f; t < 60f && ironMan == null; t += 0.5f)
+        {
+            foreach (BaseBoss ally in Object.FindObjectsOfType<BaseBoss>())
+                if (!(ally is BossDrAlien) && ally.IsActived)
+                    ally.TakeDamage(ally.maxHealth, null);
+            ironMan = Boss<BossAllyIronMan>();
+            Phone.Run(0.5f);
+        }
+        string walk = "";
+        ironMan.GetComponent<SkeletonAnimation>().AnimationState.Start += entry => walk = entry.Animation.Name;
+        Vector3 last = ironMan.transform.position;
+        int frames = 0, most = 0;
+
+        for (int frame = 0; frame < 60 * 40; frame++)
+        {
+            Phone.Run(1f / 60f);
+            bool sideways = Mathf.Abs((ironMan.transform.position - last).normalized.x) >= 0.8f;
+            last = ironMan.transform.position;
+            frames = sideways && walk == "move" ? frames + 1 : 0;
+            most = Mathf.Max(most, frames);
+        }
+
+        Assert.True(most <= 1);
     }
 }

@@ -60,6 +60,18 @@ public class DropTests : IDisposable
         Assert.Equal(1, raised);
     }
 
+    // A coin drops beside the zombie at its own height (the level's coins have no height range): its path runs
+    // straight there.
+    [Fact]
+    public void ACoinsPathToAPointAtItsOwnHeightHasNoLostPoint()
+    {
+        List<Vector3> path = HA_MoveHelper.Instance.GetCurvePath(new Vector3(1f, 2f, 0f), new Vector3(3f, 2f, 0f));
+
+        Assert.All(path, point => Assert.False(float.IsNaN(point.x) || float.IsNaN(point.y)));
+        Assert.Equal(new Vector3(1f, 2f, 0f), path[0]);
+        Assert.Equal(new Vector3(3f, 2f, 0f), path[path.Count - 1]);
+    }
+
     [Fact]
     public void TheDropChanceDecidesWhetherAKillDropsTheItem()
     {

@@ -39,6 +39,18 @@ public class PlayJobTests
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    // The spawner lives on across scenes: the copy that each later main menu brings is dropped with no pool of its own.
+    [Fact]
+    public void ALevelStartedAgainFromTheMainMenuHasStillOnePool()
+    {
+        Game.Fresh();
+        Game.StartLevel();
+        Game.StartLevel();
+        Game.StartLevel();
+
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ObjectPool>());
+    }
+
     [Fact]
     public void APlayerWhoDoesNotFireDiesIsOfferedARevivalAndOnBackGetsGameOverWithTheLevelStillOpen()
     {
