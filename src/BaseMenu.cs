@@ -13,12 +13,10 @@ public class BaseMenu : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// GetKey is true on every frame the key is held, so these callbacks repeat; once the panel
-		// is hidden, onBackPressed returns false.
-		if (Input.GetKey(KeyCode.Home))
+		if (Input.GetKeyDown(KeyCode.Home))
 			onHomePressed();
 
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 			onBackPressed();
 	}
 

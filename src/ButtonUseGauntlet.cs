@@ -23,8 +23,9 @@ public class ButtonUseGauntlet : MonoBehaviour
         }
 
         buttonUseGauntlet = GetComponent<Button>();
+        buttonUseGauntlet.onClick.AddListener(OnClickButtonGauntlet);
 
-        // With zero or fewer uses, the object is hidden before any click listener is attached.
+        // With zero or fewer uses, the object is hidden; the listener stays for when it is shown again.
         if (SingletonBehaviour<InfinityGauntletManager>.Instance.GetGauntletTimesLeft() <= 0)
         {
             SetActiveButtonGauntlet(false);
@@ -33,8 +34,6 @@ public class ButtonUseGauntlet : MonoBehaviour
         }
 
         SetActiveButtonGauntlet(true);
-
-        buttonUseGauntlet.onClick.AddListener(OnClickButtonGauntlet);
 
         SetTextTimeUseLefts(SingletonBehaviour<InfinityGauntletManager>.Instance.GetGauntletTimesLeft());
     }

@@ -54,7 +54,7 @@ public class CinemaMenu : Menu<CinemaMenu>
 
     private void HandleOnMovieStarted(AdNetwork adNetwork, AdPlacement adPlacement)
     {
-        OneTracker.Instance.TriggerEvent(FireBaseEvent.EVENT_CINEMA_START_MOVIE, parameters.ToArray());
+        OneTracker.Instance.TriggerEvent(string.Format(FireBaseEvent.EVENT_CINEMA_START_MOVIE, adNetwork, adPlacement), parameters.ToArray());
     }
 
     private void HandleOnMovieFinished(AdNetwork adNetwork, AdPlacement adPlacement, AdEndedEventArgs finishEvent)

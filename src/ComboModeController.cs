@@ -236,7 +236,7 @@ public class ComboModeController : InstanceManager<ComboModeController>
 
         // Realtime waits keep counting even when Time.timeScale is 0, then a fixed two seconds
         // pass before the callback.
-        yield return new WaitForSecondsRealtime(obj.GetComponent<Animator>().GetCurrentAnimatorClipInfo(0).Length);
+        yield return new WaitForSecondsRealtime(obj.GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
         yield return new WaitForSecondsRealtime(2);
         onCompleted?.Invoke();
     }

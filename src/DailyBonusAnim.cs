@@ -26,9 +26,14 @@ public class DailyBonusAnim : MonoBehaviour
 
     /// <summary>
     /// Guards the Start handler, so the reward coroutines launch only once per ShowReward, even if
-    /// open starts again or several handlers are attached.
+    /// open starts again.
     /// </summary>
     private bool isRewarded = false;
+
+    /// <summary>
+    /// The Start handler of the latest ShowReward; the next ShowReward removes it before adding its own.
+    /// </summary>
+    private Spine.AnimationState.TrackEntryDelegate onOpenStarted;
 
     public void ShowReward(Sprite sprite, OpCoin opCoin)
     {
@@ -43,7 +48,8 @@ public class DailyBonusAnim : MonoBehaviour
         dailyBonusOpenAnim.AnimationState.AddAnimation(1, animationOpen4ever, true, 0);
         // Start fires for every queued entry, so the handler checks the name and acts only on
         // animationOpen.
-        dailyBonusOpenAnim.AnimationState.Start += delegate(TrackEntry entry)
+        dailyBonusOpenAnim.AnimationState.Start -= onOpenStarted;
+        onOpenStarted = delegate(TrackEntry entry)
         {
             if (!animationOpen.Equals(entry.Animation.Name) || isRewarded)
             {
@@ -54,6 +60,7 @@ public class DailyBonusAnim : MonoBehaviour
             StartCoroutine(PlayShowRewardAnim(sprite, opCoin));
             StartCoroutine(RewardEnd());
         };
+        dailyBonusOpenAnim.AnimationState.Start += onOpenStarted;
     }
 
     private IEnumerator PlayShowRewardAnim(Sprite sprite, OpCoin opCoin)
@@ -79,6 +86,7 @@ public class DailyBonusAnim : MonoBehaviour
         Animator anim = GetComponent<Animator>();
         if (anim == null)
         {
+            MoneySystem.Instance.AddOpCoin(opCoin);
             yield break;
         }
 

@@ -266,6 +266,7 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
     }
 
     private void ButtonDailyBonusClaimHandler() {
+        if(!CanClaim()) return;
         int index = dayX % items.Length;
         var daily = items[index];
         CheckClaimBonus();

@@ -47,6 +47,7 @@ public class LevelButton : MonoBehaviour
 	
 	public void SetLocked(bool isLocked = true)
 	{
+		this.isLocked = isLocked;
 		if (isLocked) {
 			button.image.sprite = lockedImage;
 			SpriteState pressed = new SpriteState();

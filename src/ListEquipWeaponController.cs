@@ -39,8 +39,9 @@ public class ListEquipWeaponController : MonoBehaviour
 
 	private void HandleOnItemSelectedHandler(ListItemBase item)
 	{
-		if (item.Index == 0 && onClearEquip != null) {
-			onClearEquip();
+		if (item.Index == 0) {
+			if (onClearEquip != null)
+				onClearEquip();
 			return;
 		}
 

@@ -20,6 +20,7 @@ public class ListShopItemController : MonoBehaviour
 
         ((ListWeaponItem)item).SetItemSelected(item.Index == selectedIndex, itemInfor.isUnlock);
         ((ListWeaponItem)item).SetImage(itemInfor.displaySprites.shopSprite);
+        ((ListWeaponItem)item).SetUnlock(true);
 
         if (!itemInfor.isUnlock)
         {

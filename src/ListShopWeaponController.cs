@@ -21,6 +21,7 @@ public class ListShopWeaponController : MonoBehaviour
 
         ((ListWeaponItem)item).SetItemSelected(item.Index == selectedIndex, weaponInfor.isUnlock);
         ((ListWeaponItem)item).SetImage(weaponInfor.displaySprites.equipSprite);
+        ((ListWeaponItem)item).SetUnlock(true);
 
         if (!weaponInfor.isUnlock)
         {

@@ -33,7 +33,7 @@ public class NotificationVictory : Dialog<NotificationVictory>
     {
         Instance.canvasGroup.alpha = 1f;
 
-        var animationTime = Instance.spineAnimation.AnimationState.SetAnimation(1, Instance.animationShowUp, false).AnimationEnd * Instance.spineAnimation.AnimationState.TimeScale;
+        var animationTime = Instance.spineAnimation.AnimationState.SetAnimation(1, Instance.animationShowUp, false).AnimationEnd / Instance.spineAnimation.AnimationState.TimeScale;
         Instance.StartCoroutine(IEEnableParticleEffect(animationTime * 0.5f));
         yield return new WaitForSecondsRealtime(animationTime + 2f);
 

@@ -19,7 +19,7 @@ public class NumberCounterEffect : MonoBehaviour
 	private void Update()
 	{
 		if (!isCounting) return;
-		counterTimer += intervalTime / 50;
+		counterTimer += Time.unscaledDeltaTime;
 		IncreaseScore();
 	}
 

@@ -76,9 +76,7 @@ public class PopupComboInformations : Dialog<PopupComboInformations>
 
         Instance.ShowWeaponsEquiped();
 
-        // A null onClose leaves any callback from an earlier Show in place instead of clearing it.
-        if (onClose != null)
-            Instance.OnClosePanelInfor = onClose;
+        Instance.OnClosePanelInfor = onClose;
     }
 
     /// <summary>

@@ -372,6 +372,7 @@ public class PowerUpTabHandler : MonoBehaviour
 				};
 				EventManager.Instance.TriggerEvent(onPowerUpEquipChange);
 			}
+			UpdatePlayerAttribute();
 			return;
 		}
 

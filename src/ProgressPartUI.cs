@@ -29,7 +29,7 @@ public class ProgressPartUI : MonoBehaviour {
 
 		var state = current / max;
 
-		var temp = Mathf.RoundToInt(_partsCount * state);
+		var temp = Mathf.Min(Mathf.RoundToInt(_partsCount * state), _partsCount);
 
 		if (_lastPartMustEnableNumbers == temp)
 		{

@@ -153,6 +153,7 @@ public class ReviveMenu : Menu <ReviveMenu>
 			}
 
 			new DialogBuilder().SetTitle(title).SetMessage(message).Show();
+			StartCoroutine(RunClock());
 			OneTracker.Instance.TriggerEvent(string.Format(FireBaseEvent.EVENT_REVIVE_BY_ADS, adNetwork, adPlacement, adEndedEventArgs.IsCompletedView), parameters.ToArray());
 			return;
 		}

@@ -127,7 +127,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		}
 		else
 		{
-			BaseItemUpgrader<BaseItemInfor> itemUpgrader = playerEquipmentsManager.GetItemUpgrader(itemInfor.type);
+			BaseItemUpgrader<BaseItemInfor> itemUpgrader = playerEquipmentsManager != null ? playerEquipmentsManager.GetItemUpgrader(itemInfor.type) : null;
 			if (itemUpgrader != null)
 			{
 				// nextItemInfor stays null for a locked item or a missing upgrader. In that case
@@ -279,7 +279,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		}
 		else
 		{
-			BaseWeaponUpgrader<BaseWeaponInfor> weaponUpgrader = playerEquipmentsManager.GetWeaponUpgrader(weaponInfor.type);
+			BaseWeaponUpgrader<BaseWeaponInfor> weaponUpgrader = playerEquipmentsManager != null ? playerEquipmentsManager.GetWeaponUpgrader(weaponInfor.type) : null;
 			if (weaponUpgrader != null)
 			{
 				nextWeaponInfor = weaponUpgrader.GetInfor(weaponUpgrader.currentLevel + 1);

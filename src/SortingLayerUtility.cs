@@ -8,6 +8,7 @@ public class SortingLayerUtility : MonoBehaviour
 
 	public void SetSortingLayer()
 	{
+		GetComponent<TMPro.TextMeshPro>().sortingLayerID = layerId;
 		GetComponent<TMPro.TextMeshPro>().sortingOrder = layerOrder;
 	}
 

@@ -422,8 +422,12 @@ public class TutorialManager : InstanceManager<TutorialManager>
 	{
 		if (Input.GetKeyUp(KeyCode.Escape))
 		{
+			bool inChain = currentTutChain != null && activeTut != null && activeTut.gameObject.activeSelf;
 			KillAllTuts();
-			CurrentTutChainIndex ++;
+			if (inChain) {
+				CurrentTutChainIndex ++;
+				currentTutChain = CurrentTutChainIndex < tutChains.Length ? tutChains [CurrentTutChainIndex] : null;
+			}
 		}
 	}
 }

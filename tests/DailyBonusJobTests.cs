@@ -121,4 +121,41 @@ public class DailyBonusJobTests
         Assert.Equal(1, PlayerPrefs.GetInt("minigame_play_time"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void AClaimOnANewDayInTheMenuReopenedFromTheBankPaysThatDaysReward()
+    {
+        Game.Fresh();
+        OpenMainMenu(2, 1);
+        Assert.True(Phone.Click("ButtonClaim"));
+        Phone.Run(6);
+        int golds = MoneySystem.Instance.GetCurrentGolds();
+        int rubies = MoneySystem.Instance.GetCurrentRubys();
+
+        // Midnight passes with the menu open; the bank's free rubies open it again.
+        PlayerPrefsManager.SetString("daily_bonus_day", DateTime.Now.AddDays(-1).ToString("MMddyyyy"));
+        DailyBonusMenu.Instance.topBarMenu.buttonRuby.Press();
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonFreeRuby"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonClaim"));
+        Phone.Run(6);
+
+        Assert.Equal(golds + 300, MoneySystem.Instance.GetCurrentGolds());
+        Assert.Equal(rubies, MoneySystem.Instance.GetCurrentRubys());
+    }
+
+    [Fact]
+    public void ARevealWithoutItsAnimatorStillPaysTheReward()
+    {
+        Game.Fresh();
+        OpenMainMenu(2, 1);
+        UnityEngine.Object.DestroyImmediate(DailyBonusMenu.Instance.dailyBonusAnim.GetComponent<Animator>());
+        int rubies = MoneySystem.Instance.GetCurrentRubys();
+
+        Assert.True(Phone.Click("ButtonClaim"));
+        Phone.Run(6);
+
+        Assert.Equal(rubies + 5, MoneySystem.Instance.GetCurrentRubys());
+    }
 }

@@ -366,4 +366,20 @@ public class GauntletTests
         Assert.Equal("6/6", InfinityGauntletMenu.Instance.textTotalStones.text);
         Assert.Contains("ButtonStoneBuyOnShop [button]\n        Text \"FOUND\"", Phone.Screen());
     }
+
+    [Fact]
+    public void AGauntletButtonHiddenWithNoUseLeftWorksWhenShownAgainWithUses()
+    {
+        Game.Fresh();
+        InfinityGauntletManager gauntlet = Gauntlet();
+        GameObject button = GauntletButtonOver(new List<BaseEnemy>());
+        Assert.False(button.activeSelf);
+
+        AllStones(gauntlet);
+        button.SetActive(true);
+        Assert.True(Phone.Click("ButtonUseGauntlet"));
+
+        Assert.Equal(2, gauntlet.GetGauntletTimesLeft());
+        Assert.Equal("2", button.GetComponentInChildren<TextMeshProUGUI>().text);
+    }
 }

@@ -188,4 +188,15 @@ public class MapJobTests
         Assert.Contains(EngineLoop.Exceptions, e => e.Message == "Stage 1 Level 11 empty");
         Assert.Null(GameLevelController.Instance.ActiveEnemyWave);
     }
+
+    [Fact]
+    public void TheLevelButtonsTellWhichLevelsAreLocked()
+    {
+        Game.Fresh();
+        Finish(1, 1, 3);
+        OpenMainMenu();
+        Phone.Click("ButtonStage1");
+
+        Assert.Equal(new[] { false, false, true, true, true, true, true, true, true, true }, StageMenu.Instance.levelButtons.Select(b => b.IsLocked).ToArray());
+    }
 }

@@ -188,4 +188,19 @@ public class MiniGameJobTests
         Phone.Run(5);
         Assert.Contains("Clock \"14\"", Phone.Screen());
     }
+
+    [Fact]
+    public void AWorldTextTakesTheSortingLayerAndOrderSetForIt()
+    {
+        Game.Fresh();
+        GameObject go = new GameObject("Text");
+        go.SetActive(false);
+        TMPro.TextMeshPro text = go.AddComponent<TMPro.TextMeshPro>();
+        go.AddComponent<SortingLayerUtility>().layerId = 7;
+        go.SetActive(true);
+        Phone.Run(0.1f);
+
+        Assert.Equal(7, text.sortingLayerID);
+        Assert.Equal(100, text.sortingOrder);
+    }
 }

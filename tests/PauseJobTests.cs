@@ -136,4 +136,24 @@ public class PauseJobTests
         Assert.Equal(1, Finder.Instance.gamePlayerManager.waveRoot.levelId);
         Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
     }
+
+    [Fact]
+    public void ARevivalAdClosedBeforeItsEndStartsTheCountDownAgain()
+    {
+        Game.Fresh();
+        Game.StartLevel();
+        Die();
+        Assert.True(Phone.Click("ButtonReviveFree"));
+
+        // The player closes the ad before its end.
+        System.Action<AdNetwork, AdPlacement, AdEndedEventArgs> ended = Finder.Instance.adsController.OnAdCompleted;
+        Finder.Instance.adsController.OnAdCompleted = null;
+        Phone.Run(1);
+        ended(AdNetwork.UnityAds, AdPlacement.Revive, new AdEndedEventArgs { IsCompletedView = false });
+        Assert.True(Phone.Click("ButtonOK"));
+        Phone.Run(12);
+
+        Assert.False(Game.Shown<ReviveMenu>());
+        Assert.True(Game.Shown<GameOverMenu>());
+    }
 }

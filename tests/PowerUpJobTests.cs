@@ -318,4 +318,19 @@ public class PowerUpJobTests
         Assert.Equal("NightVision(Clone)", Finder.Instance.playerController.positionSpawnFlashLight.GetChild(0).name);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void AnEnergyBarFedOverItsMaximumLightsEveryPart()
+    {
+        Game.Fresh();
+        GameObject go = new GameObject("EnergyBar");
+        go.SetActive(false);
+        ProgressPartUI bar = go.AddComponent<ProgressPartUI>();
+        bar.parts = new[] { new GameObject("Part1"), new GameObject("Part2") };
+        go.SetActive(true);
+
+        bar.SetProgress(3f, 2f);
+
+        Assert.All(bar.parts, part => Assert.True(part.activeSelf));
+    }
 }

@@ -197,4 +197,39 @@ public class TutorialJobTests
         Restart();
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void TheBackKeyInALevelLeavesTheMenuStepsToCome()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetPassIntro(true);
+        PlayerPrefsManager.SetTutChainIndex(1);
+        Game.StartLevel();
+
+        Phone.Back();
+        Phone.Run(1);
+
+        Assert.Equal(1, PlayerPrefsManager.GetTutChainIndex());
+    }
+
+    [Fact]
+    public void TheBackKeyOverAMenuStepSkipsItsChainForTheNext()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetPassIntro(true);
+        SceneManager.LoadScene("MainMenu");
+        Phone.Run(1);
+        Assert.Equal("TutStage", Step()?.name);
+
+        Phone.Back();
+        Assert.True(Phone.Click("ButtonNo"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonLeft"));
+        Phone.Run(1);
+        Assert.True(Phone.Click("ButtonBack"));
+        Phone.Run(1);
+
+        Assert.Null(Step());
+        Assert.Equal(1, PlayerPrefsManager.GetTutChainIndex());
+    }
 }

@@ -65,5 +65,7 @@ namespace TMPro
             get { return m_sortingOrder; }
             set { m_sortingOrder = value; }
         }
+
+        public int sortingLayerID { get; set; }
     }
 }
