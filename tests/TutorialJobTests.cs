@@ -224,12 +224,11 @@ public class TutorialJobTests
         Phone.Back();
         Assert.True(Phone.Click("ButtonNo"));
         Phone.Run(1);
-        Assert.True(Phone.Click("ButtonLeft"));
-        Phone.Run(1);
-        Assert.True(Phone.Click("ButtonBack"));
-        Phone.Run(1);
-
         Assert.Null(Step());
         Assert.Equal(1, PlayerPrefsManager.GetTutChainIndex());
+
+        MoneySystem.Instance.AddGolds(1500);
+        Game.OpenLevel1();
+        Assert.Equal("TutAK47", Step()?.name);
     }
 }
