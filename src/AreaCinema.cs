@@ -48,7 +48,7 @@ public class AreaCinema : AreaBase
         string date = DateTime.Now.ToString("MMddyyyy");
         int viewCounts = PlayerPrefsManager.GetInt("cinema_" + date, 0);
         PlayerPrefsManager.SetInt("cinema_" + date, ++viewCounts);
-        PlayerPrefsManager.SetFloat("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017());
+        PlayerPrefsManager.SetInt("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017());
 
         CheckStageStatus();
     }
@@ -89,8 +89,8 @@ public class AreaCinema : AreaBase
             return;
         }
 
-        float lastViewCinema = PlayerPrefsManager.GetFloat("cinema_last_view_second", 0);
-        float totalSecond = TimeUtilities.GetTotalSeconds2017();
+        int lastViewCinema = PlayerPrefsManager.GetInt("cinema_last_view_second", 0);
+        int totalSecond = TimeUtilities.GetTotalSeconds2017();
         // Example: with a delay of 600 s, a last view at 1000 and now at 1300 leaves 300 s, which
         // the clock shows as 00:05:00.
         if (totalSecond - lastViewCinema <= RemoteSettingsConfig.CinemaOpenDelay)
@@ -124,8 +124,8 @@ public class AreaCinema : AreaBase
         // delay has passed, the loop ends and the status is checked again, which loads the ad.
         while (timeRemaining >= 0)
         {
-            float lastViewCinema = PlayerPrefsManager.GetFloat("cinema_last_view_second", 0);
-            float totalSecond = TimeUtilities.GetTotalSeconds2017();
+            int lastViewCinema = PlayerPrefsManager.GetInt("cinema_last_view_second", 0);
+            int totalSecond = TimeUtilities.GetTotalSeconds2017();
             float timeSinceLastView = (totalSecond - lastViewCinema);
             timeRemaining = (RemoteSettingsConfig.CinemaOpenDelay - timeSinceLastView);
             // The value is clamped at zero so the last tick shows 00:00:00 instead of a negative

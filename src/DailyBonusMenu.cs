@@ -59,15 +59,15 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
         }
     }
 
-    float InviteFBLastTime
+    int InviteFBLastTime
     {
         get
         {
-            return PlayerPrefs.GetFloat("last_time_invite_fb",0);
+            return PlayerPrefs.GetInt("last_time_invite_fb",0);
         }
         set
         {
-            PlayerPrefs.SetFloat("last_time_invite_fb",value);
+            PlayerPrefs.SetInt("last_time_invite_fb",value);
         }
     }
 

@@ -24,7 +24,7 @@ public class DoubleRewardMenu : Menu<DoubleRewardMenu>
     private UnityEngine.Events.UnityAction<bool> OnMenuClosed;
     private int gold;
     private int ruby;
-    public float lastStamp = 0f;
+    public int lastStamp = 0;
     private bool isShowVideoAds;
     private bool isBtnCoinDisabled;
     private bool isRewarded;
@@ -110,7 +110,7 @@ public class DoubleRewardMenu : Menu<DoubleRewardMenu>
         }
         if (adEndedEventArgs.IsCompletedView)
         {
-            PlayerPrefs.SetFloat("x2_ads_last_time", TimeUtilities.GetTotalSeconds2017());
+            PlayerPrefs.SetInt("x2_ads_last_time", TimeUtilities.GetTotalSeconds2017());
 
             MoneySystem.Instance.AddGolds(gold);
             MoneySystem.Instance.AddRubys(ruby);

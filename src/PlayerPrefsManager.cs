@@ -292,24 +292,24 @@ public static class PlayerPrefsManager
     #endregion
 
     #region Times
-    public static float GetLastX2Time()
+    public static int GetLastX2Time()
     {
-        return GetFloat(LAST_X2_TIME_KEY, 0f);
+        return GetInt(LAST_X2_TIME_KEY, 0);
     }
 
-    public static void SetLastX2Time(float time)
+    public static void SetLastX2Time(int time)
     {
-        SetFloat(LAST_X2_TIME_KEY, time);
+        SetInt(LAST_X2_TIME_KEY, time);
     }
 
-    public static float GetLastHalloweenPlay()
+    public static int GetLastHalloweenPlay()
     {
-        return GetFloat(LAST_HALLOWEEN_PLAY_KEY, 0f);
+        return GetInt(LAST_HALLOWEEN_PLAY_KEY, 0);
     }
 
-    public static void SetLastHalloweenPlay(float time)
+    public static void SetLastHalloweenPlay(int time)
     {
-        SetFloat(LAST_HALLOWEEN_PLAY_KEY, time);
+        SetInt(LAST_HALLOWEEN_PLAY_KEY, time);
     }
     #endregion
 }

@@ -29,7 +29,7 @@ public class RewardedVideoPack : MonoBehaviour
         var dateString = DateTime.Now.ToString("MMddyyyy");
         int todayViewed = PlayerPrefsManager.GetInt("cinema_" + dateString, 0);
         PlayerPrefsManager.SetInt("cinema_" + dateString, ++todayViewed);
-        PlayerPrefsManager.SetFloat("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017());
+        PlayerPrefsManager.SetInt("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017());
 
         if (OnViewCinema != null)
         {

@@ -1,5 +1,5 @@
 /*
- * Returns whole seconds on the local clock since a fixed reference date, as a float; for example,
+ * Returns whole seconds on the local clock since a fixed reference date, as an int; for example,
  * one day after that date it gives 86400.
  */
 using System;
@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class TimeUtilities
 {
-    public static float GetTotalSeconds2017()
+    public static int GetTotalSeconds2017()
     {
         DateTime d1 = DateTime.Now;
         DateTime d2 = new DateTime(2017, 9, 1);

@@ -88,7 +88,7 @@ public class VictoryMenu : Menu<VictoryMenu>
         Instance.ShowStars(starsCount);
         
         var now = TimeUtilities.GetTotalSeconds2017();
-        var interval = now - PlayerPrefs.GetFloat("x2_ads_last_time", 0f);
+        var interval = now - PlayerPrefs.GetInt("x2_ads_last_time", 0);
 
         if (interval > RemoteSettingsConfig.X2AdsDelayTime && Finder.Instance.adsController.IsAdsLoaded(AdPlacement.X2Victory, AdNetwork.UnityAds))
         {
@@ -138,7 +138,7 @@ public class VictoryMenu : Menu<VictoryMenu>
     }
 
     private bool isShowVideoAds = false;
-    public float lastStamp;
+    public int lastStamp;
     public Text debugClock;
 
     private void OnEnable()
@@ -160,7 +160,7 @@ public class VictoryMenu : Menu<VictoryMenu>
     private void HandleBtnX2Coin()
     {
         btnX2Coin.interactable = false;
-        PlayerPrefs.SetFloat("x2_ads_last_time", TimeUtilities.GetTotalSeconds2017());
+        PlayerPrefs.SetInt("x2_ads_last_time", TimeUtilities.GetTotalSeconds2017());
         if (isProcessing) return;
         
         float lastStamp = TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastX2Time();

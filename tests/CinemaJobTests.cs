@@ -55,17 +55,27 @@ public class CinemaJobTests
     public void WhenTheCooldownHasRunOutTheCountdownEndsAndTheAreaOpensAgain()
     {
         Game.Fresh();
-        PlayerPrefsManager.SetFloat("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017() - 100);
+        PlayerPrefsManager.SetInt("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017() - 100);
         OpenMainMenu();
         Assert.False(Phone.Click("AreaCinema"));
         Assert.StartsWith("00:0", Clock());
 
-        PlayerPrefsManager.SetFloat("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017() - 1000);
+        PlayerPrefsManager.SetInt("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017() - 1000);
         Phone.Run(2);
 
         Assert.Null(Clock());
         Watch();
         Assert.Equal(2500, MoneySystem.Instance.GetCurrentGolds());
+    }
+
+    [Fact]
+    public void TheCountdownCountsWholeSecondsFromTheLastView()
+    {
+        Game.Fresh();
+        PlayerPrefsManager.SetInt("cinema_last_view_second", TimeUtilities.GetTotalSeconds2017() - 81);
+        OpenMainMenu();
+
+        Assert.StartsWith("00:04:0", Clock());
     }
 
     [Fact]
