@@ -73,8 +73,9 @@ public class TestReverseDoPath : MonoBehaviour
                 return;
 
             // Keeps the waypoints before the one last reached. With currentIndex 3 this keeps
-            // indices 0, 1 and 2, in stored order.
+            // indices 0, 1 and 2, in reverse order so the path is retraced.
             List<Vector3> subWps = this.fullWps.GetRange(0, this.currentIndex);
+            subWps.Reverse();
 
             this.trans
                 .DOPath(subWps.ToArray(), 8, PathType.CatmullRom, PathMode.Full3D, 10)
@@ -103,9 +104,8 @@ public class TestReverseDoPath : MonoBehaviour
             }
             else
             {
-                // These act on tweens targeting this component's own transform, not trans.
-                this.transform.DOTogglePause();
-                this.transform.DOFlip();
+                this.trans.DOTogglePause();
+                this.trans.DOFlip();
             }
         }
     }

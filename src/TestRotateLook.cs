@@ -20,7 +20,7 @@ public class TestRotateLook : MonoBehaviour
         _lookRotation.y = 0;
         gameObject.transform.rotation = _lookRotation;
          // Time.deltaTime makes speed a per-second rate.
-         gameObject.transform.Translate(transform.up.normalized * Time.deltaTime * speed);
+         gameObject.transform.Translate(transform.up.normalized * Time.deltaTime * speed, Space.World);
 		
     }
 }

@@ -108,6 +108,60 @@ public class WaveTests
         Assert.Single(Alive());
     }
 
+    [Fact]
+    public void F9RetracesThePathBackToItsFirstWaypoint()
+    {
+        Game.Fresh();
+        Transform mover = PathTest().trans;
+        EngineLoop.Run(5);
+        Input.PressKey(KeyCode.F9);
+        EngineLoop.Run(9);
+
+        Assert.Equal(2f, mover.position.x, 3);
+    }
+
+    [Fact]
+    public void F10PausesThePathTweenWhileItRuns()
+    {
+        Game.Fresh();
+        Transform mover = PathTest().trans;
+        EngineLoop.Run(2);
+        Input.PressKey(KeyCode.F10);
+        EngineLoop.Run(0.1f);
+        float x = mover.position.x;
+        EngineLoop.Run(2);
+
+        Assert.Equal(x, mover.position.x, 3);
+    }
+
+    [Fact]
+    public void TheRotatedObjectMovesAlongItsOwnUp()
+    {
+        Game.Fresh();
+        Make.Add<Camera>("Main Camera").tag = "MainCamera";
+        Input.mousePosition = new Vector3(480, 540, 0);
+        TestRotateLook look = Make.Add<TestRotateLook>("Look");
+        EngineLoop.Step(1f / 60f);
+        Vector3 from = look.transform.position;
+        EngineLoop.Step(1f / 60f);
+        Input.mousePosition = Vector3.zero;
+
+        Assert.True(Vector3.Dot((look.transform.position - from).normalized, look.transform.up.normalized) > 0.999f);
+    }
+
+    // The path test object, its play button clicked: the mover goes from 0 along waypoints at x 2, 4, 6 and 8 in 8 s.
+    static TestReverseDoPath PathTest()
+    {
+        DOTweenPath path = Make.Add<DOTweenPath>("Mover");
+        path.wps = new List<Vector3> { new Vector3(2, 0, 0), new Vector3(4, 0, 0), new Vector3(6, 0, 0), new Vector3(8, 0, 0) };
+        TestReverseDoPath test = Make.Add<TestReverseDoPath>("PathTest");
+        test.btnPlay = Make.Add<UnityEngine.UI.Button>("ButtonPlay");
+        test.trans = path.transform;
+        EngineLoop.Step(1f / 60f);
+        test.btnPlay.onClick.Invoke();
+        return test;
+    }
+
     // A level prefab: one wave per count, each of that many zombies on one long path, 100 gold to share,
     // and a boss spawner when boss is set.
     internal static WaveRoot Level(bool boss, params int[] zombies)
