@@ -225,7 +225,7 @@ public class GamePlayManager : AbstractFSMBehaviour
         winLevelState.OnEnterState = HandleOnEnterWinLevelState;
         gameOverState.OnEnterState = HandleOnEnterGameOverState;
         pausingState.OnEnterState = HandleOnEnterPausingState;
-        pausingState.OnEnterState = HandleOnExitPausingState;
+        pausingState.OnExitState = HandleOnExitPausingState;
 
         onRevivingState.OnEnterState = HandleOnEnterRevivingState;
 
@@ -785,7 +785,7 @@ public class GamePlayManager : AbstractFSMBehaviour
         var tutManager = Finder.Instance.TutorialManager;
 
         int isPlayShowTut = PlayerPrefs.GetInt("LEARN_WEAPON_TUT", 0);
-        if (isPlayShowTut == 0 && !tutManager.IsTutLearnedOrNotExist(TUT_TYPE.USE_WEAPON))
+        if (isPlayShowTut == 0 && tutManager != null && !tutManager.IsTutLearnedOrNotExist(TUT_TYPE.USE_WEAPON))
         {
             tutManager.KillAllTuts();
             tutManager.TutByType(TUT_TYPE.USE_WEAPON, null, false);
