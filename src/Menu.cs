@@ -1,59 +1,18 @@
+using DoozyUI;
 using UnityEngine;
 
-// Extend from this to get singleton behaviour
-public abstract class Menu<T> : Menu
-    where T : Menu<T>
+public abstract class Menu : MonoBehaviour
 {
-    public static T Instance { get; private set; }
+    
+    [Tooltip("Destroy the Game Object when menu is closed (reduces memory usage)")]
+    public bool DestroyWhenClosed = true;
 
-    protected virtual void Awake()
-    {
-        Instance = (T)this;
-    }
+    [Tooltip("Disable menus that are under this one in the stack")]
+    public bool DisableMenusUnderneath = true;
 
-    protected virtual void OnDestroy()
-    {
-        Instance = null;
-    }
+    public abstract void OnMenuBecameVisible();
 
-    // Show the menu if there is one in the scene, or create one then show it
-    protected static void Open()
-    {
-        if (Instance == null)
-        {
-            MenuManager.Instance.CreateInstance<T>();
-        }
-        else
-        {
-            Instance.gameObject.SetActive(true);
-        }
+    public abstract void OnMenuBecameInvisible();
 
-        MenuManager.Instance.OpenMenu(Instance);
-    }
-
-    // Hide the menu
-    // All inheritors of this can just call Menu<T>.Close() directly
-    protected static void Close()
-    {
-        if (Instance == null)
-            return;
-
-        MenuManager.Instance.CloseMenu(Instance);
-    }
-
-    public override void OnBackPressed()
-    {
-        // Default behaviour for pressing the Back button is to just close this menu.
-        // Override to do other things
-        Close();
-    }
-
-    public override void OnMenuBecameVisible()
-    {
-        GlobalEventsTrigger.TriggerOnMenuOpened(this);
-    }
-
-    public override void OnMenuBecameInvisible()
-    {
-    }
+    public abstract void OnBackPressed();
 }
