@@ -18,8 +18,8 @@ public class AdsController : MonoBehaviour
 	public void Load(AdPlacement adPlacement)
 	{
 		string priorityAdNet = RemoteSettingsConfig.PriorityAdNetwork;
-		AdNetwork networkAdtype = (AdNetwork)Enum.Parse(typeof(AdNetwork), priorityAdNet, true);
-		SetPriorityAdNet(networkAdtype);
+		AdNetwork priorityNetwork = (AdNetwork)Enum.Parse(typeof(AdNetwork), priorityAdNet, true);
+		SetPriorityAdNet(priorityNetwork);
 		var p = priorityAdsNetworks.First;
 		while (p != null)
 		{
@@ -44,8 +44,8 @@ public class AdsController : MonoBehaviour
 	public void ShowAd(AdPlacement adPlacement)
 	{
 		string priorityAdNet = RemoteSettingsConfig.PriorityAdNetwork;
-		AdNetwork networkAdtype = (AdNetwork)Enum.Parse(typeof(AdNetwork), priorityAdNet, true);
-		ShowAd(adPlacement, networkAdtype);
+		AdNetwork priorityNetwork = (AdNetwork)Enum.Parse(typeof(AdNetwork), priorityAdNet, true);
+		ShowAd(adPlacement, priorityNetwork);
 	}
 
 	public void ShowAd(AdPlacement adPlacement, AdNetwork adNetwork)

@@ -95,12 +95,12 @@ public class AdsTest : MonoBehaviour
     /// Stores the result for AdLoaded and forwards it with the given placement; this id is not
     /// kept, so button outcomes use the id from the last Show.
     /// </summary>
-    public void Load(AdPlacement id, bool susscess)
+    public void Load(AdPlacement id, bool success)
     {
-        isAdsLoaded = susscess;
+        isAdsLoaded = success;
         if (adPlayableEvent != null)
         {
-            adPlayableEvent(id, susscess);
+            adPlayableEvent(id, success);
         }
     }
 

@@ -131,8 +131,7 @@ public class AreaCinema : AreaBase
             // The value is clamped at zero so the last tick shows 00:00:00 instead of a negative
             // span.
             TimeSpan t = TimeSpan.FromSeconds(Mathf.Max(0, timeRemaining));
-            string answer = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
-            clockText.text = answer;
+            clockText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
             yield return new WaitForSecondsRealtime(1);
         }
 

@@ -82,8 +82,7 @@ public class GooglePlayGame : SingletonBehaviour<GooglePlayGame>
 			WebClientId = "YOUR_WEB_CLIENT_ID.apps.googleusercontent.com",
 		};
 		Google.GoogleSignIn signIn = Google.GoogleSignIn.DefaultInstance;
-		var t = signIn.SignIn ();
-		t.ContinueWith ((task) => {
+		signIn.SignIn ().ContinueWith ((task) => {
 			if (task.IsCanceled) {
 				Debug.Log ("Sign-in cancel");
 			} else if (task.IsFaulted) {
@@ -159,19 +158,19 @@ public class GooglePlayGame : SingletonBehaviour<GooglePlayGame>
 		// adding the key if it is new. Firebase may rerun this function with fresher data when
 		// another write lands first. Results are only logged.
 		reference.RunTransaction (mutableData => {
-			Dictionary<string, object> leaders = mutableData.Value as Dictionary<string, object>;
+			Dictionary<string, object> profiles = mutableData.Value as Dictionary<string, object>;
 
-			if (leaders == null) {
-				leaders = new Dictionary<string, object> ();
+			if (profiles == null) {
+				profiles = new Dictionary<string, object> ();
 			}
 
-			if (leaders.ContainsKey (userProfile.fbid)) {
-				leaders [userProfile.fbid] = userProfile.ToMap ();
+			if (profiles.ContainsKey (userProfile.fbid)) {
+				profiles [userProfile.fbid] = userProfile.ToMap ();
 			} else {
-				leaders.Add (userProfile.fbid, userProfile.ToMap ());
+				profiles.Add (userProfile.fbid, userProfile.ToMap ());
 			}
 
-			mutableData.Value = leaders;
+			mutableData.Value = profiles;
 			return TransactionResult.Success (mutableData);
 		}).ContinueWith (task => {
 			if (task.Exception != null) {
