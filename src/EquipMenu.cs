@@ -568,7 +568,7 @@ public class EquipMenu : Menu<EquipMenu>
         SceneLoader.Load(intent, true);
     }
 
-    private void OnShopItemSelectedHandler(int position, BaseItemInfor weaponInfo)
+    private void OnShopItemSelectedHandler(int position, BaseItemInfor itemInfor)
     {
         if (itemListPanel != null)
         {
@@ -577,7 +577,7 @@ public class EquipMenu : Menu<EquipMenu>
         
         if (itemDetailPanel != null)
         {
-            itemDetailPanel.Show(position, weaponInfo);
+            itemDetailPanel.Show(position, itemInfor);
         }
     }
 
@@ -748,7 +748,7 @@ public class EquipMenu : Menu<EquipMenu>
         }
     }
 
-    private void OnShopPowerUpSelectedHandler(int position, BaseBonusAttributeInfor weaponInfo)
+    private void OnShopPowerUpSelectedHandler(int position, BaseBonusAttributeInfor itemInfor)
     {
         if (powerUpListPanel != null)
         {
@@ -757,7 +757,7 @@ public class EquipMenu : Menu<EquipMenu>
         
         if (powerUpDetailPanel != null)
         {
-            powerUpDetailPanel.Show(position, weaponInfo);
+            powerUpDetailPanel.Show(position, itemInfor);
         }
     }
     

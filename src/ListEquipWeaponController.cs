@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class ListEquipWeaponController : MonoBehaviour
 {
-	public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor sprite);
+	public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor weaponInfor);
 
 	public delegate void OnClearEquipHandler();
 

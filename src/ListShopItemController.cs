@@ -10,7 +10,7 @@ public class ListShopItemController : MonoBehaviour
     [SerializeField]
     private ListItemBase _listItem;
     public OnItemSelectedHandler onItemSelected;
-    public delegate void OnItemSelectedHandler(int position, BaseItemInfor sprite);
+    public delegate void OnItemSelectedHandler(int position, BaseItemInfor itemInfor);
     public int selectedIndex = 0;
     private List<BaseItemInfor> itemList;
 

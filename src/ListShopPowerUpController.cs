@@ -9,7 +9,7 @@ public class ListShopPowerUpController : MonoBehaviour
     [SerializeField]
     private ListItemBase _listItem;
     public OnItemSelectedHandler onItemSelected;
-    public delegate void OnItemSelectedHandler(int position, BaseBonusAttributeInfor sprite);
+    public delegate void OnItemSelectedHandler(int position, BaseBonusAttributeInfor itemInfor);
     public int selectedIndex = 0;
     private List<BaseBonusAttributeInfor> itemList;
 

@@ -10,7 +10,7 @@ public class ListShopWeaponController : MonoBehaviour
     [SerializeField]
     private ListItemBase _gridItem;
     public OnWeaponSelectedHandler onWeaponSelected;
-    public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor sprite);
+    public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor weaponInfor);
     public int selectedIndex = 0;
     private List<BaseWeaponInfor> weaponList;
     public GameObject ak47Object;

@@ -70,8 +70,7 @@ public class MainMenu : SimpleMenu<MainMenu>
     {
         base.OnMenuBecameInvisible();
 
-        OnMainMenuInvisible parameters = new OnMainMenuInvisible();
-        EventManager.Instance.TriggerEvent(parameters);
+        EventManager.Instance.TriggerEvent(new OnMainMenuInvisible());
 
     }
 

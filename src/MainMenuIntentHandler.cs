@@ -21,8 +21,8 @@ public class MainMenuIntentHandler : MonoBehaviour {
 			string currentScene = SceneManager.GetActiveScene().name;
 			if(currentScene.Equals(extras.SceneName)){
                 string openMenu = extras.GetString("open_menu");
-                string mNextLevel = extras.GetString("next_level");
-                if ("true".Equals(mNextLevel))
+                string nextLevel = extras.GetString("next_level");
+                if ("true".Equals(nextLevel))
 				{
 					// A completed stage with no completed level makes Start return here, so
 					// neither the advance nor the requested menu happens.
@@ -34,8 +34,7 @@ public class MainMenuIntentHandler : MonoBehaviour {
 				}
 				switch(openMenu) {
 					case "Stage":
-						int Stage = PlayerPrefsManager.GetSelectedStage();
-						StageMenu.Show(Stage);
+						StageMenu.Show(PlayerPrefsManager.GetSelectedStage());
 						break;
 					case "Equip":
 						EquipMenu.ShowEquip(PlayerPrefsManager.GetSelectedStage(), PlayerPrefsManager.GetSelectedLevel());
@@ -46,15 +45,15 @@ public class MainMenuIntentHandler : MonoBehaviour {
 	}
 
 	void SetNextLevel() {
-        int NextStage = PlayerPrefsManager.GetSelectedStage();
-        int NextLevel = PlayerPrefsManager.GetSelectedLevel();
+        int selectedStage = PlayerPrefsManager.GetSelectedStage();
+        int selectedLevel = PlayerPrefsManager.GetSelectedLevel();
         // Stages count from 1 while levelOfStages is indexed from 0. Example: stage 2 with 10
         // levels, at level 10, moves to stage 3 level 1; at level 4 it moves to level 5.
-        if(NextLevel >= GameConfig.Instance.levelOfStages[NextStage - 1]) {
-            PlayerPrefsManager.SetSelectedStage(NextStage+1);
+        if(selectedLevel >= GameConfig.Instance.levelOfStages[selectedStage - 1]) {
+            PlayerPrefsManager.SetSelectedStage(selectedStage+1);
             PlayerPrefsManager.SetSelectedLevel(1);
         } else {
-            PlayerPrefsManager.SetSelectedLevel(NextLevel+1);
+            PlayerPrefsManager.SetSelectedLevel(selectedLevel+1);
         }
     }
 }

@@ -20,7 +20,7 @@ public class PopupInformationGauntletMode : Menu<PopupInformationGauntletMode>
 
         CreateInformations();
 
-        textTotalStones.text = string.Format("{0}/6", SingletonBehaviour<InfinityGauntletManager>.Instance.GetTotalStones());
+        textTotalStones.text = string.Format("{0}/{1}", SingletonBehaviour<InfinityGauntletManager>.Instance.GetTotalStones(), InfinityGauntletManager.TOTAL_STONES);
 
         buttonInfor.onClick.AddListener(PopupInfinityModeIntroduce.Show);
         gauntlet.onClick.AddListener(PopupInfinityModeIntroduce.Show);
@@ -40,7 +40,7 @@ public class PopupInformationGauntletMode : Menu<PopupInformationGauntletMode>
 
         tweenAnimation.DOPause();
         effectGaunletCompleted.SetActive(false);
-        if (SingletonBehaviour<InfinityGauntletManager>.Instance.GetTotalStones() >= 6)
+        if (SingletonBehaviour<InfinityGauntletManager>.Instance.GetTotalStones() >= InfinityGauntletManager.TOTAL_STONES)
         {
             effectGaunletCompleted.SetActive(true);
             tweenAnimation.DOPlay();
@@ -66,7 +66,6 @@ public class PopupInformationGauntletMode : Menu<PopupInformationGauntletMode>
             obj.transform.SetParent(panelInformation);
             obj.transform.localScale = Vector3.one;
             obj.GetComponent<ItemGuantletQuestInformation>().Init(infor, infor.OnClickButtonGoQuest);
-            obj.gameObject.SetActive(true);
             obj.SetActive(true);
             if (infor.questType == InfinityQuestType.BuyOnShop)
             {

@@ -135,8 +135,7 @@ public class PowerUpTabHandler : MonoBehaviour
 					BaseBonusAttributeInfor baseBonusAttributeInfor = inforList[i];
 					if (equipedItem == baseBonusAttributeInfor.type)
 					{
-						int pos = i;
-						OnEquipHandler(pos, baseBonusAttributeInfor);
+						OnEquipHandler(i, baseBonusAttributeInfor);
 						break;
 					}
 				}
@@ -232,7 +231,7 @@ public class PowerUpTabHandler : MonoBehaviour
 		}
 	}
 
-	void InListSelectedHandler(int position, BaseBonusAttributeInfor weaponInfo)
+	void InListSelectedHandler(int position, BaseBonusAttributeInfor itemInfor)
 	{
 		if (listPanel != null)
 		{
@@ -240,7 +239,7 @@ public class PowerUpTabHandler : MonoBehaviour
 		}
 		if (detailPanel != null)
 		{
-			detailPanel.Show(position, weaponInfo);
+			detailPanel.Show(position, itemInfor);
 		}
 	}
 

@@ -29,19 +29,19 @@ public class ProgressPartUI : MonoBehaviour {
 
 		var state = current / max;
 
-		var temp = Mathf.Min(Mathf.RoundToInt(_partsCount * state), _partsCount);
+		var partsToEnable = Mathf.Min(Mathf.RoundToInt(_partsCount * state), _partsCount);
 
-		if (_lastPartMustEnableNumbers == temp)
+		if (_lastPartMustEnableNumbers == partsToEnable)
 		{
 			return;
 		}
 		else
 		{
-			_lastPartMustEnableNumbers = temp;
+			_lastPartMustEnableNumbers = partsToEnable;
 		}
 
 		SetActiveParts(false, _partsCount);
-		SetActiveParts(true, temp);
+		SetActiveParts(true, partsToEnable);
 	}
 
 	private void SetActiveParts(bool enable, int partsNumber)

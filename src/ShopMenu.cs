@@ -93,7 +93,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 	/// Keeps the list highlight and the detail panel on the same position. Either panel may be
 	/// absent.
 	/// </summary>
-	void OnShopItemSelectedHandler(int position, BaseItemInfor weaponInfo)
+	void OnShopItemSelectedHandler(int position, BaseItemInfor itemInfor)
 	{
 		if (itemListPanel != null)
 		{
@@ -101,7 +101,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		}
 		if (itemDetailPanel != null)
 		{
-			itemDetailPanel.Show(position, weaponInfo);
+			itemDetailPanel.Show(position, itemInfor);
 		}
 	}
 
