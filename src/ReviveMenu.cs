@@ -56,7 +56,7 @@ public class ReviveMenu : Menu <ReviveMenu>
 			btnDiamond.GetComponentInChildren<TextMeshProUGUI>().text = Finder.Instance.gamePlayerManager.reviveRubys.ToString("N0");
 		}
 
-		var totalSeconds = (int) TimeUtilities.GetTotalSeconds2017();
+		var totalSeconds = TimeUtilities.GetTotalSeconds2017();
 		var deltaTime = totalSeconds - PlayerPrefs.GetInt("revive_ads_last_time", 0);
 		if (deltaTime > RemoteSettingsConfig.ReviveAdsDelayTime && Finder.Instance.adsController.IsAdsLoaded(AdPlacement.Revive, AdNetwork.UnityAds))
 		{
@@ -109,7 +109,7 @@ public class ReviveMenu : Menu <ReviveMenu>
 	void HandleOnClickFree()
 	{
 		btnFree.interactable = false;
-		PlayerPrefs.SetInt("revive_ads_last_time", (int) TimeUtilities.GetTotalSeconds2017());
+		PlayerPrefs.SetInt("revive_ads_last_time", TimeUtilities.GetTotalSeconds2017());
 		StopAllCoroutines();
 		Finder.Instance.adsController.OnAdCompleted = HandleOnReviveEvtCompleted;
 		Finder.Instance.adsController.OnAdFailedToLoad = HandleOnVideoFailedToLoad;
@@ -164,13 +164,12 @@ public class ReviveMenu : Menu <ReviveMenu>
 	void Revive()
 	{
 		Hide();
-		var player = Finder.Instance.gamePlayerManager;
-		player.RevivePlayer(true);
+		Finder.Instance.gamePlayerManager.RevivePlayer(true);
 	}
 
 	void OnWithdrawRubysCompleted(Response response)
 	{
-		if (response.status == 0)
+		if (response.status == MoneySystem.STATUS_SUCCESS)
 		{
 			Revive();
 			OneTracker.Instance.TriggerEvent(string.Format(FireBaseEvent.EVENT_REVIVE_BY_GEMS, "true"), parameters.ToArray());
@@ -191,10 +190,9 @@ public class ReviveMenu : Menu <ReviveMenu>
 		BankMenu.Show("revive");
 		Menu<BankMenu>.Instance.OnBankClosed = () =>
 		{
-			var player = Finder.Instance.gamePlayerManager;
-			MoneySystem.Instance.WithdrawRubys(player.reviveRubys, (Response response) =>
+			MoneySystem.Instance.WithdrawRubys(Finder.Instance.gamePlayerManager.reviveRubys, (Response response) =>
 			{
-				if (response.status == 0)
+				if (response.status == MoneySystem.STATUS_SUCCESS)
 				{
 					Revive();
 					OneTracker.Instance.TriggerEvent(string.Format(FireBaseEvent.EVENT_REVIVE_BY_GEMS, "true"), parameters.ToArray());
@@ -220,8 +218,7 @@ public class ReviveMenu : Menu <ReviveMenu>
 
 	void WidthdrawRubys()
 	{
-		var player = Finder.Instance.gamePlayerManager;
-		MoneySystem.Instance.WithdrawRubys(player.reviveRubys, OnWithdrawRubysCompleted);
+		MoneySystem.Instance.WithdrawRubys(Finder.Instance.gamePlayerManager.reviveRubys, OnWithdrawRubysCompleted);
 	}
 
 	public override void OnBackPressed()

@@ -40,8 +40,7 @@ public class RewardScoreFloatUI : MonoBehaviour {
             // Example: with floatSpeed 3, the speed at half the duration is 1.5. Once timer
             // reaches animationDuration, the velocity is no longer written.
             float velocity = Mathf.Lerp(floatSpeed, 0, timer / animationDuration);
-            Vector3 vectorVelocity = originVelocity * velocity;
-            rgBody.velocity = vectorVelocity;
+            rgBody.velocity = originVelocity * velocity;
 
             timer += Time.deltaTime;
         }

@@ -241,12 +241,10 @@ public class TutorialManager : InstanceManager<TutorialManager>
                 TutButton(tut, Menu<EquipMenu>.Instance.buttonStartGame, OnCompletedTut);
                 break;    
             case TUT_TYPE.AK47_BUTTON:
-                var btnObj = Menu<EquipMenu>.Instance.weaponListPanel.ak47Object;
-                TutButton(tut, btnObj.GetComponent<Button>(), OnCompletedTut);
+                TutButton(tut, Menu<EquipMenu>.Instance.weaponListPanel.ak47Object.GetComponent<Button>(), OnCompletedTut);
                 break;    
 			case TUT_TYPE.UNLOCK_BUTTON:
-				var unlockBtn = Menu<EquipMenu>.Instance.weaponDetailPanel.GetUgradeBtn();
-				TutButton(tut, unlockBtn, OnCompletedTut);
+				TutButton(tut, Menu<EquipMenu>.Instance.weaponDetailPanel.GetUgradeBtn(), OnCompletedTut);
 				break;      
             case TUT_TYPE.EQUIP_BUTTON:
                 TutButton(tut, Menu<EquipMenu>.Instance.weaponDetailPanel.GetEquipBtn(), OnCompletedTut);

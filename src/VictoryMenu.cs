@@ -163,8 +163,8 @@ public class VictoryMenu : Menu<VictoryMenu>
         PlayerPrefs.SetInt("x2_ads_last_time", TimeUtilities.GetTotalSeconds2017());
         if (isProcessing) return;
         
-        float lastStamp = TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastX2Time();
-        if (lastStamp >= Finder.Instance.gamePlayerManager.intervalDelayX2)
+        float secondsSinceLastX2 = TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastX2Time();
+        if (secondsSinceLastX2 >= Finder.Instance.gamePlayerManager.intervalDelayX2)
         {
             Finder.Instance.adsController.OnAdCompleted = HandleOnX2EvtCompleted;
             Finder.Instance.adsController.ShowAd(AdPlacement.X2Victory);
@@ -235,9 +235,9 @@ public class VictoryMenu : Menu<VictoryMenu>
     private void CheckX2CoinState()
     {
         var nowTimeStamp = TimeUtilities.GetTotalSeconds2017();
-        var timeStamp = (nowTimeStamp - lastStamp);
+        var secondsSinceLastX2 = (nowTimeStamp - lastStamp);
         var x2Time = Finder.Instance.gamePlayerManager.intervalDelayX2;
-        if (timeStamp < x2Time)
+        if (secondsSinceLastX2 < x2Time)
         {
             isBtnCoinDisabled = true;
         }

@@ -85,8 +85,7 @@ public class WeaponTabHandler : MonoBehaviour
 					var inforItem = inforList[i];
 					if(item == inforItem.type)
 					{
-						int posItem = i;
-						OnEquipHandler(posItem, inforItem);
+						OnEquipHandler(i, inforItem);
 						break;
 					}
 				}
@@ -99,8 +98,7 @@ public class WeaponTabHandler : MonoBehaviour
 	public void Build()
 	{
 		var result = playerEquipmentsManager.BuildWeapons(selectedList);
-		var cont = SingletonBehaviour<PlayerEquipmentContainer>.Instance;
-		cont.activeGuns = result;
+		SingletonBehaviour<PlayerEquipmentContainer>.Instance.activeGuns = result;
 	}
 
 	#endregion
