@@ -314,7 +314,7 @@ public class GamePlayMenu : SimpleMenu<GamePlayMenu>
     {
         MoneySystem.Instance.WithdrawRubys(rubyCostUseMissileSupport, (Response response) =>
         {
-            if (response.status == 0)
+            if (response.status == MoneySystem.STATUS_SUCCESS)
             {
                 try
                 {
@@ -359,7 +359,7 @@ public class GamePlayMenu : SimpleMenu<GamePlayMenu>
                 }
                 MoneySystem.Instance.WithdrawRubys(rubyCostUseMissileSupport, (Response response) =>
                 {
-                    if (response.status == 0)
+                    if (response.status == MoneySystem.STATUS_SUCCESS)
                     {
                         try
                         {
