@@ -192,16 +192,16 @@ public class EquipMenu : Menu<EquipMenu>
         {
             weaponInforList = playerEquipmentsManager.GetWeaponInforList();
             itemInforList = playerEquipmentsManager.GetItemInforList();
-            var _powerUpInforList = playerEquipmentsManager.GetBonusAttributeList();
+            var allPowerUpInfors = playerEquipmentsManager.GetBonusAttributeList();
             powerUpInforList = new List<BaseBonusAttributeInfor>();
             equipedPowerUpInforList = new Dictionary<BONUS_ATTRIBUTE_TYPE, BaseBonusAttributeInfor>();
 
-            foreach (var i in _powerUpInforList)
+            foreach (var powerUpInfor in allPowerUpInfors)
             {
-                if(i != null && i.displaySprites != null) powerUpInforList.Add(i);
+                if(powerUpInfor != null && powerUpInfor.displaySprites != null) powerUpInforList.Add(powerUpInfor);
                 
-                if(i == null || !i.isUnlock) continue;
-                equipedPowerUpInforList.Add(i.type, i);
+                if(powerUpInfor == null || !powerUpInfor.isUnlock) continue;
+                equipedPowerUpInforList.Add(powerUpInfor.type, powerUpInfor);
             }
         }
 
@@ -355,8 +355,7 @@ public class EquipMenu : Menu<EquipMenu>
                 {
                     var weaponInfor = weaponInforList[i];
                     if (weapon != weaponInfor.type) continue;
-                    int ix = i;
-                    this.OnEquipWeaponHandler(ix, weaponInfor);
+                    this.OnEquipWeaponHandler(i, weaponInfor);
                     break;
                 }
             }
@@ -366,17 +365,15 @@ public class EquipMenu : Menu<EquipMenu>
         for(int i=0;i<itemInforList.Count;i++)
         {
             var itemInfor = itemInforList[i];
-            int ix = i;
-            if (itemInfor.isUnlock) EquipItemHandler(ix, itemInfor);
+            if (itemInfor.isUnlock) EquipItemHandler(i, itemInfor);
             
         }
 
         for(int i=0;i<powerUpInforList.Count;i++)
         {
             var itemInfor = powerUpInforList[i];
-            int ix = i;
 
-            if (itemInfor.isUnlock) EquipPowerUpHandler(ix, itemInfor);
+            if (itemInfor.isUnlock) EquipPowerUpHandler(i, itemInfor);
             
         }
 
@@ -586,14 +583,14 @@ public class EquipMenu : Menu<EquipMenu>
         if (itemInfor == null) return;
 
         string dialogTitle = "UPGRADE";
-        OpCoin costUpgradeWeapon = itemInfor.Cost;
+        OpCoin costUpgradeItem = itemInfor.Cost;
         BaseItemInfor itemInforUpgrade = null;
         float oldPowerLevel = ((float) itemInfor.level) / ((float) (itemInfor.maxLevel - 1));
 
         if (!itemInfor.isUnlock)
         {
             dialogTitle = "UNLOCK";
-            costUpgradeWeapon = itemInfor.costToUnlock;
+            costUpgradeItem = itemInfor.costToUnlock;
         }
         else
         {
@@ -618,13 +615,13 @@ public class EquipMenu : Menu<EquipMenu>
                         .SetOldPowerLevel1(itemInforUpgrade == null ? 0f : itemInfor.damage / GameConfig.Instance.maxWeaponDamage)
                         .SetNewPowerLevel1(itemInforUpgrade == null ? itemInfor.damage / GameConfig.Instance.maxWeaponDamage : itemInforUpgrade.damage / GameConfig.Instance.maxWeaponDamage)
                         .SetPowerTitle2("Cool Down")
-                        .SetOldPowerLevel2(itemInforUpgrade == null ? 0f : (itemInfor.delay == 0f ? 0f : GameConfig.Instance.minItemCoolDownDelay / (float)itemInfor.delay))
-                        .SetNewPowerLevel2(itemInforUpgrade == null ? (itemInfor.delay == 0f ? 0f : GameConfig.Instance.minItemCoolDownDelay / (float)itemInfor.delay) : (itemInforUpgrade.delay == 0f ? 0f : GameConfig.Instance.minItemCoolDownDelay / (float)itemInforUpgrade.delay))
+                        .SetOldPowerLevel2(itemInforUpgrade == null ? 0f : (itemInfor.delay == 0f ? 0f : GameConfig.Instance.minItemCoolDownDelay / itemInfor.delay))
+                        .SetNewPowerLevel2(itemInforUpgrade == null ? (itemInfor.delay == 0f ? 0f : GameConfig.Instance.minItemCoolDownDelay / itemInfor.delay) : (itemInforUpgrade.delay == 0f ? 0f : GameConfig.Instance.minItemCoolDownDelay / itemInforUpgrade.delay))
                         .SetPowerTitle3("Duration")
                         .SetOldPowerLevel3(itemInforUpgrade == null ? 0f : itemInfor.duration / GameConfig.Instance.maxItemDuration)
                         .SetNewPowerLevel3(itemInforUpgrade == null ? itemInfor.duration / GameConfig.Instance.maxItemDuration : itemInforUpgrade.duration / GameConfig.Instance.maxItemDuration)
-                        .SetCostInGold(costUpgradeWeapon.gold <= 0 ? string.Empty : costUpgradeWeapon.gold.ToString("N0"))
-                        .SetCostInRuby(costUpgradeWeapon.ruby <= 0 ? string.Empty : costUpgradeWeapon.ruby.ToString("N0"))
+                        .SetCostInGold(costUpgradeItem.gold <= 0 ? string.Empty : costUpgradeItem.gold.ToString("N0"))
+                        .SetCostInRuby(costUpgradeItem.ruby <= 0 ? string.Empty : costUpgradeItem.ruby.ToString("N0"))
                         .SetOnPositiveButtonClick(() => this.UpgradeItem(position, itemInfor));
         if (itemInfor.isUnlock && itemInforUpgrade != null)
         {
@@ -766,7 +763,7 @@ public class EquipMenu : Menu<EquipMenu>
         if (itemInfor == null) return;
 
         string dialogTitle = "UNLOCK";
-        OpCoin costUpgradeWeapon = itemInfor.costToUnlock;
+        OpCoin costUnlockPowerUp = itemInfor.costToUnlock;
         float oldPowerLevel = ((float)itemInfor.level) / ((float)(itemInfor.maxLevel - 1));
 
         var builder = new UpgradeDialogBuilder()
@@ -783,8 +780,8 @@ public class EquipMenu : Menu<EquipMenu>
                         .SetPowerTitle3("Reload Rate")
                         .SetOldPowerLevel3(0)
                         .SetNewPowerLevel3(itemInfor.decreasingReloadingPercent <= 0 ? 0 : GameConfig.Instance.maxPowerUpReloadRate / itemInfor.decreasingReloadingPercent)
-                        .SetCostInGold(costUpgradeWeapon.gold <= 0 ? string.Empty : costUpgradeWeapon.gold.ToString("N0"))
-                        .SetCostInRuby(costUpgradeWeapon.ruby <= 0 ? string.Empty : costUpgradeWeapon.ruby.ToString("N0"))
+                        .SetCostInGold(costUnlockPowerUp.gold <= 0 ? string.Empty : costUnlockPowerUp.gold.ToString("N0"))
+                        .SetCostInRuby(costUnlockPowerUp.ruby <= 0 ? string.Empty : costUnlockPowerUp.ruby.ToString("N0"))
                         .SetOnPositiveButtonClick(() => this.UpgradePowerUp(position, itemInfor));
         builder.Show();
     }
@@ -1045,8 +1042,8 @@ public class EquipMenu : Menu<EquipMenu>
                 EquipSlot slot = weaponSlots[i];
                 if (slot.IsEmpty || slot.Infor == null) continue;
 
-                BaseWeaponInfor slotestInfor = slot.Infor as BaseWeaponInfor;
-                if (slotestInfor.type != weaponInfor.type) continue;
+                BaseWeaponInfor slotInfor = slot.Infor as BaseWeaponInfor;
+                if (slotInfor.type != weaponInfor.type) continue;
 
                 if(i==0)//it is primary weapon, it couldn't be unequipped
                 {

@@ -17,8 +17,7 @@ public class FloatingEquipPanel : MonoBehaviour {
     public void Show(Vector3 position) {
         this.gameObject.SetActive(true);
         // Only x follows the tap; the indicator's y and z stay unchanged.
-        Vector3 temp = new Vector3(position.x, indicator.transform.position.y, indicator.transform.position.z);
-        indicator.transform.position = temp;
+        indicator.transform.position = new Vector3(position.x, indicator.transform.position.y, indicator.transform.position.z);
         listEquipWeaponController.Show();
     }
 

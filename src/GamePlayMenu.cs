@@ -470,17 +470,17 @@ public class GamePlayMenu : SimpleMenu<GamePlayMenu>
     {
         float max = parameters.maxShield;
         float current = parameters.currentShield;
-        float healthLeft = 0;
+        float shieldLeft = 0;
         if (max == 0)
         {
-            healthLeft = 0;
+            shieldLeft = 0;
         }
         else
         {
-            healthLeft = current / max;
+            shieldLeft = current / max;
         }
 
-        ShowPlayerShieldProgress(healthLeft, (int)current);
+        ShowPlayerShieldProgress(shieldLeft, (int)current);
         if (parameters.changeValue < 0)
         {
             DoHurtEffect();

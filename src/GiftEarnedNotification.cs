@@ -33,7 +33,7 @@ public class GiftEarnedNotification : MonoBehaviour
 
         // A duration of 0 applies the alpha at once, so each run starts fully transparent.
         imageRoundCircle.DOFade(0, 0);
-        animatorIcon.GetComponent<Image>().DOFade(0, 0); ;
+        animatorIcon.GetComponent<Image>().DOFade(0, 0);
         animatorLighting.GetComponent<Image>().DOFade(0, 0);
         textDescriptionGroup.DOFade(0, 0);
 

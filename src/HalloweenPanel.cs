@@ -33,8 +33,7 @@ public class HalloweenPanel : MonoBehaviour
 	{
 		get
 		{
-			float t = TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastHalloweenPlay();
-			return t;
+			return TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastHalloweenPlay();
 		}
 	}
 
@@ -98,11 +97,10 @@ public class HalloweenPanel : MonoBehaviour
 
 				float freeTurnDelayTime = Mathf.Max(0, halloweenModeDelayTime - TimeSinceLastPlaying);
 				TimeSpan t = TimeSpan.FromSeconds(freeTurnDelayTime);
-				string answer = string.Format("{0:D2}:{1:D2}:{2:D2}",
+				timeText.text = string.Format("{0:D2}:{1:D2}:{2:D2}",
 					t.Hours,
 					t.Minutes,
 					t.Seconds);
-				timeText.text = answer;
 
 				if (animator != null)
 				{

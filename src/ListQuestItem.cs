@@ -47,8 +47,7 @@ public class ListQuestItem : ListItemBase
 		_completed.text = item.GetCurrentProgress().ToString("N0") + "/" + item.CurrentTargetValue.ToString("N0");
 
 		// set value for progress bar
-		float val = (float) (item.GetCurrentProgress()) / item.CurrentTargetValue;
-		_progress.value = val;
+		_progress.value = item.GetCurrentProgress() / item.CurrentTargetValue;
 
 		_claim.GetComponentInChildren<TextMeshProUGUI>().color = Color.gray;
 
@@ -84,13 +83,11 @@ public class ListQuestItem : ListItemBase
 			switch (questRewards[i].rewardType)
 			{
 				case QuestRewardType.Gold:
-					var val1 = questRewards[i].amount;
-					goldReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = val1.ToString();
+					goldReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = questRewards[i].amount.ToString();
 					goldReward.SetActive(true);
 					break;
 				case QuestRewardType.Ruby:
-					var val2 = questRewards[i].amount;
-					rubyReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = val2.ToString();
+					rubyReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = questRewards[i].amount.ToString();
 					rubyReward.SetActive(true);
 					break;
 			}
