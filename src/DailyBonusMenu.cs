@@ -45,8 +45,7 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
     {
         get
         {
-            var diff = TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastHalloweenPlay();
-            return diff;
+            return TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastHalloweenPlay();
         }
     }
 
@@ -75,8 +74,7 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
     {
         get
         {
-            var diff = TimeUtilities.GetTotalSeconds2017() - InviteFBLastTime;
-            return diff;
+            return TimeUtilities.GetTotalSeconds2017() - InviteFBLastTime;
         }
     }
 
@@ -118,8 +116,7 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
 	}
 
     public void Hide() {
-        EventDailyBonusDone eventDone = new EventDailyBonusDone();
-        EventManager.Instance.TriggerEvent(eventDone);
+        EventManager.Instance.TriggerEvent(new EventDailyBonusDone());
         Close();
     }
 
@@ -134,9 +131,9 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
             anim.Play("show_menu");
         }
         InitButtons();
-        topBarMenu.BtnLeftAction = new Action(OnBackPressed);
-        topBarMenu.BtnRubyAction = new Action(OnRubyButtonClick);
-        topBarMenu.BtnGoldAction = new Action(OnGoldButtonClick);
+        topBarMenu.BtnLeftAction = OnBackPressed;
+        topBarMenu.BtnRubyAction = OnRubyButtonClick;
+        topBarMenu.BtnGoldAction = OnGoldButtonClick;
         btnLeaderboard.onClick.AddListener(Finder.Instance.googlePlayGame.ShowLeaderboard);
         txtFTPGolds.text = TextUtil.ToString(RemoteSettingsConfig.FirstTimePurchaseGolds);
         txtFTPRuby.text = TextUtil.ToString(RemoteSettingsConfig.FirstTimePurchaseRuby);
@@ -297,20 +294,17 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
     private void CheckClaimBonus() {
         var days = tableLayoutGroup.GetComponentsInChildren<DailyBonusItem>();
         for(int i=0;i<days.Length;i++) days[i].Checked(i < PlayerPrefsManager.GetInt("daily_bonus",0) - dayX + dayX % items.Length);
-        var canClaim = CanClaim();
-        if(canClaim) {
+        if(CanClaim()) {
             btnDailyBonusClaim.interactable = true;
             dailyBonusMessage.text = "Claim your reward";
             dailyBonusTime.text = "0h 0m 0s";
         } else {
             btnDailyBonusClaim.interactable = false;
             dailyBonusMessage.text = "Next Daily Bonus in";
-            var now = DateTime.Now.AddDays(1);
-            var nextClaimTime = now.Date;
+            var nextClaimTime = DateTime.Now.AddDays(1).Date;
             int diff = Mathf.Max(0,(int) nextClaimTime.Subtract(DateTime.Now).TotalSeconds);
             var t = TimeSpan.FromSeconds(diff);
-            var sec = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes,t.Seconds);
-            dailyBonusTime.text = sec;
+            dailyBonusTime.text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes,t.Seconds);
         }
     }
 
