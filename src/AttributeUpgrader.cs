@@ -69,7 +69,7 @@ public class BaseBonusAttributeUpgrader : BaseUpgrader<BaseBonusAttributeInfor> 
     }
 
     protected override BaseBonusAttributeInfor GetUpgradeInfor(BaseBonusAttributeInfor t, int level) {
-        BaseBonusAttributeInfor infor = base.GetUpgradeInfor(t, level);
+        base.GetUpgradeInfor(t, level);
         t.type = type;
         t.isUnlock = isUnlock;
         t.maxLevel = maxLevel;

@@ -55,7 +55,6 @@ public abstract class BaseUpgrader<T> : MonoBehaviour, IUnlockable where T : Bas
 		t.costToUnlock = this.costToUnlock;
 		t.level = level;
 		t.title = this.title;
-		t.maxLevel = maxLevel;
 		return t;
 	}
 

@@ -36,9 +36,9 @@ public class BulletAnacondaBlood : BulletStraight
         GameObject go = SpawnerManager.Instance.Instantiate(electricRangeAffectPrefab);
         go.transform.position = gameObject.transform.position;
 
-        RangeAffectElectric rangeInfo = go.GetComponent<RangeAffectElectric>();
-        rangeInfo.Init(rangeAffectInfo);
+        RangeAffectElectric rangeAffect = go.GetComponent<RangeAffectElectric>();
+        rangeAffect.Init(rangeAffectInfo);
 
-        rangeInfo.StartAffect();
+        rangeAffect.StartAffect();
     }
 }

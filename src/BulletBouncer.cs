@@ -33,7 +33,6 @@ public class BulletBouncer : BulletStraight
     {
         Vector2 colliderCenter = bulletCicleCollider.bounds.center;
         float colliderRadius = bulletCicleCollider.bounds.extents.x;
-        float angle = gameObject.transform.rotation.eulerAngles.z;
 
         RaycastHit2D hit = Physics2D.CircleCast(colliderCenter, colliderRadius, Vector2.zero, 0f, layerMaskCollider.value);
 
@@ -73,16 +72,14 @@ public class BulletBouncer : BulletStraight
         CommonHelper.Instance.DoDamageRaycastHit(hit, damage, extraInfo);
         SpawnImpactEffect(hit.point);
 
-        Vector2 reflectVector = Vector2.Reflect(moveDirection, hit.normal);
-        moveDirection = reflectVector;
+        moveDirection = Vector2.Reflect(moveDirection, hit.normal);
     }
 
     private void OnHitWall(RaycastHit2D hit)
     {
         SpawnImpactEffect(hit.point);
 
-        Vector2 reflectVector = Vector2.Reflect(moveDirection, hit.normal);
-        moveDirection = reflectVector;
+        moveDirection = Vector2.Reflect(moveDirection, hit.normal);
         lastVictimId = 0;
     }
 

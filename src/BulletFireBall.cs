@@ -50,7 +50,6 @@ public class BulletFireBall : BulletStraight
     {
         Vector2 colliderCenter = fireBallCollider.bounds.center;
         float colliderRadius = fireBallCollider.bounds.extents.x;
-        float angle = gameObject.transform.rotation.eulerAngles.z;
 
         /// Just only check the box cast like self fire and frag grenade
         var hits = Physics2D.CircleCastAll(colliderCenter, colliderRadius, Vector2.zero, 0f, layerMaskCollider.value);

@@ -100,7 +100,6 @@ public class BulletLandMine : BaseBullet
     {
         Vector2 colliderCenter = mineCollider.bounds.center;
         float colliderRadius = mineCollider.bounds.extents.x;
-        float angle = gameObject.transform.rotation.eulerAngles.z;
 
         RaycastHit2D[] hits = Physics2D.CircleCastAll(colliderCenter, colliderRadius, Vector2.zero, 0f, layerMaskCollider.value);
 

@@ -139,8 +139,7 @@ public class BulletSawBlade : BaseBullet
         // Create effect bullet hit collider
         SpawnImpactEffect(hit.point);
 
-        Vector2 direction = Vector2.Reflect(moveDirection, hit.normal);
-        moveDirection = direction;
+        moveDirection = Vector2.Reflect(moveDirection, hit.normal);
 
         enemyHitedIds.Clear();
 

@@ -35,10 +35,10 @@ public class CoinItemFly : MonoBehaviour
     //Check if drop position is too close to character, then will get more far position
     private Vector2 GetDropPosition()
     {
-        Vector2 dropPosition = (Vector2)transform.position;
+        Vector2 dropPosition = transform.position;
         while (HA_SpaceHelper.Instance.GetDistanceMahattan(new Vector2(transform.position.x, 0), new Vector2(dropPosition.x, 0)) < 1)
         {
-            dropPosition = (Vector2)(transform.position + new Vector3(UnityEngine.Random.Range(limitHorizontalDroping.x, limitHorizontalDroping.y), UnityEngine.Random.Range(limitVerticleDroping.x, limitVerticleDroping.y), 0));
+            dropPosition = transform.position + new Vector3(UnityEngine.Random.Range(limitHorizontalDroping.x, limitHorizontalDroping.y), UnityEngine.Random.Range(limitVerticleDroping.x, limitVerticleDroping.y), 0);
         }
         return dropPosition;
     }

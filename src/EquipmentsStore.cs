@@ -135,14 +135,14 @@ public class EquipmentsStore : MonoBehaviour
             if (!weaponUpgrader.CanUpgrade())
             {
                 if (OnUpgradeListener != null)
-                    OnUpgradeListener(new Response(2, "MAX LEVEL"), null);
+                    OnUpgradeListener(new Response(MoneySystem.STATUS_FAILED, "MAX LEVEL"), null);
 
                 return;
             }
 
             MoneySystem.Instance.WithdrawOpCoin(weaponInfor.Cost, (Response response)=>
             {
-                if (response.status == 0)
+                if (response.status == MoneySystem.STATUS_SUCCESS)
                 {
                     weaponUpgrader.Upgrade();
                     if (OnUpgradeListener != null)
@@ -157,7 +157,7 @@ public class EquipmentsStore : MonoBehaviour
         else
         {
             if (OnUpgradeListener != null)
-                OnUpgradeListener(new Response(2, string.Empty), null);
+                OnUpgradeListener(new Response(MoneySystem.STATUS_FAILED, string.Empty), null);
         }                
     }
 
@@ -169,14 +169,14 @@ public class EquipmentsStore : MonoBehaviour
             if (!itemUpgrader.CanUpgrade())
             {
                 if (OnUpgradeListener != null)
-                    OnUpgradeListener(new Response(2, "MAX LEVEL"), null);
+                    OnUpgradeListener(new Response(MoneySystem.STATUS_FAILED, "MAX LEVEL"), null);
 
                 return;
             }
 
             MoneySystem.Instance.WithdrawOpCoin(itemInfor.Cost, (Response response)=>
             {
-                if (response.status == 0)
+                if (response.status == MoneySystem.STATUS_SUCCESS)
                 {
                     itemUpgrader.Upgrade();
                     if (OnUpgradeListener != null)
@@ -191,7 +191,7 @@ public class EquipmentsStore : MonoBehaviour
         else
         {
             if (OnUpgradeListener != null)
-                OnUpgradeListener(new Response(2, string.Empty), null);
+                OnUpgradeListener(new Response(MoneySystem.STATUS_FAILED, string.Empty), null);
         }
     }
 
@@ -203,7 +203,7 @@ public class EquipmentsStore : MonoBehaviour
 
             MoneySystem.Instance.WithdrawOpCoin(weaponInfor.costToUnlock, (Response response)=>
             {
-                if (response.status == 0)
+                if (response.status == MoneySystem.STATUS_SUCCESS)
                 {
                     weaponUpgrader.Unlock();
                     if (OnUpgradeListener != null)
@@ -220,7 +220,7 @@ public class EquipmentsStore : MonoBehaviour
         else
         {
             if (OnUpgradeListener != null)
-                OnUpgradeListener(new Response(2, string.Empty), null);
+                OnUpgradeListener(new Response(MoneySystem.STATUS_FAILED, string.Empty), null);
         }
     }
 
@@ -231,7 +231,7 @@ public class EquipmentsStore : MonoBehaviour
         {
             MoneySystem.Instance.WithdrawOpCoin(itemInfor.costToUnlock, (Response response)=>
             {
-                if (response.status == 0)
+                if (response.status == MoneySystem.STATUS_SUCCESS)
                 {
                     itemUpgrader.Unlock();
                     if (OnUpgradeListener != null)
@@ -246,7 +246,7 @@ public class EquipmentsStore : MonoBehaviour
         else
         {
             if (OnUpgradeListener != null)
-                OnUpgradeListener(new Response(2, string.Empty), null);
+                OnUpgradeListener(new Response(MoneySystem.STATUS_FAILED, string.Empty), null);
         }
     }
 
@@ -260,7 +260,7 @@ public class EquipmentsStore : MonoBehaviour
             {
                 MoneySystem.Instance.WithdrawOpCoin(itemInfor.costToUnlock, (Response response)=>
                 {
-                    if (response.status == 0)
+                    if (response.status == MoneySystem.STATUS_SUCCESS)
                     {
                         visionUpgrader.Unlock();
                         if (OnUpgradeListener != null)
@@ -275,14 +275,14 @@ public class EquipmentsStore : MonoBehaviour
             else
             {
                 if (OnUpgradeListener != null)
-                    OnUpgradeListener(new Response(2, string.Empty), null);
+                    OnUpgradeListener(new Response(MoneySystem.STATUS_FAILED, string.Empty), null);
             }
             
             return;
         }
         MoneySystem.Instance.WithdrawOpCoin(itemInfor.costToUnlock, (Response response)=>
             {
-                if (response.status == 0)
+                if (response.status == MoneySystem.STATUS_SUCCESS)
                 {
                     itemUpgrader.Unlock();
                     if (OnUpgradeListener != null)

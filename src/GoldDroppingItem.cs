@@ -41,7 +41,7 @@ public class GoldDroppingItem : DroppingItem
 
 	private void CreateCoinItems (int amount)
 	{
-		goldPerCoin = (int)bonusGold / amount;
+		goldPerCoin = bonusGold / amount;
 		goldRemainder = bonusGold % amount;
 		for (int i = 0; i < amount; i++) {
 			CreateCoinItem ();

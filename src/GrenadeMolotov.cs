@@ -22,10 +22,10 @@ public class GrenadeMolotov : BaseGrenade {
     private void SpawnRangeAffect(Vector2 position) {
         GameObject rangeAffect = SpawnerManager.Instance.Instantiate(rangeAffectPrefab);
         rangeAffect.transform.position = position;
-        RangeAffectMolotov componment = rangeAffect.GetComponent<RangeAffectMolotov>();
-        componment.Init(radius, damage, affectDuration, affectRate, colliderOffset, layerMaskCollider, damageWeaponType);
-        componment.SpeedDownPercent = speedDownPercent;
-        componment.StartAffect();
+        RangeAffectMolotov molotovAffect = rangeAffect.GetComponent<RangeAffectMolotov>();
+        molotovAffect.Init(radius, damage, affectDuration, affectRate, colliderOffset, layerMaskCollider, damageWeaponType);
+        molotovAffect.SpeedDownPercent = speedDownPercent;
+        molotovAffect.StartAffect();
     }
 
     protected override void HandleHits(RaycastHit2D[] hits) {
