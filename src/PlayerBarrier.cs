@@ -76,9 +76,7 @@ public class PlayerBarrier : MonoBehaviour {
             return;
         }
 
-        float currentHealth = parameters.currentHealth; 
-        float maxHealth = parameters.maxHealth;
-        ChangeBarrierByHealth(currentHealth, maxHealth);
+        ChangeBarrierByHealth(parameters.currentHealth, parameters.maxHealth);
 
         if (parameters.changeValue >= 0)    // Healing, do nothing
             return;
@@ -144,8 +142,7 @@ public class PlayerBarrier : MonoBehaviour {
     // Get Percentage based on input
     float GetCurrentHealthPercentage(float currentHealth, float maxHealth) 
     {
-        float percentage = currentHealth / maxHealth * 100;
-        return percentage;
+        return currentHealth / maxHealth * 100;
     }
 
     // Doi mau khien:

@@ -263,7 +263,7 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 	}
 
 	private float GetToAheadGunAngle(Gesture gesture) {
-		var cPos = Camera.main.ScreenToWorldPoint((Vector2) gesture.position);
+		var cPos = Camera.main.ScreenToWorldPoint(gesture.position);
 		var dir = cPos - pivot.position;
 		var angle = Vector2.Angle(dir, pivot.up);
 		
@@ -421,7 +421,7 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 	}
 
 	private void AttackByGrenade(Gesture gesture) {
-		var cPos = Camera.main.ScreenToWorldPoint((Vector2) gesture.position);
+		var cPos = Camera.main.ScreenToWorldPoint(gesture.position);
 		var dir = cPos - pivot.position;
 
 		pivot.rotation = Quaternion.LookRotation(Vector3.forward, dir);
@@ -463,11 +463,10 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 	}
 
 	private void AttackByGun(Gesture gesture) {
-		var cPos = Camera.main.ScreenToWorldPoint((Vector2) gesture.position);
+		var cPos = Camera.main.ScreenToWorldPoint(gesture.position);
 		if (controlMode == CONTROL_MODE.MODE1)
 		{
-			var tmpGesture = gesture.position + fingerOffset;
-			cPos = Camera.main.ScreenToWorldPoint((Vector2) tmpGesture);
+			cPos = Camera.main.ScreenToWorldPoint(gesture.position + fingerOffset);
 		}
 		var dir = cPos - pivot.position;
 		if (controlMode == CONTROL_MODE.MODE2)
@@ -508,7 +507,7 @@ public class PlayerController : AbstractFSMBehaviour, ITutLearner {
 
 	public void ToogleGrenadeIndicator(Gesture gesture, bool isShow, float radius) {
 		if (isShow) {
-			var cPos = Camera.main.ScreenToWorldPoint((Vector2) gesture.position);
+			var cPos = Camera.main.ScreenToWorldPoint(gesture.position);
 
 			int itemIndex = 0;
 

@@ -113,7 +113,7 @@ public class PlayerEquipmentsManager : MonoBehaviour {
     public List<BaseWeaponInfor> GetWeaponInforList() {
         List<BaseWeaponInfor> inforList = new List<BaseWeaponInfor>();
         foreach (WeaponCreator weaponCreator in weaponCreatorList) {
-            inforList.Add((BaseWeaponInfor) weaponCreator.GetWeaponInfor());
+            inforList.Add(weaponCreator.GetWeaponInfor());
         }
         inforList.Sort((i1, i2) => (int) i1.type - (int) i2.type);
         return inforList;
@@ -121,7 +121,7 @@ public class PlayerEquipmentsManager : MonoBehaviour {
     public List<BaseItemInfor> GetItemInforList() {
         List<BaseItemInfor> inforList = new List<BaseItemInfor>();
         foreach (ItemCreator itemCreator in itemCreatorList) {
-            inforList.Add((BaseItemInfor)itemCreator.GetItemInfor());
+            inforList.Add(itemCreator.GetItemInfor());
         }
         return inforList;
     }

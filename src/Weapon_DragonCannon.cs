@@ -21,13 +21,12 @@ public class Weapon_DragonCannon : BaseWeapon {
     private void SpawnBullet(Transform bulletTransform)
     {
         var bullet = SpawnerManager.Instance.Instantiate(bulletPrefab);
-        var _tf = bulletTransform;
-        bullet.transform.position = _tf.position;
-        Vector2 dir = _tf.position - gameObject.transform.position;
-        BulletStraight bullet_Stagger = bullet.GetComponent<BulletStraight>();
+        bullet.transform.position = bulletTransform.position;
+        Vector2 dir = bulletTransform.position - gameObject.transform.position;
+        BulletStraight bulletStraight = bullet.GetComponent<BulletStraight>();
         HA_RotateHelper.Instance.RotateByDirection(bullet, dir, 0.0f);
-        bullet_Stagger.SetMoveDirection(dir);
-        bullet_Stagger.SetAttributes(this);
-        bullet_Stagger.Active();
+        bulletStraight.SetMoveDirection(dir);
+        bulletStraight.SetAttributes(this);
+        bulletStraight.Active();
     }
 }

@@ -58,8 +58,7 @@ public class Weapon_DualMiniUzi : BaseWeapon
         // Parented to the weapon, then given the prefab's local scale and the barrel's world
         // position.
         GameObject muzzleFlash = SpawnerManager.Instance.Instantiate(muzzlePrefab, gameObject.transform, Vector2.zero);
-        Vector3 localScale = muzzlePrefab.transform.localScale;
-        muzzleFlash.transform.localScale = localScale;
+        muzzleFlash.transform.localScale = muzzlePrefab.transform.localScale;
         muzzleFlash.transform.position = bulletTransform.position;
     }
 

@@ -21,12 +21,12 @@ public class Weapon_FlameThrower : BaseWeapon
         base.InitStates();
         // Hooks the teardown into the active state's exit, so the flame, loop sound and light stop
         // whenever the weapon leaves that state, not only when DeActive is called.
-        this.stateActive.OnExitState = new SimpleGameDelegate(this.OnExitActiveState);
+        this.stateActive.OnExitState = this.OnExitActiveState;
     }
 
     private void OnExitActiveState()
     {
-        if ((UnityEngine.Object)this.bulletFlameThrower != (UnityEngine.Object)null)
+        if (this.bulletFlameThrower != null)
             this.bulletFlameThrower.DeActive();
         this.DisableAudioSource();
         this.HideLightTwink();
@@ -48,8 +48,8 @@ public class Weapon_FlameThrower : BaseWeapon
 
     private void Attack()
     {
-        if ((UnityEngine.Object)this.bulletFlameThrower == (UnityEngine.Object)null)
-            this.SpawnChainsawBullet();
+        if (this.bulletFlameThrower == null)
+            this.SpawnFlameBullet();
         else
             this.bulletFlameThrower.Active();
     }
@@ -57,7 +57,7 @@ public class Weapon_FlameThrower : BaseWeapon
     public override void DeActive()
     {
         base.DeActive();
-        if ((UnityEngine.Object)this.bulletFlameThrower != (UnityEngine.Object)null)
+        if (this.bulletFlameThrower != null)
             this.bulletFlameThrower.DeActive();
         this.DisableAudioSource();
         this.HideLightTwink();
@@ -65,18 +65,18 @@ public class Weapon_FlameThrower : BaseWeapon
 
     private void DisableAudioSource() => SingletonBehaviour<SoundManager>.Instance.StopLoopSound(this.gameObject.GetInstanceID());
 
-    private void SpawnChainsawBullet()
+    private void SpawnFlameBullet()
     {
-        GameObject gameObject = SpawnerManager.Instance.Instantiate(this.bulletPrefab);
-        gameObject.transform.parent = this.gameObject.transform;
+        GameObject flameObject = SpawnerManager.Instance.Instantiate(this.bulletPrefab);
+        flameObject.transform.parent = this.gameObject.transform;
         // The muzzle is picked at random once, at spawn; because the flame is parented to the
         // weapon and then reused, it stays at that muzzle afterwards.
         Transform firePosition = this.firePositions[UnityEngine.Random.Range(0, this.firePositions.Length)];
-        gameObject.transform.position = firePosition.position;
-        gameObject.transform.rotation = firePosition.rotation;
-        this.bulletFlameThrower = gameObject.GetComponent<BulletFlameThrower>();
+        flameObject.transform.position = firePosition.position;
+        flameObject.transform.rotation = firePosition.rotation;
+        this.bulletFlameThrower = flameObject.GetComponent<BulletFlameThrower>();
         this.bulletFlameThrower.weaponParent = this.gameObject;
-        this.bulletFlameThrower.SetAttributes((BaseWeapon)this);
+        this.bulletFlameThrower.SetAttributes(this);
         this.bulletFlameThrower.Active();
     }
 
@@ -84,9 +84,9 @@ public class Weapon_FlameThrower : BaseWeapon
     {
         // Skipped when there is no environment manager, when the level is not Darkest, or when no
         // light prefab is set.
-        if (( UnityEngine.Object)EnvironmentManager.Instance == (UnityEngine.Object)null || EnvironmentManager.Instance.CurrentEnvironmentType != EnvironmentType.Darkest || (UnityEngine.Object)this.lightPrefab == (UnityEngine.Object)null)
+        if (EnvironmentManager.Instance == null || EnvironmentManager.Instance.CurrentEnvironmentType != EnvironmentType.Darkest || this.lightPrefab == null)
             return;
-        if ((UnityEngine.Object)this.lightTwink != (UnityEngine.Object)null)
+        if (this.lightTwink != null)
         {
             // Reuses the existing light by moving it back to lightPosition and running Init again
             // with lightInformation.
@@ -95,16 +95,16 @@ public class Weapon_FlameThrower : BaseWeapon
         }
         else
         {
-            GameObject gameObject = SpawnerManager.Instance.Instantiate(this.lightPrefab);
-            gameObject.transform.position = this.lightPosition.position;
-            this.lightTwink = gameObject.GetComponent<LightTwinkle>();
+            GameObject lightObject = SpawnerManager.Instance.Instantiate(this.lightPrefab);
+            lightObject.transform.position = this.lightPosition.position;
+            this.lightTwink = lightObject.GetComponent<LightTwinkle>();
             this.lightTwink.Init(this.lightInformation);
         }
     }
 
     private void HideLightTwink()
     {
-        if (!((UnityEngine.Object)this.lightTwink != (UnityEngine.Object)null))
+        if (this.lightTwink == null)
             return;
         this.lightTwink.Disable();
     }

@@ -9,8 +9,7 @@ public class Weapon_MineGun : BaseWeapon {
     
     private void SpawnBullet(Transform bulletTransform) {
         var bullet = SpawnerManager.Instance.Instantiate(bulletPrefab);
-        var _tf = bulletTransform;
-        bullet.transform.position = _tf.position;
+        bullet.transform.position = bulletTransform.position;
         BulletLandMine bullletLandMine = bullet.GetComponent<BulletLandMine>();
         //set destination
         bullletLandMine.SetDestination((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition));

@@ -23,16 +23,16 @@ public class Weapon_Minigun : BaseWeapon
 
     private void SpawnBullet()
     {
-        GameObject gameObject = SpawnerManager.Instance.Instantiate(this.bulletPrefab);
+        GameObject bulletObj = SpawnerManager.Instance.Instantiate(this.bulletPrefab);
         int shootPositionIndex = this.GetShootPositionIndex();
         Transform firePosition = this.firePositions[shootPositionIndex];
-        gameObject.transform.position = firePosition.position;
-        gameObject.transform.rotation = firePosition.rotation;
-        BulletStraight component = gameObject.GetComponent<BulletStraight>();
+        bulletObj.transform.position = firePosition.position;
+        bulletObj.transform.rotation = firePosition.rotation;
+        BulletStraight bullet = bulletObj.GetComponent<BulletStraight>();
         // Bullets travel along the chosen muzzle's local up axis.
-        component.SetMoveDirection((Vector2)firePosition.up);
-        component.SetAttributes((BaseWeapon)this);
-        component.Active();
+        bullet.SetMoveDirection(firePosition.up);
+        bullet.SetAttributes(this);
+        bullet.Active();
     }
 
     private int GetShootPositionIndex()

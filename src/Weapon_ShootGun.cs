@@ -70,10 +70,10 @@ public class Weapon_ShootGun : BaseWeapon
         // The pellet keeps the fan angle for its rotation and moves along the matching unit
         // direction.
         bullet.transform.eulerAngles = dataBulletSpread.eulerAngles;
-        BulletShootGun bulletStraight = bullet.GetComponent<BulletShootGun>();
-        bulletStraight.SetMoveDirection(dataBulletSpread.direction);
-        bulletStraight.SetAttributes(this);
-        bulletStraight.Active();
+        BulletShootGun bulletShootGun = bullet.GetComponent<BulletShootGun>();
+        bulletShootGun.SetMoveDirection(dataBulletSpread.direction);
+        bulletShootGun.SetAttributes(this);
+        bulletShootGun.Active();
     }
 
 
