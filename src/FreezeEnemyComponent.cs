@@ -84,11 +84,11 @@ public class FreezeEnemyComponent : MonoBehaviour
     {
         // The int overload of Random.Range excludes its upper bound, so any prefab in the array
         // can be picked.
-        GameObject tmpIcePrefab = SpawnerManager.Instance.Instantiate(freezeIcePrefabs[Random.Range(0, freezeIcePrefabs.Length)]);
-        tmpIcePrefab.transform.position = gameObject.transform.position;
-        tmpIcePrefab.transform.localScale = new Vector3(iceSize, iceSize, 1);
+        GameObject iceObject = SpawnerManager.Instance.Instantiate(freezeIcePrefabs[Random.Range(0, freezeIcePrefabs.Length)]);
+        iceObject.transform.position = gameObject.transform.position;
+        iceObject.transform.localScale = new Vector3(iceSize, iceSize, 1);
 
-        freezeIce = tmpIcePrefab.GetComponent<FreezeIce>();
+        freezeIce = iceObject.GetComponent<FreezeIce>();
         freezeIce.SetSortingLayer(GetSortingOrder());
         freezeIce.StartFreeze(duration);
     }

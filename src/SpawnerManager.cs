@@ -65,26 +65,22 @@ public class SpawnerManager : MonoBehaviour
     {
         if (pooler != null)
             return;
-        var go = UnityEngine.Object.Instantiate<GameObject>(ObjectPoolMain);
-        pooler = go.GetComponent<ObjectPool>();
+        pooler = UnityEngine.Object.Instantiate<GameObject>(ObjectPoolMain).GetComponent<ObjectPool>();
     }
 
     public GameObject Instantiate(GameObject prefab)
     {
-        GameObject go = Pooler.Spawn(prefab);
-        return go;
+        return Pooler.Spawn(prefab);
     }
 
     public GameObject Instantiate(GameObject prefab, Transform parent, Vector3 position)
     {
-        GameObject go = Pooler.Spawn(prefab, parent, position);
-        return go;
+        return Pooler.Spawn(prefab, parent, position);
     }
 
     public GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation)
     {
-        var go = Pooler.Spawn(prefab, position, rotation);
-        return go;
+        return Pooler.Spawn(prefab, position, rotation);
     }
 
 

@@ -18,9 +18,7 @@ public class UIBossHealthBar : MonoBehaviour
     }
     private void OnBossHealthChange(OnBossHealthChange parameters)
     {
-        var maxHealth = parameters.maxHealth;
-        var health = parameters.currentHeath;
-        FillHealthBar(maxHealth, health);
+        FillHealthBar(parameters.maxHealth, parameters.currentHeath);
     }
 
     void FillHealthBar(float maxHealth, float currentHealth)

@@ -10,7 +10,7 @@ public class WaveRoot : MonoBehaviour
 	public Vector2 totalGoldRange;
 	[Header ("Environments")]
 	public EnvironmentType environmentType;
-	[ConditionalEnumHide ("environmentType", 1, true)]
+	[ConditionalEnumHide ("environmentType", (int)EnvironmentType.Darkest, true)]
 	public Color lightColor;
 	[Header ("Zombie Gold Drop Config")]
 	public bool IsUseConstantGold;
@@ -38,8 +38,7 @@ public class WaveRoot : MonoBehaviour
 
 	public bool HasBoss {
 		get {
-			var hasBoss = transform.GetComponentInChildren<AbstractBossSpawner> () != null;
-			return hasBoss;
+			return transform.GetComponentInChildren<AbstractBossSpawner> () != null;
 		}
 	}
 
@@ -166,8 +165,7 @@ public class WaveRoot : MonoBehaviour
 
 	void On_EnemyDead (OnEnemyDead eventParam)
 	{
-		var baseEmemy = eventParam.deadEnemy;
-        if (baseEmemy is IBoss) {
+        if (eventParam.deadEnemy is IBoss) {
 			if (currentWave != null) {
 				currentWave.StopWave ();
 				currentWave.KillZombies ();
@@ -271,11 +269,11 @@ public class WaveRoot : MonoBehaviour
 		if (zombieWaves.Count <= 0) {
 			return;
 		}
-		ZombieWave firstWave = zombieWaves [zombieWaves.Count - 1];
-		zombieWaves.Remove (firstWave);
+		ZombieWave lastWave = zombieWaves [zombieWaves.Count - 1];
+		zombieWaves.Remove (lastWave);
 		zombieWaves.Shuffle ();
 		var index = Mathf.CeilToInt (zombieWaves.Count / 2);
-		zombieWaves.Insert (index, firstWave);
+		zombieWaves.Insert (index, lastWave);
 	}
 
 	void OnDestroy ()

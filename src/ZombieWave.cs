@@ -107,8 +107,7 @@ public class ZombieWave : AbstractFSMBehaviour
     }
     private void On_EnemyDead(OnEnemyDead eventParam)
     {
-        var deadEnemy = eventParam.deadEnemy;
-        zombiesList.Remove(deadEnemy);
+        zombiesList.Remove(eventParam.deadEnemy);
     }
 
     public override void Start()
@@ -314,11 +313,11 @@ public class ZombieWave : AbstractFSMBehaviour
             OnBeginSubWave.Invoke();
         }
 
-        var initTrans = subWave.initPaths;
-        initTrans.Shuffle();
+        var initPaths = subWave.initPaths;
+        initPaths.Shuffle();
         var zombieNumber = subWave.zombieNumber;
 
-        if (initTrans.Length == 0)
+        if (initPaths.Length == 0)
         {
             subWave.IsSpawningFinished = true;
             yield break;
@@ -332,7 +331,7 @@ public class ZombieWave : AbstractFSMBehaviour
         {
             StartCoroutine(CreateZombie(subWave, prefab, pathIndex));
             pathIndex++;
-            if (pathIndex == initTrans.Length)
+            if (pathIndex == initPaths.Length)
             {
                 pathIndex = 0;
                 var delayTime = subWave.intervalDelayZombieEveryPath;
@@ -353,14 +352,12 @@ public class ZombieWave : AbstractFSMBehaviour
     {
         var initPaths = subWave.initPaths;
         float intervalSpawning = subWave.durationAZombieEveryPath;
-        float range = 0f;
-        range = UnityEngine.Random.Range(0, intervalSpawning);
+        float spawnDelay = UnityEngine.Random.Range(0, intervalSpawning);
 
-        yield return new WaitForSeconds(range);
+        yield return new WaitForSeconds(spawnDelay);
         if (prefab.GetComponent<ZombieMultiSkins>())
         {
-            var r = prefab.GetComponent<ZombieMultiSkins>().GetRandomZombiePrefab();
-            prefab = r;
+            prefab = prefab.GetComponent<ZombieMultiSkins>().GetRandomZombiePrefab();
         }
         var zombieObj = Instantiate(prefab, initPaths[pathIndex].transform.position,
             prefab.transform.rotation);
@@ -378,7 +375,7 @@ public class ZombieWave : AbstractFSMBehaviour
 
         WasBornZombiesCount++;
 
-        var tweenPathEnemyMover = zombie.GetComponent<WaypointsEnemyMover>();
+        var enemyMover = zombie.GetComponent<WaypointsEnemyMover>();
         var zombieAligner = zombieObj.GetComponent<AlignZombies>();
         var pathDestinations = initPaths[pathIndex].GetComponent<PathDestinations>();
 
@@ -392,13 +389,13 @@ public class ZombieWave : AbstractFSMBehaviour
         if (zombieAligner != null)
         {
             var alignWps = zombieAligner.GetEndPointWps(wps);
-            tweenPathEnemyMover.waypoints = new List<Vector3>(alignWps);
+            enemyMover.waypoints = new List<Vector3>(alignWps);
         }
         else
         {
-            tweenPathEnemyMover.waypoints = new List<Vector3>(wps);
+            enemyMover.waypoints = new List<Vector3>(wps);
         }
-        tweenPathEnemyMover.waypoints.Insert(0, initPaths[pathIndex].transform.position);
+        enemyMover.waypoints.Insert(0, initPaths[pathIndex].transform.position);
         zombie.ActiveEnemy();
         zombiesList.Add(zombie);
     }
