@@ -82,7 +82,7 @@ public class AlignZombies : MonoBehaviour
         var hit = Physics2D.Linecast(point, player, boundLayer);
         if (hit.collider != null)
         {
-            var hitPoint = (Vector2)hit.point;
+            var hitPoint = hit.point;
             hitPoint += (point - player).normalized * baseAlignAmount * closePlayerLevel;
             newWps.RemoveAt(newWps.Count - 1);
             newWps.Add(new Vector3(hitPoint.x, hitPoint.y, 0));

@@ -476,8 +476,7 @@ public class Boss02HulkMilitary : BaseBoss
     {
         DOTweenPath path = remoteZombiePaths[index];
         PathDestinations destinations = path.GetComponent<PathDestinations>();
-        Vector3[] subWayPoint = path.wps.ToArray();
-        return destinations.GetExWaypoints(subWayPoint).ToList();
+        return destinations.GetExWaypoints(path.wps.ToArray()).ToList();
     }
 
     /// <summary>

@@ -133,20 +133,20 @@ public class Boss04KrakenChild : BaseBoss
 
     private void InitBossPhase()
     {
-        bossPhase.AddAttackMethod(1, DoAttackThrowing);
-        bossPhase.AddAttackMethod(2, DoAttackCloseRange);
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Throwing, DoAttackThrowing);
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Close_Range, DoAttackCloseRange);
 
-        bossPhase.AddAttackMethod(4, DoAttackPowerJump);
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Power_Jump, DoAttackPowerJump);
 
-        bossPhase.AddAttackMethod(3, DoNormalThrowInk);
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Throw_Ink, DoNormalThrowInk);
 
-        bossPhase.AddAttackMethod(5, () => { DoAttackMultiThrowing(2); });
-        bossPhase.AddAttackMethod(6, () => { DoAttackMultiThrowing(3); });
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Throwing_x2_Times, () => { DoAttackMultiThrowing(2); });
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Throwing_x3_Times, () => { DoAttackMultiThrowing(3); });
 
-        bossPhase.AddAttackMethod(7, DoAttackThrowingThenPowerJump);
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Throwing_then_Power_Jump, DoAttackThrowingThenPowerJump);
 
-        bossPhase.AddAttackMethod(9, DoThrowInkThenThrowRock);
-        bossPhase.AddAttackMethod(8, DoThrowInkThenPowerJump);
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Throw_Ink_then_Throwing, DoThrowInkThenThrowRock);
+        bossPhase.AddAttackMethod((int)BossKrakenAttackType.Attack_Throw_Ink_then_Power_Jump, DoThrowInkThenPowerJump);
 
         bossPhase.PrepareSkillInfos();
     }
@@ -247,8 +247,7 @@ public class Boss04KrakenChild : BaseBoss
     public void ThrowingRock(int indexOrigin)
     {
         indexOrigin = Mathf.Clamp(indexOrigin, 0, rockOrigins.Length - 1);
-        var origin = rockOrigins[indexOrigin];
-        CreateThrowProjectile(rockPrefab, origin, rockSpeed, rockDamage, rockHealth);
+        CreateThrowProjectile(rockPrefab, rockOrigins[indexOrigin], rockSpeed, rockDamage, rockHealth);
     }
 
     private void CreateThrowProjectile(GameObject prefab, Transform transformPos,
@@ -340,8 +339,7 @@ public class Boss04KrakenChild : BaseBoss
     {
         for (var i = 0; i < rockPerJumps; i++)
         {
-            var position = GetRockSpawnPosition();
-            CreatePowerJumpRock(position);
+            CreatePowerJumpRock(GetRockSpawnPosition());
         }
     }
 

@@ -322,8 +322,7 @@ public class BossAllyIronMan : BaseBoss
 
     void MoveToPosition(Vector2 position, System.Action onCompleteMove)
     {
-        var path = GetPathToPosition(position);
-        MakeBossMove(path, onCompleteMove, true);
+        MakeBossMove(GetPathToPosition(position), onCompleteMove, true);
     }
 
     void DoAttackWithMissile(System.Action onAttackDone = null, int level = 0)
@@ -484,22 +483,22 @@ public class BossAllyIronMan : BaseBoss
     Vector3 GetMissileRainStartAttackPosition()
     {
         int index = UnityEngine.Random.Range(0, missileRainStartAttackingPositions.Count);
-        Vector3 temp = missileRainStartAttackingPositions[index % missileRainStartAttackingPositions.Count];
+        Vector3 position = missileRainStartAttackingPositions[index % missileRainStartAttackingPositions.Count];
 
         for (int i = 0; i < 30; i++)
         {
-            if (temp != missileRainLastStartAttackPosition)
+            if (position != missileRainLastStartAttackPosition)
             {
                 break;
             }
 
             index = UnityEngine.Random.Range(0, missileRainStartAttackingPositions.Count);
-            temp = missileRainStartAttackingPositions[index % missileRainStartAttackingPositions.Count];
+            position = missileRainStartAttackingPositions[index % missileRainStartAttackingPositions.Count];
         }
 
-        missileRainLastStartAttackPosition = temp;
+        missileRainLastStartAttackPosition = position;
 
-        return temp;
+        return position;
     }
 
     void OnMissileTouchPlayer(ProjectileStraightToTarget missileProjectile)

@@ -302,8 +302,7 @@ public class BossAllyTrump : BaseBoss
 		// Out-of-range indexes snap to the nearest origin: with 3 origins, 7 becomes 2 and -1
 		// becomes 0.
 		indexOrigin = Mathf.Clamp (indexOrigin, 0, throwingOrigins.Length - 1);
-		Transform transform = throwingOrigins [indexOrigin];
-		CreateProjectile (moneyThrowingPrefab, transform, moneyThrowSpeed, moneyThrowDamage, moneyThrowHealth);
+		CreateProjectile (moneyThrowingPrefab, throwingOrigins [indexOrigin], moneyThrowSpeed, moneyThrowDamage, moneyThrowHealth);
 	}
 
 	/// <summary>
@@ -312,15 +311,15 @@ public class BossAllyTrump : BaseBoss
 	/// </summary>
 	void CreateProjectile (GameObject prefab, Transform transformPos, float speed, float damage, float health)
 	{
-		GameObject missileObject = SpawnerManager.Instance.Instantiate (prefab);
-		missileObject.transform.position = transformPos.position;
+		GameObject projectile = SpawnerManager.Instance.Instantiate (prefab);
+		projectile.transform.position = transformPos.position;
 
-		missileObject.GetComponent<DamageableEntity> ().speed = speed;
-		missileObject.GetComponent<DamageableEntity> ().damage = damage;
-		missileObject.GetComponent<DamageableEntity> ().shieldPenetration = shieldPenetration;
-		missileObject.GetComponent<DamageableEntity> ().maxHealth = health;
+		projectile.GetComponent<DamageableEntity> ().speed = speed;
+		projectile.GetComponent<DamageableEntity> ().damage = damage;
+		projectile.GetComponent<DamageableEntity> ().shieldPenetration = shieldPenetration;
+		projectile.GetComponent<DamageableEntity> ().maxHealth = health;
 
-		missileObject.GetComponent<DamageableEntity> ().StartMoving ();
+		projectile.GetComponent<DamageableEntity> ().StartMoving ();
 	}
 	#endregion
 

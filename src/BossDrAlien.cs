@@ -286,7 +286,7 @@ public class BossDrAlien : BaseBoss
 	{
 		bossSpineAnimator.PlayAnimation (animMoving, true);
 		movingDirection = MovingDirection.Vertical;
-		lastPosition = (Vector2)gameObject.transform.position;
+		lastPosition = gameObject.transform.position;
 		if (bossMover.IsPause)
 		{
 			bossMover.ResumeMoving ();
@@ -411,14 +411,13 @@ public class BossDrAlien : BaseBoss
 	{
 		var missileObject = SpawnerManager.Instance.Instantiate (missilePrefab);
 
-		// Despite its name, direction holds the spawn position: the right origin unless the left
-		// one is requested.
-		Vector2 direction = missileOriginRight.position;
+		// The spawn position: the right origin unless the left one is requested.
+		Vector2 originPosition = missileOriginRight.position;
 		if (IsShootingMissileOnLeft)
 		{
-			direction = missileOriginLeft.position;
+			originPosition = missileOriginLeft.position;
 		}
-		missileObject.transform.position = direction;
+		missileObject.transform.position = originPosition;
 
 		var missile = missileObject.GetComponent<BossDrAlienMissile> ();
 		// The target is the player's position at spawn time; it is not updated while the missile

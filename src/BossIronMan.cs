@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using AnimationState = Spine.AnimationState;
 
 public class BossIronMan : BaseBoss
 {
@@ -143,14 +142,14 @@ public class BossIronMan : BaseBoss
     [EditorButton]
     private void InitBossPhase()
     {
-        bossPhase.AddAttackMethod(1, () => DoAttackWithLaser());
-        bossPhase.AddAttackMethod(0, () => DoAttackWithMissile());
-        bossPhase.AddAttackMethod(2, DoAttackWithMissileRain);
-        bossPhase.AddAttackMethod(3, DoAttackWithMissileThenLaser);
-        bossPhase.AddAttackMethod(4, DoAttackWithMissileThenMissileRain);
-        bossPhase.AddAttackMethod(5, DoAttackLaserThenMissileRain);
-        bossPhase.AddAttackMethod(6, () => DoAttackWithMissile(null, 1));
-        bossPhase.AddAttackMethod(7, () => DoAttackWithMissile(null, 2));
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Laser, () => DoAttackWithLaser());
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Missile, () => DoAttackWithMissile());
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Missile_Rain, DoAttackWithMissileRain);
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Missile_then_Laser, DoAttackWithMissileThenLaser);
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Missile_then_Missile_Rain, DoAttackWithMissileThenMissileRain);
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Laser_then_Missile_Rain, DoAttackLaserThenMissileRain);
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Missile_Level_2, () => DoAttackWithMissile(null, 1));
+        bossPhase.AddAttackMethod((int)BossIronManSkill.Attack_Missile_Level_3, () => DoAttackWithMissile(null, 2));
         
         bossPhase.PrepareSkillInfos();
     }
@@ -555,15 +554,12 @@ public class BossIronMan : BaseBoss
     private void PlaySpineAnimation(string animationName, bool loop = false, System.Action onComplete = null, bool flipX = false)
     {
         skeletonAnimation.Skeleton.flipX = flipX;
-        AnimationState animationState = skeletonAnimation.AnimationState;
-        TrackEntry trackEntry         = animationState.SetAnimation(0, animationName, loop);
-        trackEntry.Complete += parameter => onComplete?.Invoke();
+        skeletonAnimation.AnimationState.SetAnimation(0, animationName, loop).Complete += parameter => onComplete?.Invoke();
     }
 
     private void MoveToPosition(Vector2 position, System.Action onCompleteMove)
     {
-        List<Vector3> path = GetPathToPosition(position);
-        MakeBossMove(path, onCompleteMove);
+        MakeBossMove(GetPathToPosition(position), onCompleteMove);
         bossMover.SetMovingPercent(attackSpeedUp);
     }
     

@@ -47,7 +47,6 @@ public class BossIronManMissileSmall : ProjectileMissileFlyToTarget
         }
 
         var effectGo = SpawnerManager.Instance.Instantiate(trailEffect, trailPosition.position, Quaternion.identity);
-        var attachComponent = effectGo.GetComponent<AttachComponent>();
-        attachComponent.StartAttach(trailPosition);
+        effectGo.GetComponent<AttachComponent>().StartAttach(trailPosition);
     }
 }

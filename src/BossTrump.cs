@@ -150,16 +150,16 @@ public class BossTrump : BaseBoss
     [EditorButton]
     void InitBossPhase()
     {
-        bossPhase.AddAttackMethod(0, () => DoAttackThrowing(1));
-        bossPhase.AddAttackMethod(1, () => DoAttackThrowing(2));
-        bossPhase.AddAttackMethod(2, () => DoAttackThrowing(3));
+        bossPhase.AddAttackMethod((int)BossTrumpSkill.Attack_Throwing_Level_1, () => DoAttackThrowing(1));
+        bossPhase.AddAttackMethod((int)BossTrumpSkill.Attack_Throwing_Level_2, () => DoAttackThrowing(2));
+        bossPhase.AddAttackMethod((int)BossTrumpSkill.Attack_Throwing_Level_3, () => DoAttackThrowing(3));
 
 
-        bossPhase.AddAttackMethod(4, () => DoAttackShooting(1));
-        bossPhase.AddAttackMethod(5, () => DoAttackShooting(2));
-        bossPhase.AddAttackMethod(6, () => DoAttackShooting(3));
+        bossPhase.AddAttackMethod((int)BossTrumpSkill.Attack_Shooting_Level_1, () => DoAttackShooting(1));
+        bossPhase.AddAttackMethod((int)BossTrumpSkill.Attack_Shooting_Level_2, () => DoAttackShooting(2));
+        bossPhase.AddAttackMethod((int)BossTrumpSkill.Attack_Shooting_Level_3, () => DoAttackShooting(3));
 
-        bossPhase.AddAttackMethod(3, () => DoAttackCloseRange());
+        bossPhase.AddAttackMethod((int)BossTrumpSkill.Attack_Short_Range, () => DoAttackCloseRange());
 
         bossPhase.PrepareSkillInfos();
     }
@@ -401,8 +401,7 @@ public class BossTrump : BaseBoss
     {
         indexOrigin = Mathf.Clamp(indexOrigin, 0, throwingOrigins.Length - 1);
         
-        Transform origin = throwingOrigins[indexOrigin];
-        CreateProjectile(moneyThrowingPrefab, origin, moneyThrowSpeed, moneyThrowDamage, moneyThrowHealth);
+        CreateProjectile(moneyThrowingPrefab, throwingOrigins[indexOrigin], moneyThrowSpeed, moneyThrowDamage, moneyThrowHealth);
     }
 
 
