@@ -12,9 +12,9 @@ public class CameraAspectFix : MonoBehaviour
         float screenRatio = width / height;
         if (camera.aspect < screenRatio)
         {
-            float temp = camera.orthographicSize;
-            float realHeight = (Screen.height / temp / 2f);
-            camera.orthographicSize = screenRatio / camera.aspect * temp;
+            float originalSize = camera.orthographicSize;
+            float realHeight = (Screen.height / originalSize / 2f);
+            camera.orthographicSize = screenRatio / camera.aspect * originalSize;
             Vector3 pos = camera.transform.position;
             float scale = realHeight * camera.orthographicSize * 2;
             camera.transform.position = new Vector3(pos.x, pos.y + ((scale - Screen.height) / 2f) / 200f, pos.z);

@@ -503,10 +503,7 @@ public class GamePlayManager : AbstractFSMBehaviour
             // One star is always awarded for finishing the level.
             numberOfStars++;
 
-            var playerCurrentHealth = playerController.Health;
-            var playerMaxHealth = playerController.maxHealth;
-
-            var playerHealthPercentage = playerCurrentHealth / playerMaxHealth;
+            var playerHealthPercentage = playerController.Health / playerController.maxHealth;
             if (playerHealthPercentage >= requireHealthPercentageLeftToGainStar)
             {
                 isHealthStar = true;
@@ -523,16 +520,16 @@ public class GamePlayManager : AbstractFSMBehaviour
 
             // Each star adds 5000 to the saved score, so a score of 12000 with 2 stars is saved as
             // 22000.
-            var finalScoreExperiment = Finder.Instance.scoreController.CurrentScore + numberOfStars * 5000;
+            var finalScore = Finder.Instance.scoreController.CurrentScore + numberOfStars * 5000;
 
             // Gold in the record includes 200 per star, so 150 gold with 2 stars is saved as 550.
-            LevelManager.Instance.SaveIfNewRecord(PlayerPrefsManager.GetSelectedStage(), PlayerPrefsManager.GetSelectedLevel(), finalScoreExperiment, tempCurrentGolds + numberOfStars * 200, tempCurrentRubys, numberOfStars);
+            LevelManager.Instance.SaveIfNewRecord(PlayerPrefsManager.GetSelectedStage(), PlayerPrefsManager.GetSelectedLevel(), finalScore, tempCurrentGolds + numberOfStars * 200, tempCurrentRubys, numberOfStars);
 
             LevelManager.Instance.SaveLevelCompleted();
 
             if (Finder.Instance != null && Finder.Instance.googlePlayGame != null)
             {
-                Finder.Instance.googlePlayGame.UpdatePlayerExp(finalScoreExperiment / 1000);
+                Finder.Instance.googlePlayGame.UpdatePlayerExp(finalScore / 1000);
             }
 
             // Profile and analytics updates are wrapped so their errors cannot stop the victory
@@ -784,8 +781,7 @@ public class GamePlayManager : AbstractFSMBehaviour
 
         var tutManager = Finder.Instance.TutorialManager;
 
-        int isPlayShowTut = PlayerPrefs.GetInt("LEARN_WEAPON_TUT", 0);
-        if (isPlayShowTut == 0 && tutManager != null && !tutManager.IsTutLearnedOrNotExist(TUT_TYPE.USE_WEAPON))
+        if (PlayerPrefs.GetInt("LEARN_WEAPON_TUT", 0) == 0 && tutManager != null && !tutManager.IsTutLearnedOrNotExist(TUT_TYPE.USE_WEAPON))
         {
             tutManager.KillAllTuts();
             tutManager.TutByType(TUT_TYPE.USE_WEAPON, null, false);
@@ -849,7 +845,6 @@ public class GamePlayManager : AbstractFSMBehaviour
     /// </summary>
     private void On_EnemyDead(OnEnemyDead eventParam)
     {
-        BaseEnemy tempEnemy = eventParam.deadEnemy;
         StartCoroutine(SpawnCoin(eventParam.deadEnemy.transform.position, delegate () {
             tempCurrentGolds += eventParam.deadEnemy.gold;
             tempCurrentRubys += eventParam.deadEnemy.ruby;
@@ -1116,10 +1111,7 @@ public class GamePlayManager : AbstractFSMBehaviour
             return;
         }
 
-        var playerCurrentHealth = parameters.currentHealth;
-        var playerMaxHealth = parameters.maxHealth;
-
-        var playerHealthPercentage = playerCurrentHealth / playerMaxHealth;
+        var playerHealthPercentage = parameters.currentHealth / parameters.maxHealth;
         if (playerHealthPercentage <= 0.3f && !isShowCallMissibleGuide)
         {
             isShowCallMissibleGuide = true;

@@ -31,9 +31,7 @@ public class HA_SpaceHelper
     /// </summary>
     public float GetMoveDuration(float speed, List<Vector2> waypoints)
     {
-        float totalDistance = GetTotalDistanceOfWaypoints(waypoints);
-        float duration = totalDistance / speed;
-        return duration;
+        return GetTotalDistanceOfWaypoints(waypoints) / speed;
     }
 
     /// <summary>
@@ -41,9 +39,7 @@ public class HA_SpaceHelper
     /// </summary>
     public float GetMoveDuration(float speed, List<Vector3> waypoints)
     {
-        float totalDistance = GetTotalDistanceOfWaypoints(waypoints);
-        float duration = totalDistance / speed;
-        return duration;
+        return GetTotalDistanceOfWaypoints(waypoints) / speed;
     }
 
     /// <summary>

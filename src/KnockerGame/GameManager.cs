@@ -249,8 +249,8 @@ namespace KnockerGame
             dialog.OnBecameInvisible = () =>
             {
                 PlayerPrefsManager.SetLastHalloweenPlay(TimeUtilities.GetTotalSeconds2017());
-                // Reward key 1 and the gold count are stored for the next scene.
-                RewardManager.SetRewardKey(1);
+                // The gold reward key and the gold count are stored for the next scene.
+                RewardManager.SetRewardKey(REWARD_ID.GOLD);
                 RewardManager.SetRewardValue(InstanceManager<ScoreManager>.Instance.CurrentPoint.goldNumber);
 
                 Intent intent = new Intent("MainMenu");
@@ -451,8 +451,8 @@ namespace KnockerGame
 
         public static GAME_MODE GetGameMode()
         {
-            // Falls back to 1 when no mode has been saved.
-            return (GAME_MODE)PlayerPrefs.GetInt("MINI_GAME_MODE", 1);
+            // Falls back to NORMAL when no mode has been saved.
+            return (GAME_MODE)PlayerPrefs.GetInt("MINI_GAME_MODE", (int)GAME_MODE.NORMAL);
         }
 
         public static void SetGameMode(GAME_MODE gameMode)

@@ -166,8 +166,8 @@ namespace KnockerGame
         {
             // Random.Range with ints excludes the maximum, so the pick runs from 0 to Length - 1.
             // The same enemy may be chosen again.
-            int holeIndex = UnityEngine.Random.Range(0, enemies.Length);
-            enemies[holeIndex].gameObject.SetActive(true);
+            int enemyIndex = UnityEngine.Random.Range(0, enemies.Length);
+            enemies[enemyIndex].gameObject.SetActive(true);
         }
 
         void OnHit(Enemy enemy)

@@ -7,29 +7,29 @@ namespace KnockerGame
     {
         public static List<int> GetIndexList(int num, int listLength, int defaultIndex = -1)
         {
-            List<int> indexListLength = new List<int>(listLength);
+            List<int> indexPool = new List<int>(listLength);
             List<int> results = new List<int>(num);
             for (int i = 0; i < listLength; i++)
             {
-                indexListLength.Add(i);
+                indexPool.Add(i);
             }
 
             for (int a = 0; a < num; a++)
             {
-                int random = Random.Range(0, indexListLength.Count);
+                int random = Random.Range(0, indexPool.Count);
                 if (a == 0 && defaultIndex != -1)
                 {
-                    if (random >= 0 && random < indexListLength.Count)
+                    if (random >= 0 && random < indexPool.Count)
                     {
                         random = defaultIndex;
                     }
                 }
-                results.Add(indexListLength[random]);
-                indexListLength.Remove(indexListLength[random]);
+                results.Add(indexPool[random]);
+                indexPool.Remove(indexPool[random]);
 
-                if (indexListLength.Count == 0)
+                if (indexPool.Count == 0)
                 {
-                    indexListLength = new List<int>(results);
+                    indexPool = new List<int>(results);
                 }
             }
 

@@ -32,8 +32,6 @@ namespace KnockerGame
         {
 
         }
-
-		static UnityEngine.Events.UnityAction dfk;
     }
 
 }

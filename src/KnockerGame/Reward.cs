@@ -27,8 +27,7 @@ namespace KnockerGame
 
         public void OpenToShowGift()
         {
-            Animator animator = GetComponent<Animator>();
-            animator.Play("reward_show_static");
+            GetComponent<Animator>().Play("reward_show_static");
             GetComponentInChildren<UnityEngine.UI.Button>().enabled = false;
         }
 
