@@ -39,9 +39,7 @@ public class TestReverseDoPath : MonoBehaviour
     {
         btnPlay.onClick.AddListener(HandleOnClickedPlayBtn);
 
-        DOTweenPath dot = trans.GetComponent<DOTweenPath>();
-
-        this.fullWps = dot.wps;
+        this.fullWps = trans.GetComponent<DOTweenPath>().wps;
     }
 
     void HandleOnClickedPlayBtn()

@@ -14,11 +14,11 @@ public class TestRotateLook : MonoBehaviour
     void Update()
     {
         Vector3 dir = (gameObject.transform.position - Camera.main.ScreenToWorldPoint(Input.mousePosition)).normalized;
-        Quaternion _lookRotation = Quaternion.LookRotation(dir, Vector3.forward);
+        Quaternion lookRotation = Quaternion.LookRotation(dir, Vector3.forward);
         // Zeroing x and y keeps only a twist about z.
-        _lookRotation.x = 0;
-        _lookRotation.y = 0;
-        gameObject.transform.rotation = _lookRotation;
+        lookRotation.x = 0;
+        lookRotation.y = 0;
+        gameObject.transform.rotation = lookRotation;
          // Time.deltaTime makes speed a per-second rate.
          gameObject.transform.Translate(transform.up.normalized * Time.deltaTime * speed, Space.World);
 		

@@ -9,10 +9,9 @@ public class TimeUtilities
 {
     public static int GetTotalSeconds2017()
     {
-        DateTime d1 = DateTime.Now;
-        DateTime d2 = new DateTime(2017, 9, 1);
-        TimeSpan dsp = d1.Subtract(d2);
-        int total = ((int)dsp.TotalSeconds);
-        return total;
+        DateTime now = DateTime.Now;
+        DateTime referenceDate = new DateTime(2017, 9, 1);
+        TimeSpan elapsed = now.Subtract(referenceDate);
+        return (int)elapsed.TotalSeconds;
     }
 }

@@ -82,7 +82,7 @@ namespace KnockerGame
         /// The last value the gold tween displayed. It is used as the start of the next tween, so
         /// the count continues from what is on screen.
         /// </summary>
-        private int tempCoints;
+        private int shownGold;
 
         IEnumerator Start()
         {
@@ -136,7 +136,7 @@ namespace KnockerGame
         public void SetGoldScoreText(int value)
         {
             // Tweens from the last shown value to the new one over 1 second.
-            StartCoroutine(IncreaseGold(tempCoints, value, 1));
+            StartCoroutine(IncreaseGold(shownGold, value, 1));
             if (value == 0) return;
 
             goldUIAnimator.Play("UI_gold_glow");
@@ -150,7 +150,7 @@ namespace KnockerGame
             DOTween.To(() => val, x => val = x, value, duration)
                 .OnUpdate(() =>
                 {
-                    tempCoints = val;
+                    shownGold = val;
                     goldScoreText.text = val.ToString("N0");
                 })
                 .OnComplete(() =>
@@ -171,22 +171,19 @@ namespace KnockerGame
         {
             if (maxSeconds <= 0) return;
 
-            // With maxSeconds 60 and value 15, actualTime is 0.75, the text shows 45, and the fill
+            // With maxSeconds 60 and value 15, timeLeftRatio is 0.75, the text shows 45, and the fill
             // is (9 + 1) / 14 ≈ 0.71. The fill runs from 13/14 at start down to 1/14 once time is
-            // up, because actualTime is floored at 0.
-            float actualTime = Mathf.Max((maxSeconds - value) / maxSeconds, 0);
+            // up, because timeLeftRatio is floored at 0.
+            float timeLeftRatio = Mathf.Max((maxSeconds - value) / maxSeconds, 0);
             clockText.text = ((int)(maxSeconds - value)).ToString();
 
 
-            float amount = ((12 * actualTime) + 1) / 14;
-
-            clockProgress.fillAmount = amount;
+            clockProgress.fillAmount = ((12 * timeLeftRatio) + 1) / 14;
         }
 
         Color GetColorFromRate(Color color1, Color color2, float rate)
         {
-            Color color = Color.Lerp(color1, color2, rate);
-            return color;
+            return Color.Lerp(color1, color2, rate);
         }
 
         public WinLoseDialog ShowWinLoseDialog()

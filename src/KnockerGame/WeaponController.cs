@@ -106,8 +106,8 @@ namespace KnockerGame
                     InstanceManager<HUDManager>.Instance.ShowHudGoldText(string.Format(goldFormatStr, enemy.Point.enemyNumber.ToString()), enemy.hole.transform.position);
                 }
 
-                GameObject go2 = SpawnerManager.Instance.Instantiate(deadEffectPrefab);
-                go2.transform.position = worldPoint;
+                GameObject deadEffect = SpawnerManager.Instance.Instantiate(deadEffectPrefab);
+                deadEffect.transform.position = worldPoint;
 
                 int random = Random.Range(0, normalCoinsTextEffects.Length);
                 GameObject coinsTextEffect = normalCoinsTextEffects[random];
@@ -141,8 +141,8 @@ namespace KnockerGame
                     InstanceManager<HUDManager>.Instance.ShowHudGoldText(string.Format(goldFormatStr, enemy.Point.goldNumber.ToString()), enemy.hole.transform.position);
                 }
 
-                GameObject go = SpawnerManager.Instance.Instantiate(deadEffectPrefab);
-                go.transform.position = worldPoint;
+                GameObject deadEffect = SpawnerManager.Instance.Instantiate(deadEffectPrefab);
+                deadEffect.transform.position = worldPoint;
 
                 //for halloween and normal
                 if (enemy.Point.goldNumber < halloweenLimitCoinValue)
@@ -181,18 +181,18 @@ namespace KnockerGame
             }
         }
 
-        public Enemy GetEnemyOnParent(GameObject gameObject)
+        public Enemy GetEnemyOnParent(GameObject pickedObject)
         {
-            Enemy enemy = gameObject.GetComponent<Enemy>();
+            Enemy enemy = pickedObject.GetComponent<Enemy>();
 
             if (enemy != null)
             {
                 return enemy;
             }
 
-            if (gameObject.transform.parent != null && ((enemyLayer.value & 1 << gameObject.transform.parent.gameObject.layer) != 0))
+            if (pickedObject.transform.parent != null && ((enemyLayer.value & 1 << pickedObject.transform.parent.gameObject.layer) != 0))
             {
-                return GetEnemyOnParent(gameObject.transform.parent.gameObject);
+                return GetEnemyOnParent(pickedObject.transform.parent.gameObject);
             }
 
             return null;
