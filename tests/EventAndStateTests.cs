@@ -101,8 +101,7 @@ public class EventAndStateTests
     public void BossHealthChangeFillsTheBossHealthBar()
     {
         Game.Fresh();
-        GameObject barObject = new GameObject("BossHealthBar", typeof(CanvasGroup));
-        UIBossHealthBar bar = barObject.AddComponent<UIBossHealthBar>();
+        UIBossHealthBar bar = new GameObject("BossHealthBar", typeof(CanvasGroup)).AddComponent<UIBossHealthBar>();
         bar.healthBarImage = new GameObject("Fill").AddComponent<Image>();
 
         GlobalEventsTrigger.TriggerEventBossHealthChange(200f, 50f);
@@ -130,8 +129,7 @@ public class EventAndStateTests
     public void VolumeTriggersMuteOnlyTheirOwnChannel()
     {
         Game.Fresh();
-        SoundManager sound = SoundManager.Instance;
-        AudioSource[] sources = sound.GetComponentsInChildren<AudioSource>();
+        AudioSource[] sources = SoundManager.Instance.GetComponentsInChildren<AudioSource>();
         AudioSource music = sources[0], effects = sources[1];
 
         GlobalEventsTrigger.OnMusicVolumeChangedTrigger(0f);

@@ -82,8 +82,7 @@ public class GrenadeJobTests
         Phone.Run(0.6f);
         Phone.Drag(SlotX, SlotY, zombie.x, zombie.y);
         Phone.Run(0.6f);
-        float cover = Slot().recuperateCover.fillAmount;
-        Assert.InRange(cover, 0.5f, 0.8f);
+        Assert.InRange(Slot().recuperateCover.fillAmount, 0.5f, 0.8f);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
             Vector3[] corners = new Vector3[4];
             rect.GetWorldCorners(corners);
             Vector3 origin = new Vector3(screenPoint.x, screenPoint.y, 0f);
-            Vector3 direction = new Vector3(0f, 0f, 1f);
+            Vector3 direction = Vector3.forward;
             if (cam != null)
             {
                 origin = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 1f));
@@ -19,7 +19,7 @@ namespace UnityEngine
             Vector3 normal = Cross(corners[3] - corners[0], corners[1] - corners[0]);
             if (Dot(normal, normal) < 1e-12f)
             {
-                normal = new Vector3(0f, 0f, 1f);
+                normal = Vector3.forward;
             }
             float along = Dot(direction, normal);
             if (along > -1e-9f && along < 1e-9f)

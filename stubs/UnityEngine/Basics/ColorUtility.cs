@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         public static bool TryParseHtmlString(string htmlString, out Color color)
         {
-            color = new Color(1f, 1f, 1f, 1f);
+            color = Color.white;
             if (string.IsNullOrEmpty(htmlString) || htmlString[0] != '#')
             {
                 return false;
