@@ -963,7 +963,7 @@ public class GamePlayManager : AbstractFSMBehaviour
         // Moving the coin to the Camera sorting layer for the flight changes how it is drawn
         // against the scene while it travels to the UI.
         coin.GetComponentInChildren<SpriteRenderer>().sortingLayerName = "Camera";
-        coin.transform.DOPath(paths, speed: 20f, pathType: PathType.Linear).SetSpeedBased().SetEase(Ease.Linear).OnComplete(() =>
+        coin.transform.DOPath(paths, 20f, pathType: PathType.Linear).SetSpeedBased().SetEase(Ease.Linear).OnComplete(() =>
         {
             SpawnerManager.Instance.Destroy(coin);
             callback();

@@ -54,13 +54,12 @@ namespace DG.Tweening
             }, p => target.eulerAngles = from + change * p, () => change.magnitude);
         }
 
-        // the duration parameter is named speed because src names it so when calling
-        public static TweenerCore<Vector3, Path, PathOptions> DOPath(this Transform target, Vector3[] path, float speed, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10)
+        public static TweenerCore<Vector3, Path, PathOptions> DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10)
         {
             Path p = null;
             int waypoint = -1;
             var t = new TweenerCore<Vector3, Path, PathOptions>();
-            return DOTween.Setup(t, target, speed, () =>
+            return DOTween.Setup(t, target, duration, () =>
             {
                 var wps = new Vector3[path.Length + 1];
                 wps[0] = target.position;
